@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class BloodSplat : MonoBehaviour 
+{
+    bool facingUp = false;
+    float sizeGrow;
+
+    float size = 0.0f;
+
+    public Ragdoll player;
+
+    void Awake () 
+    {
+        // Only splats facing mostly upward (dot above 0.75) grow, and only half of those, chosen
+        // at random.
+        if( Vector3.Dot(Vector3.up, transform.forward) > 0.75f && UnityEngine.Random.Range(0, 2) == 0)
+        {
+            facingUp = true;
+            sizeGrow = UnityEngine.Random.Range(0.05f, 0.1f);
+        }
+    }
+
+    void Update () 
+    {
+        if( facingUp && player )
+        {
+            if( player != null )
+            {
+                // Growth stops for good once the ragdoll moves more than 1 unit away (squared
+                // distance above 1).
+                if( (player.bipedTransform.position - transform.position).sqrMagnitude > 1.0f )
+                {
+                    facingUp = false;
+                }
+            }
+
+            if( size < 0.2f )
+            { 
+                // The value is reassigned each frame, not accumulated, so it stays tiny and the
+                // scale grows by sizeGrow times deltaTime each frame.
+                size = sizeGrow * Time.deltaTime;
+            }
+
+            transform.localScale = new Vector3(transform.localScale.x + size, 
+                        transform.localScale.y + size,
+                        1);
+        }
+    }
+}

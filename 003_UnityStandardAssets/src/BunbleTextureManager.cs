@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty singleton kept as a scene hook.
+/// </summary>
+public class BunbleTextureManager : SingletonScript<BunbleTextureManager>
+{
+}

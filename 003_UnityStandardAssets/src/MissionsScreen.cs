@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Screen with no extra behaviour beyond UIScreen.
+/// </summary>
+public class MissionsScreen : UIScreen {
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty singleton kept as a scene hook.
+/// </summary>
+public class OBBManager : SingletonScript<OBBManager>
+{
+	void Start()
+	{
+	}
+}

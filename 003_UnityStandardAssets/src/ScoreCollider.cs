@@ -1,0 +1,61 @@
+using UnityEngine;
+
+/// <summary>
+/// Tracks the smallest sideways (x) gap to layer 10 and layer 15 objects while they stay in the
+/// trigger, then reports that gap to GameManager when they exit.
+/// </summary>
+public class ScoreCollider : MonoBehaviour {
+	Motorcycle player;
+	float minCarDistance;
+	float minConstructionDistance;
+
+	void Awake() {
+		// 100 means no gap has been seen yet. Each minimum is set back to 100 after it is scored.
+		minCarDistance = 100.0f;
+		minConstructionDistance = 100.0f;
+	}
+
+	void Start() {
+		player = transform.parent.GetComponent<Motorcycle>();
+
+		// With no GameManager, or on the opponent's bike in multiplayer, the component removes
+		// itself.
+		if (FindObjectOfType(typeof(GameManager)) == null) {
+			Destroy(this);
+		} else if (SingletonScript<GameManager>.i.MultiplayerGame && player == SingletonScript<MotorcycleManager>.i.Opponent) {
+			Destroy(this);
+		}
+	}
+
+	void OnTriggerStay(Collider col) {
+		int colLayer = col.gameObject.layer;
+
+		float dist = Mathf.Abs(col.transform.position.x - transform.position.x);
+		if (colLayer == 10) {
+			minCarDistance = Mathf.Min(minCarDistance, dist);
+		} else if (colLayer == 15) {
+			minConstructionDistance = Mathf.Min(minConstructionDistance, dist);
+		}
+	}
+
+	void OnTriggerExit(Collider col) {
+		int colLayer = col.gameObject.layer;
+		if (player == null || !player.IsAlive) {
+			return;
+		}
+
+		if (colLayer == 10 || colLayer == 15) {
+			Transform tf = col.transform;
+
+			float minDistance = (colLayer == 10) ? minCarDistance : minConstructionDistance;
+
+			SingletonScript<GameManager>.i.Score(player, minDistance);
+			if (colLayer == 10) {
+				minCarDistance = 100.0f;
+			} else if (colLayer == 15) {
+				minConstructionDistance = 100.0f;
+			}
+		}
+	}
+
+}

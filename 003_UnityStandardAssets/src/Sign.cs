@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+public class Sign : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+		
+		StartCoroutine (CullHelper());
+	}
+
+	/// <summary>
+	/// Hides the sign when it is more than 410 units from the main camera along z or behind it,
+	/// rechecking every 0.3 seconds.
+	/// </summary>
+	IEnumerator CullHelper(){
+		yield return new WaitForSeconds(0.1f);
+
+		while(true){
+			float cameraPos = Camera.main.transform.position.z;
+			float distance = Mathf.Abs (transform.position.z - cameraPos);
+			if( distance > 410 || (cameraPos > transform.position.z) ){
+				Screenx.SetVisibility(transform, false);
+		    }else{
+				Screenx.SetVisibility(transform, true);
+			}
+
+			yield return new WaitForSeconds(0.3f);
+		}
+	}
+}
