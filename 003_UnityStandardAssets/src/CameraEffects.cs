@@ -18,7 +18,7 @@ public class CameraEffects : SingletonScript<CameraEffects>
             return;
         }
 
-        if( motorcycle.ControlScheme == Motorcycle.controlSchemeType.SimpleFlipTap )
+        if( motorcycle.ControlScheme == MotorcycleControlScheme.BoostOnly )
         {
             if( motorcycle.isBoosting )
             {

@@ -73,11 +73,6 @@ public enum GameType
 	Fugitive,
 	Levels
 }
-public enum HighwaySegmentType
-{
-	Regular,
-	Alternate,
-}
 /// <summary>
 /// Same members in the same order as Vector3InterpolationFunction, so both enums map to equal
 /// numbers.

@@ -265,7 +265,7 @@ public class GameManager : SingletonScript<GameManager>
 	/// </summary>
 	private void NewGame(bool firstRun)
 	{		
-		if(this.gameState == GameState.Switch || gameActive)
+		if(this.gameState == GameState.Playing || gameActive)
 		{
 			Debugx.Log("Can't start new game" + gameState + " " + this.gameActive);
 			return;
@@ -479,7 +479,7 @@ public class GameManager : SingletonScript<GameManager>
 			while(true)
 			{	
 				ByteStream bytestream = new ByteStream();
-				bytestream.Serialize((int) NetworkCode.PlayerInGameMP);	
+				bytestream.Serialize((int) PacketType.OPPONENT_IN_GAME);	
 				MultiplayerManager.SendPacket(bytestream.Bytes, true);
 				float timer = 0;
 				while(!SingletonScript<MultiplayerManager>.i.OpponentInGame 
@@ -711,7 +711,7 @@ public class GameManager : SingletonScript<GameManager>
 			Motorcycle opponent = SingletonScript<MotorcycleManager>.i.Opponent;
 			
 			ByteStream bytestream = new ByteStream();
-			bytestream.Serialize((int) NetworkCode.PositionUpdate);	
+			bytestream.Serialize((int) PacketType.MOTORCYCLE_UPDATE);	
 			bytestream.Serialize(NetworkTime.Time());		
 			bytestream.Serialize(player.transform.position.x);
 			
@@ -865,7 +865,7 @@ public class GameManager : SingletonScript<GameManager>
 			if(MultiplayerGame)
 			{
 				ByteStream bytestream = new ByteStream();
-				bytestream.Serialize((int) NetworkCode.OurScore);	
+				bytestream.Serialize((int) PacketType.SCORE);	
 				bytestream.Serialize(carDistance);
 				bytestream.Serialize(scoringMotorcycle.Score);
 				MultiplayerManager.SendPacket(bytestream.Bytes, true);
@@ -1014,7 +1014,7 @@ public class GameManager : SingletonScript<GameManager>
 			if(SingletonScript<MotorcycleManager>.i.Player == motorcycleCrashed)
 			{				
     		    ByteStream bytestream = new ByteStream();
-        		bytestream.Serialize((int) NetworkCode.OurCrash);	
+        		bytestream.Serialize((int) PacketType.CRASH);	
         		bytestream.Serialize(crashObjCollisionLayer);
     			MultiplayerManager.SendPacket(bytestream.Bytes, true);
 			}
@@ -1250,7 +1250,7 @@ public class GameManager : SingletonScript<GameManager>
 		{
 			SingletonScript<GameCamera>.i.CameraState = CameraState.Crashing;
 		}
-		else if(this.gameState == GameState.Switch)
+		else if(this.gameState == GameState.Playing)
 		{
 			SingletonScript<GameCamera>.i.CameraState = CameraState.FollowingPlayer;
 			SingletonScript<MotorcycleManager>.i.Player.Respawn();

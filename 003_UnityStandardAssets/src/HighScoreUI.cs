@@ -50,8 +50,8 @@ public class HighScoreUI : UIScreen
         
         StartCoroutine(Animate(2f));
         
-        // Endless and fugitive modes keep separate close-call lists; entry 0 is taken as the best.
-        string lk = GameManager.i.GameType == GameType.Endless ? "CLOSE_CALLS" : "CLOSE_CALLS_FUGITIVE";
+        // Arcade and fugitive modes keep separate close-call lists; entry 0 is taken as the best.
+        string lk = GameManager.i.GameType == GameType.Arcade ? "CLOSE_CALLS" : "CLOSE_CALLS_FUGITIVE";
 
         if(LocalHighScoreManager.i.LocalScoresDict.ContainsKey(lk) && LocalHighScoreManager.i.LocalScoresDict[lk].Count >= 1)
         {

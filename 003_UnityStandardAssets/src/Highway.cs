@@ -225,6 +225,7 @@ public class Highway : MonoBehaviour {
 	public string SegmentNameForInt(int i){
 		return segmentNamesList[i%segmentNamesList.Count];
 	}
+	public int SegmentCount{get{return segmentNamesList.Count;}}
 	
 	void OnDestroy(){
 		Destroy(gameObject);

@@ -72,11 +72,11 @@ public class HighwaySegment : MonoBehaviour {
 		}
 		
 		if(overpassSign){
-			Screenx.SetVisibility( overpassSign.transform, Random.Range(0,2) == 0 );
+			Utilityx.SetVisibility( overpassSign.transform, Random.Range(0,2) == 0 );
 		}
 		
 		if(overpassLane){
-			Screenx.SetVisibility( overpassLane.transform, Random.Range(0,3) == 0 );
+			Utilityx.SetVisibility( overpassLane.transform, Random.Range(0,3) == 0 );
 		}
 	}
 

@@ -481,7 +481,7 @@ public class Motorcycle : MonoBehaviour {
         if (!alive || titleDriving) { return; } 
 
         //boost flame fix
-        if (controlScheme == MotorcycleControlScheme.SINGLE_PLAYER) {
+        if (controlScheme == MotorcycleControlScheme.BoostOnly) {
         if (isBoosting) {
             // SmoothStep with t 0.035 moves speed a small fraction toward 1.2 times MaxSpeed (276)
             // each step, so boost can push past MaxSpeed, which other speed gains respect.

@@ -17,7 +17,7 @@ public class MotorcycleInput : MonoBehaviour
         GameType gameType = SingletonScript<GameManager>.i.GameType;
         GameState gameState = SingletonScript<GameManager>.i.GameState;
 
-        if (gameType == GameType.Story || gameType == GameType.Fugitive || gameType == GameType.Levels)
+        if (gameType == GameType.Arcade || gameType == GameType.Fugitive || gameType == GameType.Levels)
         {
             // Reset every frame, so boost lasts only while the input is held and boost is
             // available.
@@ -32,8 +32,8 @@ public class MotorcycleInput : MonoBehaviour
                 {
                     int tauntNum = UnityEngine.Random.Range(0, 3);
 
-                    // The BehindAlt camera always uses taunt 1.
-                    if (SingletonScript<GameCamera>.i.CameraType == GameCamera.Type.BehindAlt)
+                    // The birdseye camera always uses taunt 1.
+                    if (SingletonScript<GameCamera>.i.CameraType == CameraType.Birdseye)
                         tauntNum = 1;
 
                     this.Taunt(tauntNum);
@@ -56,7 +56,7 @@ public class MotorcycleInput : MonoBehaviour
             {
                 int tauntNum = UnityEngine.Random.Range(0, 3);
 
-                if (SingletonScript<GameCamera>.i.CameraType == GameCamera.Type.BehindAlt)
+                if (SingletonScript<GameCamera>.i.CameraType == CameraType.Birdseye)
                     tauntNum = 1;
 
                 this.Taunt(tauntNum);
@@ -81,12 +81,12 @@ public class MotorcycleInput : MonoBehaviour
 
         this.motorcycle.Taunt(tauntNum);
 
-        // Only the local player's taunts are sent. The packet is id 11 followed by the taunt
+        // Only the local player's taunts are sent. The packet is TAUNT followed by the taunt
         // number.
         if (SingletonScript<GameManager>.i.MultiplayerGame && (SingletonScript<MotorcycleManager>.i.Player == this.motorcycle))
         {
             ByteStream b = new ByteStream();
-            b.Serialize(11);
+            b.Serialize((int)PacketType.TAUNT);
             b.Serialize(tauntNum);
             
             MultiplayerManager.SendPacket(b.Bytes, true);

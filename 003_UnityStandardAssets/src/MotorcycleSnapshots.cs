@@ -100,7 +100,7 @@ public class MotorcycleSnapshots {
 			motorcycle.Rigidbody.velocity = Vector3.Lerp(left.velocity.getVector3(), right.velocity.getVector3(), alpha);
 			motorcycle.SetSpeed(Mathf.Lerp(left.speed, right.speed, alpha));
 			// The alive flag comes from the right-hand snapshot and is not blended.
-			SingletonScript<GameManager>.i.ForceState(right.alive ? GameState.GAME : GameState.CRASHING);
+			SingletonScript<GameManager>.i.ForceState(right.alive ? GameState.Playing : GameState.Crashing);
 		} else {
 			Debug.Log("rightPlayback pos is greater then snapshots: " + snapshots.Count + " " + rightPlayback);
 		}

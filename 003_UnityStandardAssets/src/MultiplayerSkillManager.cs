@@ -1,12 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public struct PlayerMatch
-{
-    public int skillLevel;
-    public MultiplayerGameResult gameResult;
-}
-
 public class MultiplayerSkillManager : SingletonScript<MultiplayerSkillManager>
 {
     private const int maxSkillLevel = 3;

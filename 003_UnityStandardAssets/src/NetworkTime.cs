@@ -64,7 +64,7 @@ public class NetworkTime : SingletonScript<NetworkTime>
 				sentTimes[sentTimesCount] = Time();
 
 				ByteStream syncPacket = new ByteStream();
-				syncPacket.Serialize((int)MultiplayerManager.PacketType.timeRequest); // Serialize packet header;
+				syncPacket.Serialize((int)PacketType.TIME_REQUEST); // Serialize packet header;
 				syncPacket.Serialize(sentTimesCount);
 				syncPacket.Serialize(sentTimes[sentTimesCount]);
 
@@ -157,7 +157,7 @@ public class NetworkTime : SingletonScript<NetworkTime>
 
 		ByteStream packet = new ByteStream();
 		// Serialize header
-		packet.Serialize((int)MultiplayerManager.PacketType.clockSyncComplete);
+		packet.Serialize((int)PacketType.CLOCK_SYNC);
 		// Send via reliable channel
 		MultiplayerManager.SendPacket(packet.Bytes, true);
 	}
@@ -182,7 +182,7 @@ public class NetworkTime : SingletonScript<NetworkTime>
 			// Host received message, return timestamp
 			recievedTimesCount++;
 			ByteStream syncPacket = new ByteStream();
-			syncPacket.Serialize((int)MultiplayerManager.PacketType.timeRequest); // Serialize packet header;
+			syncPacket.Serialize((int)PacketType.TIME_REQUEST); // Serialize packet header;
 			syncPacket.Serialize(iteration);
 			syncPacket.Serialize(Time());
 			

@@ -20,9 +20,9 @@ public class Sign : MonoBehaviour {
 			float cameraPos = Camera.main.transform.position.z;
 			float distance = Mathf.Abs (transform.position.z - cameraPos);
 			if( distance > 410 || (cameraPos > transform.position.z) ){
-				Screenx.SetVisibility(transform, false);
+				Utilityx.SetVisibility(transform, false);
 		    }else{
-				Screenx.SetVisibility(transform, true);
+				Utilityx.SetVisibility(transform, true);
 			}
 
 			yield return new WaitForSeconds(0.3f);

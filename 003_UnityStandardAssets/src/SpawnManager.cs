@@ -161,7 +161,7 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 				if (Random.Range(0, 2) == 1) {
 					segmentPool.Add(0);
 				} else {
-					segmentPool.Add(Random.Range(0, (int)SegmentName.Count));
+					segmentPool.Add(Random.Range(0, highway.SegmentCount));
 				}
 			}
 
@@ -170,7 +170,7 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 				ByteStream stream = new ByteStream();
 				// Order matters to the receiver: packet type, then 30 car, 60 hazard, 12 roadblock
 				// and 100 segment indices, with no counts between them.
-				stream.Serialize((int)PacketType.PreSpawnObjects);
+				stream.Serialize((int)PacketType.PRE_SPAWN_OBJECTS);
 				foreach (var type in carPool) {
 					stream.Serialize(type);
 				}
@@ -294,7 +294,7 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 			}
 
 			// no cars available
-			if (carNum == -1 && GameManager.i.GameState == GameState.Running) {
+			if (carNum == -1 && GameManager.i.GameState == GameState.Playing) {
 				carNum = backCar;
 				Debugx.Log("no cars available");
 			}
@@ -449,7 +449,7 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 			}
 
 			// no cars available
-			if (carNum == -1 && GameManager.i.GameState == GameState.Running) {
+			if (carNum == -1 && GameManager.i.GameState == GameState.Playing) {
 				carNum = backCar;
 				Debugx.Log("no cars available");
 			}
@@ -653,7 +653,7 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 		// remote is true when replaying a received packet, which prevents echoing it back.
 		if (!remote) {
 			ByteStream stream = new ByteStream();
-			stream.Serialize((int)PacketType.SpawnCarAtTime);
+			stream.Serialize((int)PacketType.SPAWN_OBJECT);
 			stream.Serialize(type);
 			stream.Serialize(index);
 			stream.Serialize(laneNumber);

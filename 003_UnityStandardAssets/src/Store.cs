@@ -134,11 +134,11 @@ public class Store : SingletonScript<Store> {
 		
 		foreach (Transform t in playerIconTransforms)
 		{
-			Screenx.SetVisibility(t, !viewingBoosts);
+			Utilityx.SetVisibility(t, !viewingBoosts);
 		}
 		foreach (Transform t in boostIconTransforms)
 		{
-			Screenx.SetVisibility(t, viewingBoosts);
+			Utilityx.SetVisibility(t, viewingBoosts);
 		}
 		
 		// A locked rider is only previewed while browsing. Changing category snaps the selection
@@ -462,7 +462,7 @@ public class Store : SingletonScript<Store> {
 		screen.Hide();
 		visible = false;
 		
-		Screenx.SetVisibility(unlockCostTransform, false);
+		Utilityx.SetVisibility(unlockCostTransform, false);
 		
 	}
 	

@@ -219,7 +219,7 @@ public class TitleManager : SingletonScript<TitleManager>
 		playingIntroAnimation = true;
 		yield return new WaitForSeconds(2f);
 		
-		CameraUtilities.PanCamera(startTransform, mainTransform, 3.8f);
+		CameraUtilities.PanCamera(startTransform, mainTransform, 3.8f, false);
 		CameraUtilities.ZoomCamera(50, CameraUtilities.defaultFOV, 3.8f);
 		
 		yield return new WaitForSeconds(1f);
@@ -344,7 +344,7 @@ public class TitleManager : SingletonScript<TitleManager>
 			HideMenus();
 		}
 		
-		if(buttonType == ButtonType.ExtractAndEvade){
+		if(buttonType == ButtonType.NewGame){
 			StartCoroutine("ShowGameTypesHelper");
 		} else if(buttonType == ButtonType.Store){
 			ShowStore();
@@ -353,7 +353,7 @@ public class TitleManager : SingletonScript<TitleManager>
 		} else if(buttonType == ButtonType.Singleplayer){
 			StartSingleplayer((int)GameType.Arcade);
 		} else if(buttonType == ButtonType.PoliceOutrun){
-			StartSingleplayer((int)GameType.PoliceOutrun);
+			StartSingleplayer((int)GameType.Fugitive);
 		} else if(buttonType == ButtonType.Multiplayer){
 			ShowMultiplayer();
 		} else if(buttonType == ButtonType.Quit){
@@ -437,7 +437,7 @@ public class TitleManager : SingletonScript<TitleManager>
 	
 	private void MultiplayerGameStart(){
 		SingletonScript<ConnectingUI>.i.Hide();
-		PlayerPrefsx.SetIntSimple("GameType",(int)GameType.Multiplayer);
+		PlayerPrefsx.SetIntSimple("GameType",(int)GameType.ArcadeMultiplayer);
 		SingletonScript<VOManager>.i.Play(VOManager.Type.MenuLetsRide);
 		StartCoroutine(NewGameHelper());
 		
@@ -546,7 +546,7 @@ public class TitleManager : SingletonScript<TitleManager>
 		SingletonScript<Store>.i.Hide();
 		// The pan starts from the live camera pose, because LateUpdate may have moved it away from
 		// customizeTransform.
-		CameraUtilities.PanCamera(cameraTransform, mainTransform, 2.4f);
+		CameraUtilities.PanCamera(cameraTransform, mainTransform, 2.4f, false);
 		CameraUtilities.ZoomCamera(38.0f, CameraUtilities.defaultFOV, 2.4f);
 		if(!SingletonScript<MusicManager>.i.Muted){
 			SingletonScript<MusicManager>.i.PlayTitleMusic();

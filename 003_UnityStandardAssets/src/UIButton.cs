@@ -53,7 +53,7 @@ public class UIButton : MonoBehaviour
 	void Awake()
 	{
 		// Buttons start hidden and without colliders until Show is called.
-		Screenx.SetVisibility(transform, false);
+		Utilityx.SetVisibility(transform, false);
 		Utilityx.SetCollider(transform, false);
 		acceptsInput = true;
 		visible = false;
@@ -173,7 +173,7 @@ public class UIButton : MonoBehaviour
 		if(!visible && acceptsInput)
 			StartCoroutine("HandleInput");
 			
-		Screenx.SetVisibility(transform, true);
+		Utilityx.SetVisibility(transform, true);
 		Utilityx.SetCollider(transform, true);
 		visible = true;
 		gameObject.BroadcastMessage("ShowButton", SendMessageOptions.DontRequireReceiver);
@@ -182,7 +182,7 @@ public class UIButton : MonoBehaviour
 	public virtual void Hide(bool immediately = true)
 	{
 		StopAllCoroutines();
-		Screenx.SetVisibility(transform, false);
+		Utilityx.SetVisibility(transform, false);
         Utilityx.SetCollider(transform, false);
         visible = false;
 		gameObject.BroadcastMessage("HideButton", SendMessageOptions.DontRequireReceiver);

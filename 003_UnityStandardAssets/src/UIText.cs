@@ -1,3 +1,4 @@
+global using CCText = UIText; // the UI scripts call this text component CCText
 using UnityEngine;
 
 /// <summary>

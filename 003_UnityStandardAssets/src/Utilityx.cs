@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System;
 using System.Globalization;
 
-public class Utilityx : MonoBehaviour
+public static class Utilityx
 {
 	public static bool FirstLaunchOfTheDay()
 	{
@@ -35,7 +35,7 @@ public class Utilityx : MonoBehaviour
 		foreach(Transform child in trans) SetLayer(child, layer);
 	}
 	
-	public static void SetColor(Transform trans, Color color)
+	public static void SetColor(this Transform trans, Color color)
 	{
 		if(trans.GetComponent<Renderer>())
 			trans.GetComponent<Renderer>().material.color = color;
@@ -159,16 +159,16 @@ public class Utilityx : MonoBehaviour
         return transforms.ToArray();
 	}
 	
-	public static T ReplaceComponent<T>(GameObject g) where T : Component
+	public static T ReplaceComponent<T>(this GameObject g) where T : Component
 	{
 		T component = g.GetComponent<T>();
 		// Destroy is delayed until the end of the frame, so the old and new component exist
 		// together until then.
-		Destroy(component);
+		UnityEngine.Object.Destroy(component);
 		return g.AddComponent<T>();
 	}
     
-    public static int ActiveChildCount(Transform t)
+    public static int ActiveChildCount(this Transform t)
     {
             int activeCount = 0;
             foreach(Transform child in t)
@@ -193,7 +193,7 @@ public class Utilityx : MonoBehaviour
 		return "Android";
 	}
 
-    public static string RemoveClone(string s)
+    public static string RemoveClone(this string s)
     {
         // Removes the last 7 characters, the length of "(Clone)", assuming the suffix ends the
         // name.

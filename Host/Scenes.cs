@@ -1,0 +1,21 @@
+// The game's Unity scenes, built in code: each holds the named objects, tags, layers, components and
+// inspector values that its scripts find or are handed, with blank placeholders for art and sound.
+using System;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		/// <summary>The scene table, in build order: Warning is the game's first scene.</summary>
+		public static void Register()
+		{
+			Runtime.RegisterScene("Warning", () => { });
+			Runtime.RegisterScene("WhatsNew", () => { });
+			Runtime.RegisterScene("Intro", () => { });
+			Runtime.RegisterScene("Title", () => { });
+			Runtime.RegisterScene("Game", () => { });
+		}
+	}
+}

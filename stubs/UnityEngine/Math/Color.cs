@@ -1,0 +1,73 @@
+// Stand-in for UnityEngine's Color and Color32: RGBA colours (float 0..1 and byte 0..255) with Unity's operators and conversions.
+using System;
+using System.Globalization;
+
+namespace UnityEngine;
+
+[Serializable]
+public struct Color : IEquatable<Color>
+{
+	public float r, g, b, a;
+
+	public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+	public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+	public float this[int index]
+	{
+		get => index switch { 0 => r, 1 => g, 2 => b, 3 => a, _ => throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!") };
+		set { switch (index) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!"); } }
+	}
+
+	public static Color white => new Color(1f, 1f, 1f, 1f);
+	public static Color black => new Color(0f, 0f, 0f, 1f);
+	public static Color red => new Color(1f, 0f, 0f, 1f);
+	public static Color green => new Color(0f, 1f, 0f, 1f);
+	public static Color blue => new Color(0f, 0f, 1f, 1f);
+	public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
+	public static Color cyan => new Color(0f, 1f, 1f, 1f);
+	public static Color magenta => new Color(1f, 0f, 1f, 1f);
+	public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
+	public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
+	public static Color clear => new Color(0f, 0f, 0f, 0f);
+
+	public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
+	public float maxColorComponent => Math.Max(Math.Max(r, g), b);
+
+	public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+	public static Color LerpUnclamped(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+
+	public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
+	public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
+	public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
+	public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
+	public static Color operator *(float d, Color a) => a * d;
+	public static Color operator /(Color a, float d) => new Color(a.r / d, a.g / d, a.b / d, a.a / d);
+	public static bool operator ==(Color a, Color b) => (Vector4)a == (Vector4)b;
+	public static bool operator !=(Color a, Color b) => !(a == b);
+	public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
+	public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
+
+	public bool Equals(Color other) => r == other.r && g == other.g && b == other.b && a == other.a;
+	public override bool Equals(object other) => other is Color c && Equals(c);
+	public override int GetHashCode() => ((Vector4)this).GetHashCode();
+	public override string ToString() => ToString("F3");
+	public string ToString(string format) => string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", Mathf.Format(r, format), Mathf.Format(g, format), Mathf.Format(b, format), Mathf.Format(a, format));
+}
+
+[Serializable]
+public struct Color32
+{
+	public byte r, g, b, a;
+
+	public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+	public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+	public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+	static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
+
+	public static Color32 Lerp(Color32 a, Color32 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+	public static Color32 LerpUnclamped(Color32 a, Color32 b, float t) => new Color32(
+		(byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
+
+	public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
+}
