@@ -11,11 +11,12 @@ namespace Host
 		/// <summary>The scene table, in build order: Warning is the game's first scene.</summary>
 		public static void Register()
 		{
-			Runtime.RegisterScene("Warning", () => { });
-			Runtime.RegisterScene("WhatsNew", () => { });
-			Runtime.RegisterScene("Intro", () => { });
+			Runtime.RegisterScene("Warning", Warning);
+			Runtime.RegisterScene("WhatsNew", WhatsNew);
+			Runtime.RegisterScene("Intro", Intro);
 			Runtime.RegisterScene("Title", () => { });
 			Runtime.RegisterScene("Game", () => { });
+			Runtime.RegisterScene("Workshop", Workshop);
 		}
 	}
 }

@@ -41,6 +41,9 @@ namespace UnityEngine.StandIn
 		/// <summary>Clears every object, scene request, resource, timer and input: a fresh engine.</summary>
 		public static void Reset()
 		{
+			// The old engine's scene objects are gone: they test null, so no singleton finds them again.
+			foreach (var g in objects)
+				if (!g.transform.root.gameObject.isAsset) { foreach (var c in g.components) c.destroyed = true; g.destroyed = true; }
 			objects = new List<GameObject>();
 			destroyQueue = new List<Object>();
 			destroyLater = new List<KeyValuePair<float, Object>>();
@@ -285,7 +288,7 @@ namespace UnityEngine.StandIn
 			if (o is GameObject g)
 			{
 				foreach (var child in g.transform.children.ToArray()) DestroyNow(child.gameObject);
-				foreach (var c in g.components.ToArray().Reverse()) DestroyNow(c);
+				foreach (var c in g.components.ToArray().Reverse()) if (c is Transform) c.destroyed = true; else DestroyNow(c);
 				g.destroyed = true;
 				if (g.transform.parentRef != null) g.transform.parentRef.children.Remove(g.transform);
 			}

@@ -39,8 +39,14 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) { return Runtime.LoadResource(path); }
-		public static T Load<T>(string path) where T : Object { return Runtime.LoadResource(path) as T; }
-		public static Object Load(string path, Type type) { var o = Runtime.LoadResource(path); return o != null && type.IsInstanceOfType(o) ? o : null; }
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		public static Object Load(string path, Type type)
+		{
+			var o = Runtime.LoadResource(path);
+			// A component type asks for that component on the prefab, as Unity gives it.
+			if (o is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);
+			return o != null && type.IsInstanceOfType(o) ? o : null;
+		}
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			string prefix = path.TrimEnd('/') + "/";
