@@ -156,7 +156,8 @@ namespace Host
 		{
 			if (bikes.TryGetValue(id, out Motorcycle cached)) return cached;
 			GameObject g = Runtime.Prefab("Motorcycle " + id);
-			Build.Add<Rigidbody>(g);
+			// Motorcycle sets velocity to speed * deltaTime * mass: 30 makes speed 115 about 69 units a second.
+			Build.Add<Rigidbody>(g, r => { r.mass = 30f; r.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation; });
 			Build.Add<AudioSource>(g, s => { s.loop = true; s.playOnAwake = false; });
 			GameObject mesh = Build.Obj("Mesh", g.transform);
 			Build.Anim(mesh, 1f, "drive-loop", "drive-act-1", "drive-act-2", "whellie", "drive-left", "drive-right");
@@ -164,11 +165,12 @@ namespace Host
 			Build.Renderer(bike);
 			Build.Renderer(rider);
 			GameObject views = Build.Obj("Views", g.transform);
+			views.transform.localRotation = Quaternion.Euler(0f, 180f, 0f); // the bike drives along -forward; the views look ahead
 			GameObject crashColliders = Build.Obj("Crash Colliders", g.transform);
-			Build.Box(Build.Obj("Body", crashColliders.transform), new Vector3(0.6f, 1.5f, 2f));
-			Build.Box(Build.Obj("Crash Collider", g.transform), new Vector3(0.6f, 1.5f, 2f));
-			GameObject score = Build.Obj("Score Collider", g.transform);
-			Build.Box(score, new Vector3(6f, 2f, 2f), true);
+			Build.Box(Build.Obj("Body", crashColliders.transform, 9), new Vector3(0.6f, 1.5f, 2f)).center = new Vector3(0f, 0.8f, 0f);
+			Build.Box(Build.Obj("Crash Collider", g.transform, 9), new Vector3(0.6f, 1.5f, 2f)).center = new Vector3(0f, 0.8f, 0f);
+			GameObject score = Build.Obj("Score Collider", g.transform, 11); // Scorable counts a pass when layer 11 leaves
+			Build.Box(score, new Vector3(6f, 2f, 2f), true).center = new Vector3(0f, 1f, 0f);
 			GameObject lights = Build.Obj("Rear Lights", g.transform, new Vector3(0f, 0.6f, 1f));
 			Build.Renderer(Build.Obj("Rear Light", lights.transform));
 			GameObject headlight = Build.Obj("Headlight", g.transform, new Vector3(0f, 0.8f, -1f));
@@ -182,12 +184,13 @@ namespace Host
 				c.riderMesh = rider;
 				c.bikeMesh = bike;
 				c.shadowRenderer = Build.Renderer(Build.Obj("Shadow", g.transform));
-				c.firstPersonViewTransform = Build.Obj("First Person View", views.transform, new Vector3(0f, 1.4f, -0.3f)).transform;
-				c.thirdPersonViewTransform = Build.Obj("Third Person View", views.transform, new Vector3(0f, 2.5f, 6f)).transform;
+				c.firstPersonViewTransform = Build.Obj("First Person View", views.transform, new Vector3(0f, 1.4f, 0.3f)).transform;
+				c.thirdPersonViewTransform = Build.Obj("Third Person View", views.transform, new Vector3(0f, 2.5f, -6f)).transform;
 				c.frontTireTransform = Build.Obj("Front Tire", bike.transform, new Vector3(0f, 0.3f, -0.8f)).transform;
 				c.rearTireTransform = Build.Obj("Rear Tire", bike.transform, new Vector3(0f, 0.3f, 0.8f)).transform;
 				c.headlightTransform = headlight.transform;
 				c.crashCollidersGO = crashColliders;
+				c.crashParticlesPrefab = CrashParticlesPrefab();
 				c.scoreCollider = score.AddComponent<ScoreCollider>();
 				c.floatingTextTrans = Build.Obj("Floating Text", g.transform, new Vector3(0f, 2.5f, 0f)).transform;
 				c.rearLight = lights.AddComponent<RearLights>();
@@ -197,6 +200,16 @@ namespace Host
 				c.engineRevCrumb = Crumb("Engine Rev");
 			});
 			return bikes[id] = m;
+		}
+
+		/// <summary>The crash's burst of particles, gone when its clip ends (AutoDestroy).</summary>
+		static GameObject CrashParticlesPrefab()
+		{
+			GameObject g = Runtime.Prefab("Crash Particles");
+			g.AddComponent<ParticleEmitter>();
+			Build.Anim(g, 2f, "Burst").clip = g.GetComponent<Animation>()["Burst"].clip;
+			g.AddComponent<AutoDestroy>();
+			return g;
 		}
 
 		/// <summary>Rider ID's crash ragdoll: a kinematic root body with the fall animation, the body

@@ -27,13 +27,35 @@ namespace Host
 
 		public void Stop() { PlayerPrefs.Save(); }
 
-		public void Frame() { Runtime.Step(Runtime.FrameTime); }
+		readonly System.Diagnostics.Stopwatch wall = System.Diagnostics.Stopwatch.StartNew();
+		double lastFrame;
+
+		/// <summary>
+		/// Frames keep pace with the wall clock while an online room is open (the other copy runs in
+		/// real time too) or when HOST_REALTIME=1; otherwise they run as fast as they can.
+		/// </summary>
+		public bool Paced { get { return Environment.GetEnvironmentVariable("HOST_REALTIME") == "1" || Prime31.GPGMultiplayer.CurrentRoom != null; } }
+
+		/// <summary>Runs one frame and gives the seconds of device time it took.</summary>
+		public float Frame()
+		{
+			float dt = Runtime.FrameTime;
+			if (Paced)
+			{
+				double wait = lastFrame + dt - wall.Elapsed.TotalSeconds;
+				if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));
+				dt = (float)Math.Min(0.25, wall.Elapsed.TotalSeconds - lastFrame);
+			}
+			lastFrame = wall.Elapsed.TotalSeconds;
+			Runtime.Step(dt);
+			return dt;
+		}
 
 		/// <summary>Runs S seconds of the device's time, frame by frame.</summary>
 		public void Wait(float seconds)
 		{
-			int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / Runtime.FrameTime));
-			for (int i = 0; i < frames && !Quit; i++) Frame();
+			float done = 0f;
+			do done += Frame(); while (done < seconds - Runtime.FrameTime * 0.5f && !Quit);
 		}
 
 		public void Touch(float x, float y) { HostInput.SetFinger(new Vector2(x, y)); }

@@ -14,8 +14,8 @@ namespace Host
 			Runtime.RegisterScene("Warning", Warning);
 			Runtime.RegisterScene("WhatsNew", WhatsNew);
 			Runtime.RegisterScene("Intro", Intro);
-			Runtime.RegisterScene("Title", () => { });
-			Runtime.RegisterScene("Game", () => { });
+			Runtime.RegisterScene("Title", BuildTitle);
+			Runtime.RegisterScene("Game", Game);
 			Runtime.RegisterScene("Workshop", Workshop);
 		}
 	}

@@ -279,6 +279,8 @@ public class TitleManager : SingletonScript<TitleManager>
 		SingletonScript<AudioManager>.i.PlayClip(SingletonScript<UIManager>.i.titleWidgetsShowClip, 1, 1);
 		FacebookButtonUI.i.Show();
 		MuteButtonUI.i.Show();
+		MoreGamesButtonUI.i.Show();
+		UIButton.Show("Settings Button");
 		GasCapsUI.i.Show();
 	}
 	
@@ -392,6 +394,8 @@ public class TitleManager : SingletonScript<TitleManager>
 		}
 		FacebookButtonUI.i.Hide(true);
 		MuteButtonUI.i.Hide(true);
+		MoreGamesButtonUI.i.Hide(true);
+		UIButton.Hide("Settings Button");
 	}
 	
 	private IEnumerator TrickHelper(){
@@ -491,6 +495,8 @@ public class TitleManager : SingletonScript<TitleManager>
 		SingletonScript<AudioManager>.i.PlayClip(SingletonScript<UIManager>.i.titleWidgetsShowClip, 1, 1);
 		FacebookButtonUI.i.Show();
 		MuteButtonUI.i.Show();
+		MoreGamesButtonUI.i.Show();
+		UIButton.Show("Settings Button");
 		GasCapsUI.i.Show();
 	}
 	

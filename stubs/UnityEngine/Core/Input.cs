@@ -61,6 +61,7 @@ namespace UnityEngine
 			if (names.TryGetValue(name, out var k)) return k;
 			if (name.Length == 1 && name[0] >= 'a' && name[0] <= 'z') return KeyCode.A + (name[0] - 'a');
 			if (name.Length == 1 && name[0] >= '0' && name[0] <= '9') return KeyCode.Alpha0 + (name[0] - '0');
+			if (name.StartsWith("joystick button ") && int.TryParse(name.Substring(16), out int b) && b >= 0 && b < 20) return KeyCode.JoystickButton0 + b;
 			throw new ArgumentException("Input Key named: " + name + " is unknown");
 		}
 

@@ -135,6 +135,7 @@ namespace UnityEngine.StandIn
 			{
 				fixedAccumulator -= fixedDt;
 				steps++;
+				if (steps > 1) RunStarts(); // as Unity's delayed startup at each fixed step: objects woken by the last step start first
 				Time.inFixed = true;
 				Time.AdvanceFixed(fixedDt);
 				foreach (var mb in Behaviours()) if (mb.started) CallMagic(mb, "FixedUpdate");

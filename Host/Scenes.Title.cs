@@ -1,0 +1,227 @@
+// The Title scene: TitleManager's camera intro, the 3D main, game-type and online menus (MenuText on
+// layer 29 under Camera.main), the title widgets on the UI camera (back, mute, Facebook, gas caps,
+// settings, more games), the highway picker, the settings and more-games dialog prefabs, the title
+// truck, and the managers Title's start and menu reach. The store is only what Title's start reads.
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		/// <summary>TitleManager hit-tests its menu on this layer only.</summary>
+		public const int MenuLayer = 29;
+
+		public static void BuildTitle()
+		{
+			Common.Managers();
+			Common.CharacterManager(null);
+			Common.VOManager(null);
+			Common.MusicManager(null);
+			Common.MotorcycleManager(null);
+			Transform m = Build.Obj("Managers").transform;
+			Build.Add<UIManager>(Build.Obj("UIManager", m), u =>
+			{
+				u.clickClip = Build.Clip("Click"); u.altClickClip = Build.Clip("Alt Click"); u.backClip = Build.Clip("Back");
+				u.dialogShowClip = Build.Clip("Dialog Show"); u.dialogCancelClip = Build.Clip("Dialog Cancel");
+				u.titleWidgetsShowClip = Build.Clip("Title Widgets"); u.storeShowClip = Build.Clip("Store Show"); u.gasCapsClickClip = Build.Clip("Gas Caps Click");
+			});
+			foreach (var t in new[] { typeof(BoostManager), typeof(LevelManager), typeof(MultiplayerManager), typeof(MultiplayerSkillManager), typeof(NetworkTime),
+				typeof(MissionManager), typeof(SocialManager), typeof(HighwayManager) })
+				Build.Obj(t.Name, m).AddComponent(t);
+			Build.Add<PushRewardManager>(Build.Obj("PushRewardManager", m), p => { p.notifications = new PushRewardManager.Notification[0]; p.giveRewardCrumb = Common.Crumb("Give Reward"); });
+			GameObject ads = Build.Obj("AdManager", m);
+			Build.Add<SupersonicEvents>(ads);
+			Build.Add<AdManager>(ads);
+			Build.Add<DialogManager>(Build.Obj("DialogManager", m), d => d.slideInCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
+			Build.Add<Backgrounds>(Build.Obj("Backgrounds"), b => b.highwayBackgrounds = new HighwayBackground[0]);
+			Build.Add<SpawnManager>(Build.Obj("SpawnManager"));
+			foreach (int id in new[] { 1000, 1001 }) TitleParts.Highway(id);
+
+			// The cameras: the main camera under the rig the pans move, and the UI camera for the widgets.
+			GameObject rig = Build.Obj("Camera Rig");
+			Camera main = Common.MainCamera(Vector3.zero);
+			main.transform.SetParent(rig.transform, false);
+			main.cullingMask = ~(1 << GameScene.UILayer);
+			GameObject mc = main.gameObject;
+			BoxCollider blocker = Build.Box(Build.Obj("Input Blocker", mc.transform, new Vector3(0f, 0f, 1f), MenuLayer), new Vector3(4f, 3f, 0.1f));
+			blocker.enabled = false;
+			Build.Add<CameraShake>(mc);
+			CameraSway sway = Build.Add<CameraSway>(mc);
+			Build.Add<CameraUtilities>(mc, c => c.cameraTransform = rig.transform);
+			Build.Add<GameCamera>(mc, g => g.inputBlocker = blocker);
+			GameObject ui = Build.Obj("UI Camera", null, GameScene.UILayer, "UICamera");
+			ui.transform.position = new Vector3(0f, 500f, 0f);
+			Build.Add<Camera>(ui, c => { c.orthographic = true; c.orthographicSize = 1f; c.depth = 1f; c.cullingMask = 1 << GameScene.UILayer; c.clearFlags = CameraClearFlags.Depth; });
+			Transform u2 = ui.transform;
+
+			// The poses: the intro starts high over the road and pans to the menu pose (the Alt one).
+			Transform Pose(string name, Vector3 position, Vector3 lookAt)
+			{
+				Transform t = Build.Obj(name, null, position).transform;
+				t.rotation = Quaternion.LookRotation(lookAt - position);
+				return t;
+			}
+			Transform bikeSpot = Build.Obj("Motorcycle Position", null, new Vector3(0f, GameScene.RoadHeight, 0f)).transform;
+			bikeSpot.rotation = Quaternion.Euler(0f, 180f, 0f);
+			Transform menuPose = Pose("Main Alt", new Vector3(1.5f, -3.2f, 9f), new Vector3(0f, -4.5f, 0f));
+
+			GameObject tm = Build.Obj("TitleManager");
+			MenuText[] Menu(float x, params (string name, ButtonType type)[] items)
+			{
+				return items.Select((it, i) =>
+				{
+					GameObject g = Build.Obj(it.name, null, MenuLayer);
+					g.transform.position = menuPose.TransformPoint(new Vector3(x, 1f - i * 0.5f, 5f));
+					g.transform.rotation = menuPose.rotation;
+					g.AddComponent<TextMesh>().text = it.name.ToUpperInvariant();
+					Build.Renderer(g);
+					Build.Box(g, new Vector3(1.2f, 0.35f, 0.1f));
+					return Build.Add<MenuText>(g, t => t.buttonType = it.type);
+				}).ToArray();
+			}
+			Build.Add<TitleManager>(tm, t =>
+			{
+				t.cameraTransform = rig.transform;
+				t.cameraSway = sway;
+				t.startTransform = Pose("Start", new Vector3(0f, 25f, 45f), new Vector3(0f, -5f, 0f));
+				t.mainTransform = Pose("Main", new Vector3(0f, -2.5f, 10f), new Vector3(0f, -4.5f, 0f));
+				t.mainTransformAlt = menuPose;
+				t.skyTransform = Pose("Sky", new Vector3(0f, 40f, 20f), new Vector3(0f, 40f, 0f));
+				t.customizeTransform = Pose("Customize", new Vector3(2.5f, -3.8f, 3.5f), new Vector3(0f, -4.4f, 0f));
+				t.motorcycleTransform = bikeSpot;
+				t.titleTruck = TitleParts.Truck();
+				t.settingsDialog = TitleParts.Dialog<Dialog>("Settings Dialog", "Done Button");
+				t.moreGamesDialogPrefab = TitleParts.Dialog<MoreGamesDialog>("More Games Dialog", "Button 1", "Button 2", "Button Rate Us", "Button Tweet Us", "Cancel Button");
+				t.mainMenuButtons = Menu(-1.6f, ("New Game", ButtonType.NewGame), ("Store", ButtonType.Store), ("Online", ButtonType.Multiplayer),
+					("Leaderboards", ButtonType.LocalScores), ("Quit", ButtonType.Quit));
+				t.gameMenuButtons = Menu(1.6f, ("Arcade", ButtonType.Singleplayer), ("Police Outrun", ButtonType.PoliceOutrun));
+				t.multiplayerButtons = Menu(1.6f, ("Find Match", ButtonType.FindMatch), ("Play Friend", ButtonType.PlayFriend));
+				t.showCrumb = Common.Crumb("Menu Show");
+				t.wooshCrumb = Common.Crumb("Woosh");
+				t.hornCrumb = Common.Crumb("Horn");
+			});
+
+			// The title widgets on the UI camera; their presses go to TitleManager's handlers.
+			TitleParts.Button<BackButton>("Back Button", u2, new Vector3(-1.5f, 0.8f, 3f), tm, "BackButtonPressed");
+			TitleParts.Button<MuteButtonUI>("Mute Button", u2, new Vector3(1.5f, 0.8f, 3f), tm, "MuteButtonPressed").textureAlt = Build.Tex("Muted");
+			TitleParts.Button<FacebookButtonUI>("Facebook Button", u2, new Vector3(1.5f, 0.55f, 3f), tm, "FacebookButtonPressed");
+			TitleParts.Button<UIButton>("Settings Button", u2, new Vector3(1.5f, 0.3f, 3f), tm, "SettingsPressed");
+			TitleParts.Button<MoreGamesButtonUI>("More Games Button", u2, new Vector3(1.5f, 0.05f, 3f), tm, "BAGButtonPressed");
+			GasCapsUI caps = TitleParts.Button<GasCapsUI>("Gas Caps", u2, new Vector3(-1.4f, -0.8f, 3f), tm, "BoostPressed");
+			caps.countText = TitleParts.Text("Count", caps.transform, new Vector3(0.3f, 0f, 0f));
+			caps.shimmer = Build.Add<Shimmer>(TitleParts.Quad("Shimmer", caps.transform, Vector3.zero, Vector3.one).gameObject);
+			GameObject connecting = Build.Obj("Connecting UI", u2, new Vector3(0f, 0f, 2.5f));
+			Build.Add<ConnectingUI>(connecting, c => { c.background = TitleParts.Quad("Background", connecting.transform, Vector3.zero, new Vector3(2f, 0.4f, 1f)); c.text = TitleParts.Text("Text", connecting.transform, Vector3.zero); });
+
+			// The highway picker: icon N picks highway 1000 + N - 1 (SelectHighwayScreen reads the digit).
+			GameObject picker = Build.Obj("Select Highway Screen", u2, new Vector3(0f, -0.55f, 3f));
+			Transform icons = Build.Obj("Icons", picker.transform).transform;
+			Build.Add<SelectHighwayScreen>(picker, s =>
+			{
+				s.iconTransforms = Enumerable.Range(1, 2).Select(i =>
+				{
+					UIButton icon = TitleParts.Button<UIButton>("Highway" + i, icons, new Vector3(i * 0.5f - 0.75f, 0f, 0f), picker, "IconPressed");
+					TitleParts.Quad("Lock", icon.transform, new Vector3(0f, 0f, -0.01f), Vector3.one * 0.5f);
+					return icon.transform;
+				}).ToArray();
+				s.checkmarkTransform = TitleParts.Quad("Checkmark", picker.transform, new Vector3(0.1f, -0.1f, -0.02f), Vector3.one * 0.1f).transform;
+				s.textMesh = TitleParts.Text("Highway Name", picker.transform, new Vector3(0f, 0.2f, 0f));
+			});
+
+			// The store, as far as Title's start and idle loop read it (its screen is another job).
+			GameObject store = Build.Obj("Store", u2, new Vector3(0f, 0f, 4f));
+			Build.Add<UIScreen>(store);
+			Build.Add<Store>(store, s =>
+			{
+				s.checkmarkTransform = TitleParts.Quad("Checkmark", store.transform, Vector3.zero, Vector3.one * 0.1f).transform;
+				s.gasCapsText = Build.Add<UICountingText>(store, c => c.text = TitleParts.Text("Gas Caps", store.transform, Vector3.zero));
+				s.boostTanksText = Build.Add<UICountingText>(store, c => c.text = TitleParts.Text("Boost Tanks", store.transform, Vector3.zero));
+				s.buyCrumb = Common.Crumb("Buy");
+				s.unlockCrumb = Common.Crumb("Unlock");
+			});
+		}
+
+		/// <summary>The Title scene's pieces.</summary>
+		static class TitleParts
+		{
+			public static MeshRenderer Quad(string name, Transform parent, Vector3 localPosition, Vector3 scale)
+			{
+				GameObject g = Build.Obj(name, parent, localPosition);
+				g.transform.localScale = scale;
+				return Build.Renderer(g);
+			}
+
+			public static UIText Text(string name, Transform parent, Vector3 localPosition)
+			{
+				GameObject g = Build.Obj(name, parent, localPosition);
+				g.AddComponent<TextMesh>();
+				Build.Renderer(g);
+				return g.AddComponent<UIText>();
+			}
+
+			/// <summary>A UI button of type T that sends MESSAGE to TARGET when tapped, its collider on its layer.</summary>
+			public static T Button<T>(string name, Transform parent, Vector3 localPosition, GameObject target, string message) where T : UIButton
+			{
+				MeshRenderer r = Quad(name, parent, localPosition, new Vector3(0.4f, 0.2f, 1f));
+				Build.Box(r.gameObject, new Vector3(1f, 1f, 0.1f));
+				return Build.Add<T>(r.gameObject, b =>
+				{
+					b.textures = new[] { Build.Tex(name) }; b.colors = new Color[0];
+					b.target = target; b.messageName = message; b.buttonCrumb = Common.Crumb(name + " Click");
+				});
+			}
+
+			/// <summary>A dialog prefab of type T, in front of the UI camera, with a DialogButton per name.</summary>
+			public static T Dialog<T>(string name, params string[] buttons) where T : Dialog
+			{
+				GameObject g = Build.Prefab(name);
+				g.layer = GameScene.UILayer;
+				g.transform.position = new Vector3(0f, 500f, 2f);
+				Quad("Background", g.transform, new Vector3(0f, 0f, 0.05f), new Vector3(2.4f, 1.6f, 1f));
+				for (int i = 0; i < buttons.Length; i++)
+					Button<DialogButton>(buttons[i], g.transform, new Vector3((i % 2) * 0.6f - 0.3f, 0.4f - (i / 2) * 0.35f, 0f), null, null);
+				return Build.Add<T>(g, d => { d.titleText = Text("Title", g.transform, new Vector3(0f, 0.65f, 0f)); d.bodyText = Text("Body", g.transform, Vector3.zero); d.buttonText = new UIText[0]; });
+			}
+
+			/// <summary>The truck beside the title bike: wheels (TitleTire bumps when tapped), lights and body.</summary>
+			public static TitleTruck Truck()
+			{
+				GameObject g = Build.Obj("Title Truck", null, new Vector3(-3f, GameScene.RoadHeight, 12f));
+				g.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+				Transform t = g.transform;
+				Transform[] wheels = new[] { -1f, 1f }.SelectMany(x => new[] { -2f, 2f }.Select(z =>
+				{
+					MeshRenderer w = Quad("Wheel", t, new Vector3(x, 0.5f, z), Vector3.one);
+					Build.Box(w.gameObject, Vector3.one);
+					Build.Add<TitleTire>(w.gameObject, tire => tire.bumpCrumb = Common.Crumb("Tire Bump"));
+					return w.transform;
+				})).ToArray();
+				return Build.Add<TitleTruck>(g, k =>
+				{
+					k.wheelTransforms = wheels;
+					k.rearLights = new Renderer[] { Quad("Rear Light", t, new Vector3(0f, 1f, 3f), Vector3.one * 0.3f) };
+					k.signalLights = new Renderer[] { Quad("Signal Light", t, new Vector3(1f, 1f, 3f), Vector3.one * 0.2f) };
+					k.headLights = new[] { Quad("Headlight", t, new Vector3(0f, 1f, -3f), Vector3.one * 0.3f).transform };
+					k.bodyRenderer = Quad("Body", t, new Vector3(0f, 1.5f, 0f), new Vector3(2.4f, 2.5f, 6f));
+				});
+			}
+
+			/// <summary>Highway ID in Resources: one Straight segment (Highway pools four) with its road and colliders.</summary>
+			public static Highway Highway(int id)
+			{
+				GameObject g = Build.Prefab("Highway (" + id + ")", "Highways/Highway (" + id + ")");
+				Transform segments = Build.Obj("Segments", g.transform).transform;
+				GameObject seg = Build.Obj("Straight", segments);
+				Quad("Road", seg.transform, new Vector3(0f, 0f, -250f), new Vector3(28f, 0.01f, 500f)).gameObject.tag = "Road";
+				Build.Box(Build.Obj("Ground", Build.Obj("Colliders", seg.transform).transform), new Vector3(60f, 1f, 500f));
+				Build.Add<HighwaySegment>(seg, s =>
+				{
+					s.end = Build.Obj("End", seg.transform, new Vector3(0f, 0f, -500f)).transform;
+					s.spawner = Build.Add<Spawner>(Build.Obj("Spawner", seg.transform));
+				});
+				return Build.Add<Highway>(g, h => { h.id = id; h.displayName = "Highway " + id; h.segmentsTransform = segments; });
+			}
+		}
+	}
+}
