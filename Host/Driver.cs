@@ -77,7 +77,8 @@ namespace Host
 			Touch(screen.x, screen.y);
 			Frame();
 			Release();
-			Frame();
+			Frame(); // the finger lifts: the touch still shows, ended
+			Frame(); // and is gone, where a button acts on release
 		}
 
 		public void Key(string name, float seconds)

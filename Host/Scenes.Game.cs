@@ -42,7 +42,7 @@ namespace Host
 			Build.Add<CameraSway>(main.gameObject);
 			var ui = Build.Obj("UI Camera", null, UILayer, "UICamera");
 			ui.transform.position = UIOrigin;
-			Camera uiCamera = Build.Add<Camera>(ui, c => { c.orthographic = true; c.orthographicSize = 1f; c.depth = 1f; c.cullingMask = 1 << UILayer; c.clearFlags = CameraClearFlags.Depth; });
+			Build.Add<Camera>(ui, c => { c.orthographic = true; c.orthographicSize = 1f; c.depth = 1f; c.cullingMask = 1 << UILayer; c.clearFlags = CameraClearFlags.Depth; });
 			Transform u = ui.transform;
 			var blocker = Build.Box(Build.Obj("Input Blocker", u, new Vector3(0f, 0f, 6f)), new Vector3(4f, 2f, 0.1f));
 			blocker.enabled = false;
@@ -94,7 +94,7 @@ namespace Host
 				s.roadBlockPrefabs = new[] { RoadBlockPrefab() };
 				s.roadblockClips = Build.Clips("Roadblock Warning", 2);
 			});
-			foreach (int id in new[] { 1000, 1001 }) HighwayPrefab(id);
+			foreach (int id in new[] { 1000, 1001, 1002 }) HighwayPrefab(id); // the ones Title can select
 			Build.Add<HighwayManager>(Build.Obj("HighwayManager", managers));
 
 			GameUI(u, gm);
@@ -425,7 +425,6 @@ namespace Host
 			{
 				h.id = id;
 				h.displayName = "Highway " + id;
-				h.cost = id == 1001 ? 0 : 1000;
 				h.segmentsTransform = segments;
 				h.fogColor = new Color(0.7f, 0.8f, 0.9f, 1f);
 			});

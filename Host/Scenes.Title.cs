@@ -1,7 +1,8 @@
 // The Title scene: TitleManager's camera intro, the 3D main, game-type and online menus (MenuText on
 // layer 29 under Camera.main), the title widgets on the UI camera (back, mute, Facebook, gas caps,
-// settings, more games), the highway picker, the settings and more-games dialog prefabs, the title
-// truck, and the managers Title's start and menu reach. The store is only what Title's start reads.
+// settings, more games), the highway picker (highway 1002 locked), the settings, more-games and
+// two-button dialog prefabs, the title truck, the store screen with its gas-cap packs dialog, and the
+// managers Title's start, menu and store reach (PackManager's packs go through the billing stand-in).
 using System.Linq;
 using UnityEngine;
 
@@ -33,10 +34,14 @@ namespace Host
 			GameObject ads = Build.Obj("AdManager", m);
 			Build.Add<SupersonicEvents>(ads);
 			Build.Add<AdManager>(ads);
-			Build.Add<DialogManager>(Build.Obj("DialogManager", m), d => d.slideInCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
+			Build.Add<DialogManager>(Build.Obj("DialogManager", m), d =>
+			{
+				d.slideInCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
+				d.twoButtonDialogPrefab = TitleParts.Dialog<Dialog>("Two Button Dialog", "Button 1", "Cancel Button");
+			});
 			Build.Add<Backgrounds>(Build.Obj("Backgrounds"), b => b.highwayBackgrounds = new HighwayBackground[0]);
 			Build.Add<SpawnManager>(Build.Obj("SpawnManager"));
-			foreach (int id in new[] { 1000, 1001 }) TitleParts.Highway(id);
+			foreach (int id in new[] { 1000, 1001, 1002 }) TitleParts.Highway(id); // 1002 is locked until bought
 
 			// The cameras: the main camera under the rig the pans move, and the UI camera for the widgets.
 			GameObject rig = Build.Obj("Camera Rig");
@@ -119,9 +124,9 @@ namespace Host
 			Transform icons = Build.Obj("Icons", picker.transform).transform;
 			Build.Add<SelectHighwayScreen>(picker, s =>
 			{
-				s.iconTransforms = Enumerable.Range(1, 2).Select(i =>
+				s.iconTransforms = Enumerable.Range(1, 3).Select(i =>
 				{
-					UIButton icon = TitleParts.Button<UIButton>("Highway" + i, icons, new Vector3(i * 0.5f - 0.75f, 0f, 0f), picker, "IconPressed");
+					UIButton icon = TitleParts.Button<UIButton>("Highway" + i, icons, new Vector3(i * 0.5f - 1f, 0f, 0f), picker, "IconPressed");
 					TitleParts.Quad("Lock", icon.transform, new Vector3(0f, 0f, -0.01f), Vector3.one * 0.5f);
 					return icon.transform;
 				}).ToArray();
@@ -129,16 +134,12 @@ namespace Host
 				s.textMesh = TitleParts.Text("Highway Name", picker.transform, new Vector3(0f, 0.2f, 0f));
 			});
 
-			// The store, as far as Title's start and idle loop read it (its screen is another job).
-			GameObject store = Build.Obj("Store", u2, new Vector3(0f, 0f, 4f));
-			Build.Add<UIScreen>(store);
-			Build.Add<Store>(store, s =>
+			// The store screen, its dialogs and the gas-cap packs it sells through billing.
+			GameObject store = TitleParts.Store(u2).gameObject;
+			Build.Add<PackManager>(Build.Obj("PackManager", m), p =>
 			{
-				s.checkmarkTransform = TitleParts.Quad("Checkmark", store.transform, Vector3.zero, Vector3.one * 0.1f).transform;
-				s.gasCapsText = Build.Add<UICountingText>(store, c => c.text = TitleParts.Text("Gas Caps", store.transform, Vector3.zero));
-				s.boostTanksText = Build.Add<UICountingText>(store, c => c.text = TitleParts.Text("Boost Tanks", store.transform, Vector3.zero));
-				s.buyCrumb = Common.Crumb("Buy");
-				s.unlockCrumb = Common.Crumb("Unlock");
+				p.packs = new[] { "1k", "10k", "100k" }.Select(n => new Pack { productIdentifier = n.ToUpperInvariant() + "_GAS_CAPS", purchaseCallbackObject = store, purchaseMessage = "BoughtGasCaps" + n }).ToArray();
+				p.purchaseCrumb = Common.Crumb("Purchase");
 			});
 		}
 
@@ -179,9 +180,56 @@ namespace Host
 				g.layer = GameScene.UILayer;
 				g.transform.position = new Vector3(0f, 500f, 2f);
 				Quad("Background", g.transform, new Vector3(0f, 0f, 0.05f), new Vector3(2.4f, 1.6f, 1f));
-				for (int i = 0; i < buttons.Length; i++)
-					Button<DialogButton>(buttons[i], g.transform, new Vector3((i % 2) * 0.6f - 0.3f, 0.4f - (i / 2) * 0.35f, 0f), null, null);
-				return Build.Add<T>(g, d => { d.titleText = Text("Title", g.transform, new Vector3(0f, 0.65f, 0f)); d.bodyText = Text("Body", g.transform, Vector3.zero); d.buttonText = new UIText[0]; });
+				UIText[] labels = buttons.Select((b, i) =>
+				{
+					DialogButton button = Button<DialogButton>(b, g.transform, new Vector3((i % 2) * 0.6f - 0.3f, (i / 2) * -0.35f - 0.2f, 0f), null, null);
+					return button.text = Text("Label", button.transform, new Vector3(0f, 0f, -0.01f));
+				}).ToArray();
+				return Build.Add<T>(g, d => { d.titleText = Text("Title", g.transform, new Vector3(0f, 0.65f, 0f)); d.bodyText = Text("Body", g.transform, new Vector3(0f, 0.3f, 0f)); d.buttonText = labels; });
+			}
+
+			/// <summary>The store screen under the UI camera: rider icons "Icon 1".."Icon 2" (the largest category)
+			/// and boost icons "Boost 1".."Boost 3" (video, 10, 100), all sending IconPressed by their last digit;
+			/// the type, customize, unlock and taunt buttons, the counters, and the gas-cap packs dialog.</summary>
+			public static Store Store(Transform ui)
+			{
+				GameObject g = Build.Obj("Store Screen", ui, new Vector3(0f, 0f, 4f));
+				Transform t = g.transform;
+				Build.Add<UIScreen>(g);
+				UIButton B(string name, Transform parent, Vector3 p, string message) { return Button<UIButton>(name, parent, p, g, message); }
+				Transform riders = Build.Obj("Rider Icons", t, new Vector3(0f, 0.2f, 0f)).transform, boosts = Build.Obj("Boost Icons", t, new Vector3(0f, 0.2f, 0f)).transform;
+				Transform cost = Build.Obj("Unlock Cost", t, new Vector3(0f, -0.4f, 0f)).transform;
+				UICountingText Counter(string name, float y) { return Build.Add<UICountingText>(Build.Obj(name, t), c => c.text = Text("Text", c.transform, new Vector3(1.1f, y, 0f))); }
+				GameObject effect = Build.Prefab("Unlock Effect");
+				effect.AddComponent<ParticleEmitter>();
+				Build.Anim(effect, 1f, "Burst").clip = effect.GetComponent<Animation>()["Burst"].clip;
+				effect.AddComponent<AutoDestroy>();
+				var packs = Dialog<BuyGasCapsDialog>("Gas Caps Dialog", "Button 1", "Button 2", "Button 3", "Cancel Button");
+				packs.gasCapPiles = Enumerable.Range(1, 3).Select(i => Quad("Gas Caps " + i, packs.transform, new Vector3(i * 0.6f - 1.2f, 0.3f, 0f), Vector3.one * 0.3f).transform).ToArray();
+				packs.priceText = packs.gasCapPiles.Select(p => Text("Price", p, new Vector3(0f, -0.6f, 0f))).ToArray();
+				packs.removesAdsBadge = Quad("Removes Ads", packs.transform, new Vector3(0.9f, 0.6f, -0.01f), Vector3.one * 0.2f).transform;
+				packs.bounceCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 0f);
+				return Build.Add<Store>(g, s =>
+				{
+					s.playerIconTransforms = Enumerable.Range(1, 2).Select(i => B("Icon " + i, riders, new Vector3(i * 0.5f - 0.75f, 0f, 0f), "IconPressed").transform).ToArray();
+					s.boostIconTransforms = Enumerable.Range(1, 3).Select(i => B("Boost " + i, boosts, new Vector3(i * 0.5f - 1f, 0f, 0f), "IconPressed").transform).ToArray();
+					s.checkmarkTransform = Quad("Checkmark", t, new Vector3(0.1f, -0.1f, -0.02f), Vector3.one * 0.1f).transform;
+					s.groupText = Text("Group Text", t, new Vector3(0f, 0.55f, 0f));
+					B("Previous Type", t, new Vector3(-1f, 0.55f, 0f), "PreviousTypePressed");
+					B("Next Type", t, new Vector3(1f, 0.55f, 0f), "NextTypePressed");
+					s.customizeButtons = new[] { B("Customize Biker", t, new Vector3(-1f, -0.2f, 0f), "CustomizeBikerPressed"), B("Customize Bike", t, new Vector3(1f, -0.2f, 0f), "CustomizeBikePressed") };
+					s.unlockNowButton = B("Unlock Button", t, new Vector3(0f, -0.2f, 0f), "UnlockPressed");
+					s.unlockCostTransform = cost;
+					s.unlockCostText = Text("Text", cost, Vector3.zero);
+					s.tauntButton = B("Taunt Button", t, new Vector3(0f, -0.6f, 0f), "TauntPressed");
+					s.gasCapsText = Counter("Gas Caps Count", -0.7f);
+					s.boostTanksText = Counter("Boost Tanks Count", -0.85f);
+					s.noIconTexture = Build.Tex("No Icon");
+					s.unlockEffectPrefab = effect;
+					s.buyGasCapsDialogPrefab = packs;
+					s.buyCrumb = Common.Crumb("Buy");
+					s.unlockCrumb = Common.Crumb("Unlock");
+				});
 			}
 
 			/// <summary>The truck beside the title bike: wheels (TitleTire bumps when tapped), lights and body.</summary>

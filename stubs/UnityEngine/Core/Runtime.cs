@@ -41,7 +41,10 @@ namespace UnityEngine.StandIn
 		/// <summary>Clears every object, scene request, resource, timer and input: a fresh engine.</summary>
 		public static void Reset()
 		{
-			// The old engine's scene objects are gone: they test null, so no singleton finds them again.
+			// The old engine's scene objects are gone: they get OnDisable, as on unload (static events let
+			// go of them), and test null, so no singleton finds them again.
+			foreach (var g in objects.ToArray())
+				if (!g.destroyed && !g.transform.root.gameObject.isAsset) foreach (var mb in g.components.OfType<MonoBehaviour>().ToArray()) Disable(mb);
 			foreach (var g in objects)
 				if (!g.transform.root.gameObject.isAsset) { foreach (var c in g.components) c.destroyed = true; g.destroyed = true; }
 			objects = new List<GameObject>();
