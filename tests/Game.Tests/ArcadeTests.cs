@@ -1,0 +1,66 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The Arcade run in the Game scene: near misses score, a crash ends in the end screen with the
+	/// run's figures saved, and Ride Again starts a new run.</summary>
+	public class ArcadeTests : GameTest
+	{
+		/// <summary>Starts the Game scene and rides until the intro hands the bike to the player.</summary>
+		Motorcycle Ride()
+		{
+			Start("Game");
+			for (int i = 0; i < 900 && !GameManager.i.GameActive; i++) driver.Frame();
+			Assert.True(GameManager.i.GameActive);
+			return MotorcycleManager.i.Player;
+		}
+
+		/// <summary>A broken-down car on the shoulder, 200 ahead, offset so its centre is X from the bike's.</summary>
+		static void CarBeside(Motorcycle bike, float x)
+		{
+			int index = SpawnManager.i.CarsList.FindIndex(c => !c.IsAlive() && !c.IsReserved());
+			SpawnManager.i.SpawnObject((int)SpawnType.Car, index, 0, bike.transform.position.x + x - SpawnManager.i.LaneNumberToPosition(0), 30f, 30f);
+		}
+
+		[Fact]
+		public void PassingCloseToACarScoresAndEarnsGasCaps()
+		{
+			Motorcycle bike = Ride();
+			int score = bike.Score, caps = GameManager.i.EarnedGasCaps;
+			CarBeside(bike, 2f);
+			driver.Wait(4f);
+
+			Assert.True(bike.Score > score);
+			Assert.True(GameManager.i.EarnedGasCaps >= caps + 3); // 2 units off: 3 caps
+			Assert.Equal(bike.Score.ToString(), GameManager.i.scoreUI.scoreText.text);
+			Assert.True(bike.Speed > 115f);
+		}
+
+		[Fact]
+		public void HittingACarEndsTheRunOnTheEndScreenWithItsFiguresSaved()
+		{
+			Motorcycle bike = Ride();
+			CarBeside(bike, 0f);
+			for (int i = 0; i < 3000 && !(EndGameScreen.i.Visible && UIButton.Find("Ride Again Button").AcceptsInput); i++) driver.Frame();
+
+			Assert.True(EndGameScreen.i.Visible);
+			Assert.True(Logged("ending game: Crashed"));
+			int score = bike.Score;
+			Assert.Equal(score.ToString("n0") + (score == 1 ? " Close Call" : " Close Calls"), EndGameScreen.i.scoreTextMesh.Text);
+			Assert.Equal(score, PlayerPrefs.GetInt("HighScore"));
+			Assert.Equal(GameManager.i.EarnedGasCaps, PlayerPrefs.GetInt("GasCaps"));
+			Assert.True(PlayerPrefs.GetInt("totalmedicalcosts") >= 10000);
+			Assert.Equal((int)bike.DistanceTraveled(), PlayerPrefs.GetInt("distanceTraveled"));
+			Assert.Equal(1, PlayerPrefs.GetInt("accidents"));
+
+			driver.Wait(1f); // the buttons listen 0.2 s after they unlock
+			driver.Run("tap Ride Again Button");
+			driver.Wait(4f);
+			Assert.False(EndGameScreen.i.Visible);
+			Assert.Equal(GameState.Playing, GameManager.i.GameState);
+			Assert.Equal(0, MotorcycleManager.i.Player.Score);
+			AssertNoExceptions();
+		}
+	}
+}
