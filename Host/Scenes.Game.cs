@@ -99,6 +99,10 @@ namespace Host
 
 			GameUI(u, gm);
 			EndScreen(gm, main);
+			Scenes.ScoreboardControls(); // the scoreboard's paging, sign-in and name entry (Scenes.Game.Scoreboard.cs)
+			Scenes.OnlineGame(); // the online match's parts (Scenes.Online.cs)
+			Scenes.PhotoAndShare(); // the crash photo, share and reward buttons (Scenes.Photo.cs)
+			Scenes.PoliceAndLevels(); // the police chase's and level builder's parts (Scenes.Game.Police.cs)
 		}
 
 		/// <summary>The managers the run reaches, each on its own object under PARENT.</summary>
@@ -115,8 +119,6 @@ namespace Host
 			});
 			Build.Add<BoostManager>(M("BoostManager"));
 			Build.Add<LevelManager>(M("LevelManager"));
-			Build.Add<MultiplayerManager>(M("MultiplayerManager"));
-			Build.Add<NetworkTime>(M("NetworkTime"));
 			var ads = M("AdManager");
 			Build.Add<SupersonicEvents>(ads);
 			Build.Add<AdManager>(ads);
@@ -125,27 +127,8 @@ namespace Host
 					.Select(n => new Leaderboard(n, "board_" + n.ToLowerInvariant(), n)).ToArray());
 			Build.Add<LocalHighScoreManager>(M("LocalHighScoreManager"));
 			Build.Add<PlayServicesHighScoreManager>(M("PlayServicesHighScoreManager"));
-			Build.Add<PushRewardManager>(M("PushRewardManager"), r =>
-			{
-				r.giveRewardCrumb = Common.Crumb("Give Reward");
-				r.notifications = new[] { ("TEN_MINUTES_REMINDER", 10), ("ONE_HOUR_REMINDER", 60), ("FOUR_HOURS_REMINDER", 240), ("GIVE_REWARD", 1440) }
-					.Select(n => new PushRewardManager.Notification
-					{
-						identifier = n.Item1, minutes = n.Item2, title = "Highway Rider", subTitle = "Come back",
-						pushMessages = new System.Collections.Generic.List<string> { "The road is waiting." }, pushButtonName = "Ride",
-					}).ToArray();
-			});
-			Build.Add<MissionManager>(M("MissionManager"), m =>
-			{
-				m.missions = new[]
-				{
-					new Mission(1, "CLOSE_CALLS", 5, "Get 5 close calls in one ride", 50),
-					new Mission(2, "ALIVE_TIME", 30, "Stay alive for 30 seconds", 75),
-					new Mission(3, "TAUNT", 3, "Show off 3 times", 100),
-					new Mission(4, "DISTANCE_TRAVELED", 10, "Ride 10 miles in one ride", 150),
-				};
-				m.loopStartingOnMissionNum = 2;
-			});
+			Build.Add<PushRewardManager>(M("PushRewardManager"), r => { r.giveRewardCrumb = Common.Crumb("Give Reward"); r.notifications = Scenes.Notifications(r.gameObject); }); // (Scenes.Photo.cs)
+			Build.Add<MissionManager>(M("MissionManager"), Scenes.Missions); // (Scenes.Game.Pause.cs)
 			Build.Add<BloodManager>(M("BloodManager"), b =>
 			{
 				GameObject splat = Build.Prefab("Blood Splat");
@@ -194,7 +177,7 @@ namespace Host
 			});
 			Build.Add<OpponentDistanceUI>(Quad("Opponent Distance UI", u, new Vector3(0f, -0.6f, 3f), new Vector3(0.5f, 0.1f, 1f)).gameObject,
 				o => o.textMesh = Text("Distance", o.transform, Vector3.zero).GetComponent<TextMesh>());
-			Button("Camera Button", u, new Vector3(1.5f, -0.85f, 3f), gm, "CameraButtonPressed");
+			Scenes.GameControls(u, gm); // the camera, back and tutorial buttons, the tutorial hint (Scenes.Game.Pause.cs)
 		}
 
 		/// <summary>The end screen (a root object: GameManager finds its buttons by path), the crash photo
@@ -391,7 +374,7 @@ namespace Host
 			Build.Box(g, new Vector3(0.6f, 1f, 0.6f)).center = new Vector3(0f, 0.6f, 0f);
 			Quad("Cone", g.transform, new Vector3(0f, 0.5f, 0f), new Vector3(0.6f, 1f, 0.6f));
 			Build.Add<Scorable>(g);
-			return Build.Add<Hazard>(g);
+			return Build.Add<Hazard>(g, h => h.enabled = false); // it runs once shown (a placed copy has no rider yet)
 		}
 
 		/// <summary>A police road block (Fugitive) with its markers for police cars.</summary>

@@ -27,9 +27,10 @@ namespace Host
 				u.dialogShowClip = Build.Clip("Dialog Show"); u.dialogCancelClip = Build.Clip("Dialog Cancel");
 				u.titleWidgetsShowClip = Build.Clip("Title Widgets"); u.storeShowClip = Build.Clip("Store Show"); u.gasCapsClickClip = Build.Clip("Gas Caps Click");
 			});
-			foreach (var t in new[] { typeof(BoostManager), typeof(LevelManager), typeof(MultiplayerManager), typeof(MultiplayerSkillManager), typeof(NetworkTime),
+			foreach (var t in new[] { typeof(BoostManager), typeof(LevelManager),
 				typeof(MissionManager), typeof(SocialManager), typeof(HighwayManager) })
 				Build.Obj(t.Name, m).AddComponent(t);
+			OnlineManagers(); // kept across loads (Scenes.Online.cs)
 			Build.Add<PushRewardManager>(Build.Obj("PushRewardManager", m), p => { p.notifications = new PushRewardManager.Notification[0]; p.giveRewardCrumb = Common.Crumb("Give Reward"); });
 			GameObject ads = Build.Obj("AdManager", m);
 			Build.Add<SupersonicEvents>(ads);
@@ -141,6 +142,7 @@ namespace Host
 				p.packs = new[] { "1k", "10k", "100k" }.Select(n => new Pack { productIdentifier = n.ToUpperInvariant() + "_GAS_CAPS", purchaseCallbackObject = store, purchaseMessage = "BoughtGasCaps" + n }).ToArray();
 				p.purchaseCrumb = Common.Crumb("Purchase");
 			});
+			ReturnRewards(); // the return rewards' notifications and dialog (Scenes.Photo.cs)
 		}
 
 		/// <summary>The Title scene's pieces.</summary>

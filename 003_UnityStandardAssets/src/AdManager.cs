@@ -100,6 +100,9 @@ public class AdManager : SingletonScript<AdManager>
 
     public void ShowInterstitial()
     {
+        // Players who bought something see none, by the same test as caching after init (other
+        // callers cache one anyway).
+        if ( PackManager.HasBoughtSomething() && !DeviceManager.i.IsJailbroken() && !debugForceShow ) return;
         Supersonic.Agent.showInterstitial();
     }
 

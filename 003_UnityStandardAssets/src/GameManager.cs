@@ -1151,7 +1151,7 @@ public class GameManager : SingletonScript<GameManager>
 		
 		// This waits on the screenshot that GetMedicalScores may have requested. It keeps the end
 		// screen from appearing before the capture exists.
-		while(!SingletonScript<ScreenshotManager>.i.ScreenshotTaken)
+		while(!SingletonScript<ScreenshotManager>.i.ScreenshotTaken && (gameType == GameType.Arcade || gameType == GameType.Fugitive))
 		{
 			yield return null;	
 		}

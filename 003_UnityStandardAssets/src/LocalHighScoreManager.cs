@@ -123,6 +123,7 @@ public class LocalHighScoreManager : SingletonScript<LocalHighScoreManager> {
 				localScoresDict[leaderboardName] = scoreList;
 				defaultName = name;
 				PlayerPrefsx.SetStringSimple("DefaultName", defaultName);
+				SaveScores();
 				return;
 			}
 		}

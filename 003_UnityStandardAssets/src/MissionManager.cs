@@ -134,8 +134,8 @@ public class MissionManager : SingletonScript<MissionManager>
 		currentMetadata = 0;
 		currentLevel++;
 
-		// With 20 missions, level 20 wraps to 15, which selects missions[14].
-		if (currentLevel >= missions.Length) {
+		// With 20 missions, level 21 wraps to 15, which selects missions[14].
+		if (currentLevel > missions.Length) {
 			currentLevel = loopStartingOnMissionNum;
 		}
 		PlayerPrefsx.SetInt("CurrentLevel", currentLevel);

@@ -43,7 +43,7 @@ public class NetworkedMotorcycle : MonoBehaviour
 		pos.x = Mathf.MoveTowards(transform.position.x, targetXPosition, Time.deltaTime*1.5f);
 
 		// put the server in control of the opponent's distance - this help to offset any hiccups in the visuals
-		if(MultiplayerManager.i.isServer && MotorcycleManager.i.Opponent == this)
+		if(MultiplayerManager.i.isServer && MotorcycleManager.i.NetworkOpponent == this)
 			pos.z = Mathf.MoveTowards(target.transform.position.z+startZOffset, target.transform.position.z+targetZOffset, Time.deltaTime*0.15f*motorcycle.Speed);
 
 		if(!(float.IsNaN(pos.x) || float.IsNaN(pos.y) || float.IsNaN(pos.z)))

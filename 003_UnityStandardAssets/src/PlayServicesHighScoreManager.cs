@@ -78,7 +78,6 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 	}
 
 	private void loadScoresSucceededEvent(List<GPGScore> scores) {
-		if (scores.Count == 0) return;
 		string localId = PlayerId();
 
 

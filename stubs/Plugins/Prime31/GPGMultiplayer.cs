@@ -1,9 +1,11 @@
 // Stand-in for Prime31's Play Game Services real-time multiplayer: two copies of the game on this
 // machine meet over TCP at ROOM_HOST:ROOM_PORT (env vars, default localhost:47031). Whoever finds
-// nobody listening listens and waits; the other connects. Each side then sends a hello (participant
-// id, player id, name) and its messages, as frames of [int32 length][byte kind][payload]. Room
-// callbacks and received messages are raised on the main thread (Plugins.StandIns). Leaving closes
-// the connection; the peer's side logs that the peer left (the game learns it from its own packet).
+// nobody listening listens and waits, at most ROOM_WAIT seconds (default 30; then the room's
+// connection fails, as an auto-match nobody joins does); the other connects. Each side then sends
+// a hello (participant id, player id, name) and its messages, as frames of [int32 length][byte
+// kind][payload]. Room callbacks and received messages are raised on the main thread
+// (Plugins.StandIns). Leaving closes the connection; the peer's side logs that the peer left (the
+// game learns it from its own packet).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,10 +48,10 @@ namespace Prime31
 		internal static void InvitePlayersCompleted(bool success) { onInvitePlayersCompletedEvent?.Invoke(success); }
 		internal static void JoinedRoom(GPGRoom room) { onJoinedRoomEvent?.Invoke(room, GPGRoomUpdateStatus.STATUS_OK); }
 		internal static void RoomCreated(GPGRoom room) { onRoomCreatedEvent?.Invoke(room, GPGRoomUpdateStatus.STATUS_OK); }
-		internal static void RoomConnected(GPGRoom room)
+		internal static void RoomConnected(GPGRoom room, GPGRoomUpdateStatus status = GPGRoomUpdateStatus.STATUS_OK)
 		{
-			onConnectedToRoomEvent?.Invoke();
-			onRoomConnectedEvent?.Invoke(room, GPGRoomUpdateStatus.STATUS_OK);
+			if (status == GPGRoomUpdateStatus.STATUS_OK) onConnectedToRoomEvent?.Invoke();
+			onRoomConnectedEvent?.Invoke(room, status);
 		}
 		internal static void MessageReceived(string senderParticipantId, byte[] message) { onRealTimeMessageReceivedEvent?.Invoke(senderParticipantId, message); }
 		internal static void ResetStandIn()
@@ -152,7 +154,14 @@ namespace Prime31
 						try { l.Start(1); }
 						catch (SocketException) { Thread.Sleep(100); continue; }
 						lock (gate) { if (closed) { l.Stop(); return; } listener = l; }
-						try { Attach(l.AcceptTcpClient()); }
+						try
+						{
+							DateTime giveUp = DateTime.UtcNow.AddSeconds(float.Parse(StandIns.Env("ROOM_WAIT", "30"), System.Globalization.CultureInfo.InvariantCulture));
+							while (!closed && !l.Pending() && DateTime.UtcNow < giveUp) Thread.Sleep(20);
+							if (closed) return;
+							if (!l.Pending()) { StandIns.PostFromThread(NoMatch); return; }
+							Attach(l.AcceptTcpClient());
+						}
 						finally { lock (gate) listener = null; l.Stop(); }
 					}
 					if (stream == null) return;
@@ -205,6 +214,13 @@ namespace Prime31
 				info.participants.Add(new GPGMultiplayerParticipant { participantId = p[0], playerId = p[1], displayName = p[2] });
 				Debug.Log("GPGMultiplayer: room connected with " + p[2]);
 				GPGMultiplayerManager.RoomConnected(info);
+			}
+
+			void NoMatch()
+			{
+				if (room != this) return;
+				Debug.Log("GPGMultiplayer: nobody joined the room");
+				GPGMultiplayerManager.RoomConnected(info, GPGRoomUpdateStatus.STATUS_REAL_TIME_CONNECTION_FAILED);
 			}
 
 			void Received(byte[] data)

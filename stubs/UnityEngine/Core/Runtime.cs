@@ -123,6 +123,9 @@ namespace UnityEngine.StandIn
 			SceneLoaded?.Invoke(name);
 		}
 
+		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to every script.</summary>
+		public static void ApplicationPause(bool paused) { foreach (var mb in Behaviours()) CallMessage(mb, "OnApplicationPause", paused); }
+
 		// ---- frame loop ----
 		/// <summary>Runs one frame of dt seconds of unscaled time.</summary>
 		public static void Step(float dt)
