@@ -8,6 +8,5 @@ public class Debugx : MonoBehaviour {
     /// </summary>
     public static void Log(string s)
     {
-        if (System.Environment.GetEnvironmentVariable("DEBUGX") == "1") UnityEngine.Debug.Log("[dbg] " + s);
     }
 }
