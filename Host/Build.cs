@@ -75,6 +75,42 @@ namespace Host
 			return r;
 		}
 
+		/// <summary>A flat quad: a renderer of the given local scale, a placeholder for the art.</summary>
+		public static MeshRenderer Quad(string name, Transform parent, Vector3 localPosition, Vector3 scale)
+		{
+			GameObject g = Obj(name, parent, localPosition);
+			g.transform.localScale = scale;
+			return Renderer(g);
+		}
+
+		/// <summary>A text: a TextMesh with its renderer, written through UIText (CCText).</summary>
+		public static UIText Text(GameObject g)
+		{
+			g.AddComponent<TextMesh>();
+			Renderer(g);
+			return g.AddComponent<UIText>();
+		}
+
+		public static UIText Text(string name, Transform parent, Vector3 localPosition) { return Text(Obj(name, parent, localPosition)); }
+
+		/// <summary>A button's face: a quad WIDTH wide with the collider a tap hits.</summary>
+		public static GameObject ButtonQuad(string name, Transform parent, Vector3 localPosition, float width = 0.4f)
+		{
+			GameObject g = Quad(name, parent, localPosition, new Vector3(width, 0.2f, 1f)).gameObject;
+			Box(g, new Vector3(1f, 1f, 0.1f));
+			return g;
+		}
+
+		/// <summary>A UI button of type T that sends MESSAGE to TARGET when tapped, its collider on its layer.</summary>
+		public static T Button<T>(string name, Transform parent, Vector3 localPosition, GameObject target, string message, float width, Texture2D[] textures) where T : UIButton
+		{
+			return Add<T>(ButtonQuad(name, parent, localPosition, width), b =>
+			{
+				b.textures = textures; b.colors = new Color[0];
+				b.target = target; b.messageName = message; b.buttonCrumb = Common.Crumb(name + " Click");
+			});
+		}
+
 		/// <summary>A box collider of the given size.</summary>
 		public static BoxCollider Box(GameObject g, Vector3 size, bool trigger = false)
 		{

@@ -123,10 +123,10 @@ namespace Host
 			if (floatingTextPrefab == null)
 			{
 				GameObject t = Runtime.Prefab("Floating Text");
-				UIText text = Text(Build.Obj("Text", t.transform));
+				UIText text = Build.Text(Build.Obj("Text", t.transform));
 				MeshRenderer cap = Build.Renderer(Build.Obj("Gas Cap", t.transform));
 				floatingTextPrefab = Build.Add<FloatingText>(t, f => { f.textMesh = text; f.gasCapRenderer = cap; f.originalColor = Color.white; });
-				floatingNamePrefab = Text(Runtime.Prefab("Floating Name"));
+				floatingNamePrefab = Build.Text(Runtime.Prefab("Floating Name"));
 			}
 			return Build.Add<MotorcycleManager>(Build.Obj("MotorcycleManager", parent), m =>
 			{
@@ -142,13 +142,6 @@ namespace Host
 
 		/// <summary>A sound crumb with a blank clip.</summary>
 		public static AudioCrumb Crumb(string name, float seconds = 1f) { return new AudioCrumb { clip = Build.Clip(name, seconds) }; }
-
-		static UIText Text(GameObject g)
-		{
-			g.AddComponent<TextMesh>();
-			Build.Renderer(g);
-			return g.AddComponent<UIText>();
-		}
 
 		/// <summary>Rider ID's bike prefab (Character.prefab): the parts Motorcycle and MotorcycleAnimation
 		/// find in Awake and Start (meshes, views, colliders, lights, animation clips, engine sound).</summary>

@@ -39,15 +39,12 @@ namespace Host
 			Build.Add<AudioSource>(g, s => s.playOnAwake = false);
 			GameObject body = Build.Obj("body", Build.Obj("Mesh", g.transform).transform);
 			Build.Box(body, size).center = new Vector3(0f, size.y * 0.5f + 0.1f, 0f);
-			Part("Body", body.transform, new Vector3(0f, size.y * 0.5f, 0f), size);
+			Build.Quad("Body", body.transform, new Vector3(0f, size.y * 0.5f, 0f), size);
 			Build.Add<Scorable>(g);
 			return Build.Add<PoliceCar>(g, c =>
 			{
-				c.frontTransform = Build.Obj("Front", g.transform, new Vector3(0f, 0.5f, size.z * 0.5f)).transform;
-				c.wheelTransforms = new[] { -1f, 1f }.SelectMany(x => new[] { -1f, 1f }.Select(z =>
-					Build.Obj("Wheel", g.transform, new Vector3(x * size.x * 0.45f, 0.35f, z * size.z * 0.35f)).transform)).ToArray();
-				c.signalLights = new[] { -1f, 1f }.Select(x => (Renderer)Part(x < 0 ? "Signal Left" : "Signal Right", g.transform, new Vector3(x * size.x * 0.45f, 0.8f, -size.z * 0.5f), Vector3.one * 0.2f)).ToArray();
-				c.topLights = Enumerable.Range(0, 4).Select(i => (Renderer)Part("Top Light " + (i + 1), g.transform, new Vector3(-0.6f + i * 0.4f, size.y + 0.1f, 0f), Vector3.one * 0.2f)).ToArray();
+				GameScene.CarParts(c, size);
+				c.topLights = Enumerable.Range(0, 4).Select(i => (Renderer)Build.Quad("Top Light " + (i + 1), g.transform, new Vector3(-0.6f + i * 0.4f, size.y + 0.1f, 0f), Vector3.one * 0.2f)).ToArray();
 				c.hornClips = Build.Clips("Police Horn", 2, 0.5f);
 				c.sirenClips = Build.Clips("Siren", 2, 3f);
 				c.swerveClip = Build.Clip("Swerve", 1f);
@@ -63,18 +60,11 @@ namespace Host
 			GameObject barricade = Build.Obj("Barricade", r.transform, new Vector3(0f, y, 0f), Globals.LayerConstruction);
 			Build.Add<Rigidbody>(barricade, b => { b.useGravity = false; b.isKinematic = true; b.constraints = RigidbodyConstraints.FreezeAll; });
 			Build.Box(barricade, new Vector3(3f, 1.2f, 0.6f)).center = new Vector3(0f, 0.7f, 0f);
-			Part("Barricade", barricade.transform, new Vector3(0f, 0.6f, 0f), new Vector3(3f, 1.2f, 0.6f));
+			Build.Quad("Barricade", barricade.transform, new Vector3(0f, 0.6f, 0f), new Vector3(3f, 1.2f, 0.6f));
 			Build.Add<Scorable>(barricade);
 			foreach (float x in new[] { -4f, 4f })
 				Build.Obj("Police Car", r.policeCarsTransform, new Vector3(x, y, x < 0 ? 0f : 2f)).transform.localRotation = Quaternion.Euler(0f, x < 0 ? 70f : -70f, 0f);
 		}
 
-		/// <summary>A blank placeholder for art: a renderer of the given local scale.</summary>
-		static MeshRenderer Part(string name, Transform parent, Vector3 localPosition, Vector3 scale)
-		{
-			GameObject g = Build.Obj(name, parent, localPosition);
-			g.transform.localScale = scale;
-			return Build.Renderer(g);
-		}
 	}
 }

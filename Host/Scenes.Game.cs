@@ -51,11 +51,11 @@ namespace Host
 			// Overlays on the UI camera: the intro's black bars, the crash vignette and the photo flash.
 			Build.Add<BlackBars>(Build.Obj("Black Bars", u), b =>
 			{
-				b.topBar = Quad("Top Bar", u, new Vector3(0f, 0.85f, 2f), new Vector3(4f, 0.3f, 1f)).transform;
-				b.bottomBar = Quad("Bottom Bar", u, new Vector3(0f, -0.85f, 2f), new Vector3(4f, 0.3f, 1f)).transform;
+				b.topBar = Build.Quad("Top Bar", u, new Vector3(0f, 0.85f, 2f), new Vector3(4f, 0.3f, 1f)).transform;
+				b.bottomBar = Build.Quad("Bottom Bar", u, new Vector3(0f, -0.85f, 2f), new Vector3(4f, 0.3f, 1f)).transform;
 			});
-			Build.Add<Vignette>(Quad("Vignette", u, new Vector3(0f, 0f, 2.5f), Vector3.one).gameObject);
-			Build.Add<WhiteOverlay>(Build.Obj("White Overlay", u), w => w.quad = Quad("Quad", w.transform, new Vector3(0f, 0f, 1.5f), new Vector3(4f, 2f, 1f)));
+			Build.Add<Vignette>(Build.Quad("Vignette", u, new Vector3(0f, 0f, 2.5f), Vector3.one).gameObject);
+			Build.Add<WhiteOverlay>(Build.Obj("White Overlay", u), w => w.quad = Build.Quad("Quad", w.transform, new Vector3(0f, 0f, 1.5f), new Vector3(4f, 2f, 1f)));
 
 			// The run: GameManager, the player start (the bike drives along -forward, so it faces -z) and the highway's spawner.
 			var start = Build.Obj("Player Start", null, new Vector3(0f, RoadHeight, 0f));
@@ -69,8 +69,8 @@ namespace Host
 				g.scoreUIPrefab = ScoreUIPrefab();
 				g.speedometerUIPrefab = SpeedometerPrefab();
 				g.boostsUIPrefab = BoostsUIPrefab();
-				g.multiplayerEndText = Text("MP End Text", u, new Vector3(0f, 0.3f, 3f)).GetComponent<TextMesh>();
-				g.multiplayerEndSubText = Text("MP End Sub Text", u, new Vector3(0f, 0.1f, 3f)).GetComponent<TextMesh>();
+				g.multiplayerEndText = Build.Text("MP End Text", u, new Vector3(0f, 0.3f, 3f)).GetComponent<TextMesh>();
+				g.multiplayerEndSubText = Build.Text("MP End Sub Text", u, new Vector3(0f, 0.1f, 3f)).GetComponent<TextMesh>();
 				g.endGameHospitalClip = Build.Clip("End Game Hospital", 10f);
 				g.endGamePoliceStationClip = Build.Clip("End Game Police Station", 10f);
 				g.boostCrumb = Common.Crumb("Boost");
@@ -142,16 +142,16 @@ namespace Host
 		{
 			Build.Add<FloatingTextUI>(Build.Obj("Floating Text UI", u, new Vector3(0f, 0.45f, 3f)), f =>
 			{
-				f.textMesh = Text("Text", f.transform, Vector3.zero);
-				f.gasCapRenderer = Quad("Gas Cap", f.transform, new Vector3(0.4f, 0f, 0f), Vector3.one * 0.1f);
-				f.backgroundRenderer = Quad("Background", f.transform, new Vector3(0f, 0f, 0.1f), new Vector3(1f, 0.15f, 1f));
+				f.textMesh = Build.Text("Text", f.transform, Vector3.zero);
+				f.gasCapRenderer = Build.Quad("Gas Cap", f.transform, new Vector3(0.4f, 0f, 0f), Vector3.one * 0.1f);
+				f.backgroundRenderer = Build.Quad("Background", f.transform, new Vector3(0f, 0f, 0.1f), new Vector3(1f, 0.15f, 1f));
 				f.originalColor = Color.white;
 				f.moveVel = Vector3.up * 0.1f;
 			});
 			Build.Add<HighScoreUI>(Build.Obj("High Score UI", u, new Vector3(-1.4f, 0.5f, 3f)), h =>
 			{
-				h.pictureRenderer = Quad("Picture", h.transform, Vector3.zero, Vector3.one * 0.15f);
-				h.text = Text("Record", h.transform, new Vector3(0.2f, 0f, 0f));
+				h.pictureRenderer = Build.Quad("Picture", h.transform, Vector3.zero, Vector3.one * 0.15f);
+				h.text = Build.Text("Record", h.transform, new Vector3(0.2f, 0f, 0f));
 			});
 			Build.Add<ChallengesUI>(Build.Obj("Challenges UI", u, new Vector3(0f, 0.7f, 3f)), c =>
 			{
@@ -162,21 +162,21 @@ namespace Host
 					Transform earned = Build.Obj("Earned Gas Caps", t, new Vector3(0.6f, 0f, 0f)).transform;
 					return new ChallengeItem
 					{
-						transform = t, background = Quad("Background", t, Vector3.zero, new Vector3(1.2f, 0.15f, 1f)).transform,
-						text = Text("Text", t, Vector3.zero), animationMultiplier = 1f,
-						earnedGasCapsTransform = earned, earnedGasCapsText = Text("Text", earned, Vector3.zero),
+						transform = t, background = Build.Quad("Background", t, Vector3.zero, new Vector3(1.2f, 0.15f, 1f)).transform,
+						text = Build.Text("Text", t, Vector3.zero), animationMultiplier = 1f,
+						earnedGasCapsTransform = earned, earnedGasCapsText = Build.Text("Text", earned, Vector3.zero),
 					};
 				}).ToArray();
 			});
 			Build.Add<PauseScreen>(Build.Obj("Pause Screen", u, new Vector3(0f, 0f, 3f)), s =>
 			{
-				s.gasCapCount = Text("Gas Caps", s.transform, new Vector3(0f, 0.4f, 0f)).GetComponent<TextMesh>();
+				s.gasCapCount = Build.Text("Gas Caps", s.transform, new Vector3(0f, 0.4f, 0f)).GetComponent<TextMesh>();
 				s.buttonsTransform = Build.Obj("Buttons", s.transform).transform;
 				Button("Resume Button", s.buttonsTransform, new Vector3(0f, 0f, 0f), gm, "ResumeButtonPressed");
 				Button("Quit Button", s.buttonsTransform, new Vector3(0f, -0.3f, 0f), gm, "MenuButtonPressed");
 			});
-			Build.Add<OpponentDistanceUI>(Quad("Opponent Distance UI", u, new Vector3(0f, -0.6f, 3f), new Vector3(0.5f, 0.1f, 1f)).gameObject,
-				o => o.textMesh = Text("Distance", o.transform, Vector3.zero).GetComponent<TextMesh>());
+			Build.Add<OpponentDistanceUI>(Build.Quad("Opponent Distance UI", u, new Vector3(0f, -0.6f, 3f), new Vector3(0.5f, 0.1f, 1f)).gameObject,
+				o => o.textMesh = Build.Text("Distance", o.transform, Vector3.zero).GetComponent<TextMesh>());
 			Scenes.GameControls(u, gm); // the camera, back and tutorial buttons, the tutorial hint (Scenes.Game.Pause.cs)
 		}
 
@@ -192,13 +192,13 @@ namespace Host
 			var photoWidget = Build.Obj("Crash Photo Widget", null, UILayer);
 			photoWidget.transform.position = UIOrigin + new Vector3(-0.9f, 0.2f, 4.5f);
 			Build.Add<UIScreen>(photoWidget);
-			MeshRenderer photo = Quad("Photo", photoWidget.transform, Vector3.zero, new Vector3(0.8f, 0.45f, 1f));
+			MeshRenderer photo = Build.Quad("Photo", photoWidget.transform, Vector3.zero, new Vector3(0.8f, 0.45f, 1f));
 			Build.Add<Jitter>(photo.gameObject);
 			Build.Add<ScreenshotButton>(photo.gameObject, b =>
 			{
 				b.enlargeTransform = Build.Obj("Enlarged", photoWidget.transform, new Vector3(0.9f, -0.2f, -0.5f)).transform;
-				b.shadowTransform = Quad("Shadow", photo.transform, new Vector3(0.02f, -0.02f, 0.01f), Vector3.one).transform;
-				b.noteTextMesh = Text("Note", photo.transform, new Vector3(0f, -0.6f, 0f)).GetComponent<TextMesh>();
+				b.shadowTransform = Build.Quad("Shadow", photo.transform, new Vector3(0.02f, -0.02f, 0.01f), Vector3.one).transform;
+				b.noteTextMesh = Build.Text("Note", photo.transform, new Vector3(0f, -0.6f, 0f)).GetComponent<TextMesh>();
 				b.viewCrumb = Common.Crumb("Photo View");
 			});
 			Build.Add<ScreenshotManager>(Build.Obj("ScreenshotManager"), s =>
@@ -215,26 +215,26 @@ namespace Host
 			Build.Add<Scoreboard>(board, s =>
 			{
 				s.leaderboardNames = new[] { "CLOSE_CALLS", "CLOSE_CALLS_FUGITIVE" };
-				s.titleText = Text("Title", b2, new Vector3(0f, 0.35f, 0f));
+				s.titleText = Build.Text("Title", b2, new Vector3(0f, 0.35f, 0f));
 				s.scoreEntries = Enumerable.Range(0, 3).Select(i =>
 				{
 					Transform row = Build.Obj("Score " + (i + 1), b2, new Vector3(0f, 0.2f - i * 0.12f, 0f)).transform;
-					UIText name = Text("Name", row, Vector3.zero);
+					UIText name = Build.Text("Name", row, Vector3.zero);
 					return new Score
 					{
-						score = Text("Score", row, new Vector3(0.4f, 0f, 0f)), playerName = name,
-						icon = Quad("Icon", row, new Vector3(-0.4f, 0f, 0f), Vector3.one * 0.1f),
+						score = Build.Text("Score", row, new Vector3(0.4f, 0f, 0f)), playerName = name,
+						icon = Build.Quad("Icon", row, new Vector3(-0.4f, 0f, 0f), Vector3.one * 0.1f),
 						editableText = Build.Add<UIEditableText>(name.gameObject, e => { e.target = board; e.messageName = "ScoreNameEdited"; }),
 					};
 				}).ToArray();
 				s.stats = new[] { "Distance Traveled", "Accidents" }.Select((n, i) =>
 				{
 					Transform row = Build.Obj(n, b2, new Vector3(0f, 0.2f - i * 0.12f, 0f)).transform;
-					return new Stat { label = Text("Label", row, Vector3.zero), score = Text("Score", row, new Vector3(0.4f, 0f, 0f)) };
+					return new Stat { label = Build.Text("Label", row, Vector3.zero), score = Build.Text("Score", row, new Vector3(0.4f, 0f, 0f)) };
 				}).ToArray();
-				s.loadingRenderer = Quad("Loading", b2, Vector3.zero, Vector3.one * 0.1f);
-				s.signInToGameCenter = Quad("Sign In To Game Center", b2, Vector3.zero, Vector3.one * 0.2f).transform;
-				s.signInToOK = Quad("Sign In", b2, Vector3.zero, Vector3.one * 0.2f).transform;
+				s.loadingRenderer = Build.Quad("Loading", b2, Vector3.zero, Vector3.one * 0.1f);
+				s.signInToGameCenter = Build.Quad("Sign In To Game Center", b2, Vector3.zero, Vector3.one * 0.2f).transform;
+				s.signInToOK = Build.Quad("Sign In", b2, Vector3.zero, Vector3.one * 0.2f).transform;
 				s.friendIcon = Build.Tex("Friend Icon");
 				s.playerColor = new Color(1f, 0.8f, 0.1f, 1f);
 			});
@@ -246,11 +246,11 @@ namespace Host
 			Build.Add<EndGameScreen>(screen, e =>
 			{
 				e.screenshotRenderer = photo;
-				e.background = Quad("Background", t, new Vector3(0f, 0f, 0.5f), new Vector3(4f, 2f, 1f)).gameObject;
-				e.backgroundCharacter = Quad("Background Character", t, new Vector3(-1.3f, -0.3f, 0.4f), new Vector3(0.8f, 1.2f, 1f)).gameObject;
-				e.playerIconRenderer = Quad("Player Icon", t, new Vector3(-0.2f, 0.75f, 0f), Vector3.one * 0.2f);
-				e.scoreTextMesh = Text("Score", t, new Vector3(0f, 0.75f, 0f));
-				e.gasCapsText = Text("Gas Caps", t, new Vector3(0.6f, 0.75f, 0f));
+				e.background = Build.Quad("Background", t, new Vector3(0f, 0f, 0.5f), new Vector3(4f, 2f, 1f)).gameObject;
+				e.backgroundCharacter = Build.Quad("Background Character", t, new Vector3(-1.3f, -0.3f, 0.4f), new Vector3(0.8f, 1.2f, 1f)).gameObject;
+				e.playerIconRenderer = Build.Quad("Player Icon", t, new Vector3(-0.2f, 0.75f, 0f), Vector3.one * 0.2f);
+				e.scoreTextMesh = Build.Text("Score", t, new Vector3(0f, 0.75f, 0f));
+				e.gasCapsText = Build.Text("Gas Caps", t, new Vector3(0.6f, 0.75f, 0f));
 				e.watchAdButton = Button("Watch Ad Button", t, new Vector3(0f, -0.45f, 0f), screen, "WatchVungleAdPressed");
 			});
 			Button("Main Menu Button", t, new Vector3(-0.6f, -0.75f, 0f), gm, "MainMenuButtonPressed");
@@ -259,39 +259,16 @@ namespace Host
 
 		// ---- UI pieces ----
 
-		/// <summary>A flat quad: a renderer of the given local scale.</summary>
-		static MeshRenderer Quad(string name, Transform parent, Vector3 localPosition, Vector3 scale)
-		{
-			GameObject g = Build.Obj(name, parent, localPosition);
-			g.transform.localScale = scale;
-			return Build.Renderer(g);
-		}
-
-		/// <summary>A text: a TextMesh with its renderer, written through UIText (CCText).</summary>
-		static UIText Text(string name, Transform parent, Vector3 localPosition)
-		{
-			GameObject g = Build.Obj(name, parent, localPosition);
-			g.AddComponent<TextMesh>();
-			Build.Renderer(g);
-			return g.AddComponent<UIText>();
-		}
-
 		/// <summary>A UIButton that sends MESSAGE to TARGET when tapped, with its collider on its layer.</summary>
 		static UIButton Button(string name, Transform parent, Vector3 localPosition, GameObject target, string message)
 		{
-			MeshRenderer r = Quad(name, parent, localPosition, new Vector3(0.5f, 0.2f, 1f));
-			Build.Box(r.gameObject, new Vector3(1f, 1f, 0.1f));
-			return Build.Add<UIButton>(r.gameObject, b =>
-			{
-				b.textures = new Texture2D[0]; b.colors = new Color[0];
-				b.target = target; b.messageName = message; b.buttonCrumb = Common.Crumb(name + " Click");
-			});
+			return Build.Button<UIButton>(name, parent, localPosition, target, message, 0.5f, new Texture2D[0]);
 		}
 
 		static FloatingText FloatingTextPrefab(string name)
 		{
 			GameObject g = Build.Prefab(name);
-			return Build.Add<FloatingText>(g, f => { f.textMesh = Text("Text", g.transform, Vector3.zero); f.originalColor = Color.white; f.fadeStart = 1.5f; });
+			return Build.Add<FloatingText>(g, f => { f.textMesh = Build.Text("Text", g.transform, Vector3.zero); f.originalColor = Color.white; f.fadeStart = 1.5f; });
 		}
 
 		/// <summary>The HUD prefabs GameManager clones under the UI camera at their own (UI camera) positions.</summary>
@@ -308,9 +285,9 @@ namespace Host
 			GameObject g = HudPrefab("Score UI", new Vector3(-1.4f, 0.75f, 3f));
 			return Build.Add<ScoreUI>(g, s =>
 			{
-				s.background = Quad("Background", g.transform, Vector3.zero, Vector3.one * 0.3f).gameObject;
-				s.spinningText = Quad("Spinning Text", g.transform, Vector3.zero, Vector3.one * 0.35f).transform;
-				s.scoreText = Text("Score", g.transform, Vector3.zero).GetComponent<TextMesh>();
+				s.background = Build.Quad("Background", g.transform, Vector3.zero, Vector3.one * 0.3f).gameObject;
+				s.spinningText = Build.Quad("Spinning Text", g.transform, Vector3.zero, Vector3.one * 0.35f).transform;
+				s.scoreText = Build.Text("Score", g.transform, Vector3.zero).GetComponent<TextMesh>();
 				s.singleplayerColor = Color.white; s.multiplayerMainColor = Color.red; s.multiplayerAltColor = Color.blue;
 				s.multiplayerTexs = new[] { Build.Tex("MP Score 1"), Build.Tex("MP Score 2") };
 			});
@@ -321,9 +298,9 @@ namespace Host
 			GameObject g = HudPrefab("Speedometer", new Vector3(1.4f, -0.7f, 3f));
 			return Build.Add<Speedometer>(g, s =>
 			{
-				s.background = Quad("Background", g.transform, Vector3.zero, Vector3.one * 0.3f).gameObject;
-				s.needleTransform = Quad("Needle", g.transform, Vector3.zero, new Vector3(0.02f, 0.12f, 1f)).transform;
-				s.speedText = Text("Speed", g.transform, new Vector3(0f, -0.08f, 0f)).GetComponent<TextMesh>();
+				s.background = Build.Quad("Background", g.transform, Vector3.zero, Vector3.one * 0.3f).gameObject;
+				s.needleTransform = Build.Quad("Needle", g.transform, Vector3.zero, new Vector3(0.02f, 0.12f, 1f)).transform;
+				s.speedText = Build.Text("Speed", g.transform, new Vector3(0f, -0.08f, 0f)).GetComponent<TextMesh>();
 			});
 		}
 
@@ -332,11 +309,11 @@ namespace Host
 			GameObject g = HudPrefab("Boosts UI", new Vector3(1.4f, -0.3f, 3f));
 			return Build.Add<BoostsUI>(g, b =>
 			{
-				b.boostText = Text("Boosts", g.transform, new Vector3(0.15f, 0f, 0f));
-				b.boostBar = Quad("Boost Bar", g.transform, Vector3.zero, new Vector3(0.3f, 0.05f, 1f)).gameObject;
-				b.straps = Quad("Straps", g.transform, Vector3.zero, new Vector3(0.3f, 0.1f, 1f)).gameObject;
-				b.background = Quad("Background", g.transform, new Vector3(0f, 0f, 0.1f), new Vector3(0.4f, 0.15f, 1f)).gameObject;
-				b.tank = Quad("Tank", g.transform, new Vector3(-0.15f, 0f, 0f), Vector3.one * 0.1f).gameObject;
+				b.boostText = Build.Text("Boosts", g.transform, new Vector3(0.15f, 0f, 0f));
+				b.boostBar = Build.Quad("Boost Bar", g.transform, Vector3.zero, new Vector3(0.3f, 0.05f, 1f)).gameObject;
+				b.straps = Build.Quad("Straps", g.transform, Vector3.zero, new Vector3(0.3f, 0.1f, 1f)).gameObject;
+				b.background = Build.Quad("Background", g.transform, new Vector3(0f, 0f, 0.1f), new Vector3(0.4f, 0.15f, 1f)).gameObject;
+				b.tank = Build.Quad("Tank", g.transform, new Vector3(-0.15f, 0f, 0f), Vector3.one * 0.1f).gameObject;
 				Build.Add<Jitter>(b.tank).enabled = false;
 			});
 		}
@@ -352,17 +329,24 @@ namespace Host
 			Build.Add<Rigidbody>(g, r => { r.mass = 10f; r.drag = 1f; r.useGravity = false; r.isKinematic = true; r.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation; });
 			Build.Box(g, size).center = new Vector3(0f, size.y * 0.5f + 0.1f, 0f);
 			Build.Add<AudioSource>(g, s => { s.loop = true; s.playOnAwake = false; s.clip = Build.Clip(name + " Engine", 2f); });
-			Quad("Body", g.transform, new Vector3(0f, size.y * 0.5f, 0f), size);
+			Build.Quad("Body", g.transform, new Vector3(0f, size.y * 0.5f, 0f), size);
 			Build.Add<Scorable>(g);
 			return Build.Add<Car>(g, c =>
 			{
-				c.frontTransform = Build.Obj("Front", g.transform, new Vector3(0f, 0.5f, size.z * 0.5f)).transform;
-				c.wheelTransforms = new[] { -1f, 1f }.SelectMany(x => new[] { -1f, 1f }.Select(z =>
-					Build.Obj("Wheel", g.transform, new Vector3(x * size.x * 0.45f, 0.35f, z * size.z * 0.35f)).transform)).ToArray();
-				c.signalLights = new[] { -1f, 1f }.Select(x => (Renderer)Quad(x < 0 ? "Signal Left" : "Signal Right", g.transform, new Vector3(x * size.x * 0.45f, 0.8f, -size.z * 0.5f), Vector3.one * 0.2f)).ToArray();
-				c.shadow = Quad("Shadow", g.transform, Vector3.zero, new Vector3(size.x, 0.01f, size.z));
+				CarParts(c, size);
+				c.shadow = Build.Quad("Shadow", g.transform, Vector3.zero, new Vector3(size.x, 0.01f, size.z));
 				c.hornClips = Build.Clips(name + " Horn", 2, 0.5f);
 			});
+		}
+
+		/// <summary>What every car drives with: its front, four wheels and the two signal lights.</summary>
+		internal static void CarParts(Car c, Vector3 size)
+		{
+			Transform t = c.transform;
+			c.frontTransform = Build.Obj("Front", t, new Vector3(0f, 0.5f, size.z * 0.5f)).transform;
+			c.wheelTransforms = new[] { -1f, 1f }.SelectMany(x => new[] { -1f, 1f }.Select(z =>
+				Build.Obj("Wheel", t, new Vector3(x * size.x * 0.45f, 0.35f, z * size.z * 0.35f)).transform)).ToArray();
+			c.signalLights = new[] { -1f, 1f }.Select(x => (Renderer)Build.Quad(x < 0 ? "Signal Left" : "Signal Right", t, new Vector3(x * size.x * 0.45f, 0.8f, -size.z * 0.5f), Vector3.one * 0.2f)).ToArray();
 		}
 
 		/// <summary>A construction cone for the shoulders, on the Construction layer.</summary>
@@ -372,7 +356,7 @@ namespace Host
 			g.layer = Globals.LayerConstruction;
 			Build.Add<Rigidbody>(g, r => { r.useGravity = false; r.isKinematic = true; r.constraints = RigidbodyConstraints.FreezeAll; });
 			Build.Box(g, new Vector3(0.6f, 1f, 0.6f)).center = new Vector3(0f, 0.6f, 0f);
-			Quad("Cone", g.transform, new Vector3(0f, 0.5f, 0f), new Vector3(0.6f, 1f, 0.6f));
+			Build.Quad("Cone", g.transform, new Vector3(0f, 0.5f, 0f), new Vector3(0.6f, 1f, 0.6f));
 			Build.Add<Scorable>(g);
 			return Build.Add<Hazard>(g, h => h.enabled = false); // it runs once shown (a placed copy has no rider yet)
 		}
@@ -387,13 +371,13 @@ namespace Host
 
 		/// <summary>Highway ID in Resources ("Highways/Highway (ID)"): one Straight segment 500 long (Highway
 		/// pools four of it), its road, ground and guardrails, and the end where the next one attaches.</summary>
-		static Highway HighwayPrefab(int id)
+		internal static Highway HighwayPrefab(int id)
 		{
 			GameObject g = Build.Prefab("Highway (" + id + ")", "Highways/Highway (" + id + ")");
 			Transform segments = Build.Obj("Segments", g.transform).transform;
 			GameObject seg = Build.Obj("Straight", segments, new Vector3(0f, RoadHeight, 31.24525f));
 			seg.transform.localRotation = Quaternion.Euler(0f, -180f, 0f);
-			Quad("Road", seg.transform, new Vector3(0f, 0f, -250f), new Vector3(28f, 0.01f, 500f)).gameObject.tag = "Road";
+			Build.Quad("Road", seg.transform, new Vector3(0f, 0f, -250f), new Vector3(28f, 0.01f, 500f)).gameObject.tag = "Road";
 			Transform colliders = Build.Obj("Colliders", seg.transform).transform;
 			Build.Box(Build.Obj("Ground", colliders, new Vector3(0f, -0.5f, -250f), Globals.LayerGround), new Vector3(60f, 1f, 500f));
 			foreach (float x in new[] { -14.5f, 14.5f })

@@ -24,11 +24,11 @@ namespace Host
 			OnlineManagers();
 			Transform u = GameObject.FindWithTag("UICamera").transform;
 			GameObject clock = Build.Obj("MP Clock UI", u, new Vector3(0f, 0.85f, 3f));
-			Build.Add<MPClockUI>(clock, c => { c.text = TitleParts.Text("Time", clock.transform, Vector3.zero); c.tickClip = Build.Clip("Clock Tick"); });
+			Build.Add<MPClockUI>(clock, c => { c.text = Build.Text("Time", clock.transform, Vector3.zero); c.tickClip = Build.Clip("Clock Tick"); });
 			GameObject countdown = Build.Obj("MP Respawn Countdown UI", u, new Vector3(0f, 0.2f, 3f));
 			Build.Add<MPRespawnCountdownUI>(countdown, c =>
 			{
-				c.text = TitleParts.Text("Count", countdown.transform, Vector3.zero);
+				c.text = Build.Text("Count", countdown.transform, Vector3.zero);
 				c.tickClip = Build.Clip("Countdown Tick"); c.rideClip = Build.Clip("Countdown Ride");
 			});
 
@@ -36,17 +36,17 @@ namespace Host
 			GameObject screen = Build.Obj("End Game Screen MP", null, GameScene.UILayer);
 			screen.transform.position = u.position + new Vector3(0f, 0f, 4.8f);
 			Transform s = screen.transform;
-			TitleParts.Quad("Background", s, new Vector3(0f, 0f, 0.5f), new Vector3(4f, 2f, 1f));
-			UIText T(string name, float x, float y) { return TitleParts.Text(name, s, new Vector3(x, y, 0f)); }
+			Build.Quad("Background", s, new Vector3(0f, 0f, 0.5f), new Vector3(4f, 2f, 1f));
+			UIText T(string name, float x, float y) { return Build.Text(name, s, new Vector3(x, y, 0f)); }
 			UIButton B(string name, float x, string message) { return TitleParts.Button<UIButton>(name, s, new Vector3(x, -0.75f, 0f), screen, message); }
 			Transform caps = Build.Obj("Gas Caps Reward", s, new Vector3(0f, 0f, -0.1f)).transform;
-			TitleParts.Quad("Gas Cap", caps, Vector3.zero, Vector3.one * 0.15f);
+			Build.Quad("Gas Cap", caps, Vector3.zero, Vector3.one * 0.15f);
 			Build.Add<EndGameScreenMP>(screen, e =>
 			{
-				e.playerIcon1Renderer = TitleParts.Quad("Player 1 Icon", s, new Vector3(-0.8f, 0.6f, 0f), Vector3.one * 0.2f);
+				e.playerIcon1Renderer = Build.Quad("Player 1 Icon", s, new Vector3(-0.8f, 0.6f, 0f), Vector3.one * 0.2f);
 				e.player1NameText = T("Player 1 Name", -0.8f, 0.4f); e.player1ScoreText = T("Player 1 Score", -0.8f, 0.25f);
 				e.player1GasText = T("Player 1 Gas Caps", -0.8f, 0.1f); e.player1StatusText = T("Player 1 Status", -0.8f, -0.05f);
-				e.playerIcon2Renderer = TitleParts.Quad("Player 2 Icon", s, new Vector3(0.8f, 0.6f, 0f), Vector3.one * 0.2f);
+				e.playerIcon2Renderer = Build.Quad("Player 2 Icon", s, new Vector3(0.8f, 0.6f, 0f), Vector3.one * 0.2f);
 				e.player2NameText = T("Player 2 Name", 0.8f, 0.4f); e.player2ScoreText = T("Player 2 Score", 0.8f, 0.25f);
 				e.player2GasText = T("Player 2 Gas Caps", 0.8f, 0.1f); e.player2StatusText = T("Player 2 Status", 0.8f, -0.05f);
 				e.gasCapsTransform = caps;
@@ -54,8 +54,8 @@ namespace Host
 				e.newMatchButton = B("New Match Button", -0.4f, "NewMatchButtonPressed");
 				e.rideAgainButton = B("Ride Again Button", 0.4f, "RideAgainButtonPressed");
 				e.watchReplayButton = B("Watch Replay Button", 1.2f, "WatchReplayPressed");
-				e.waitingOnOpponentRenderer = TitleParts.Quad("MP Waiting", s, new Vector3(0.4f, -0.5f, 0f), new Vector3(0.8f, 0.1f, 1f));
-				e.opponentLeftRenderer = TitleParts.Quad("MP Opponent Left", s, new Vector3(0f, -0.35f, 0f), new Vector3(1.2f, 0.1f, 1f));
+				e.waitingOnOpponentRenderer = Build.Quad("MP Waiting", s, new Vector3(0.4f, -0.5f, 0f), new Vector3(0.8f, 0.1f, 1f));
+				e.opponentLeftRenderer = Build.Quad("MP Opponent Left", s, new Vector3(0f, -0.35f, 0f), new Vector3(1.2f, 0.1f, 1f));
 				e.showRewardClip = Build.Clip("Show Reward"); e.rewardFlyClip = Build.Clip("Reward Fly");
 			});
 

@@ -23,19 +23,19 @@ namespace Host
 			Build.Box(shot.gameObject, new Vector3(1f, 1f, 0.1f));
 			PlainButton<UIButton>(shot.gameObject, shot.gameObject, "ScreenshotPressed");
 			GameObject manager = Object.FindObjectOfType<ScreenshotManager>().gameObject;
-			PlainButton<UIButton>(ButtonQuad("Save Photo Button", shot.transform.parent, new Vector3(0.9f, -0.85f, -1f)), manager, "SavePhotoButtonPressed");
+			PlainButton<UIButton>(Build.ButtonQuad("Save Photo Button", shot.transform.parent, new Vector3(0.9f, -0.85f, -1f)), manager, "SavePhotoButtonPressed");
 
 			// The pause screen's take-photo button (TakeScreenshotButton finds the UIButton beside it).
-			GameObject take = ButtonQuad("Take Photo Button", Object.FindObjectOfType<PauseScreen>().buttonsTransform, new Vector3(0f, -0.9f, 0f));
+			GameObject take = Build.ButtonQuad("Take Photo Button", Object.FindObjectOfType<PauseScreen>().buttonsTransform, new Vector3(0f, -0.9f, 0f));
 			PlainButton<UIButton>(take, take, "TakeScreenshot");
 			Build.Add<TakeScreenshotButton>(take);
 
 			// The end screen's replay and share buttons.
 			var end = Object.FindObjectOfType<EndGameScreen>();
 			Transform t = end.transform;
-			end.watchReplayButton = PlainButton<UIButton>(ButtonQuad("Watch Replay Button", t.Find("Replay Buttons"), new Vector3(0f, -0.75f, 0f)), end.gameObject, "WatchReplayPressed");
-			PlainButton<FacebookButtonUI>(ButtonQuad("Facebook Button", t, new Vector3(1.45f, -0.45f, 0f)), social, "FacebookButtonPressed");
-			PlainButton<TwitterButtonUI>(ButtonQuad("Twitter Button", t, new Vector3(1.45f, -0.75f, 0f)), social, "TwitterButtonPressed");
+			end.watchReplayButton = PlainButton<UIButton>(Build.ButtonQuad("Watch Replay Button", t.Find("Replay Buttons"), new Vector3(0f, -0.75f, 0f)), end.gameObject, "WatchReplayPressed");
+			PlainButton<FacebookButtonUI>(Build.ButtonQuad("Facebook Button", t, new Vector3(1.45f, -0.45f, 0f)), social, "FacebookButtonPressed");
+			PlainButton<TwitterButtonUI>(Build.ButtonQuad("Twitter Button", t, new Vector3(1.45f, -0.75f, 0f)), social, "TwitterButtonPressed");
 		}
 
 		/// <summary>Title's return rewards: the notifications' callbacks and the dialog they show.</summary>
@@ -64,13 +64,6 @@ namespace Host
 		{
 			var d = Object.FindObjectOfType<DialogManager>() ?? Build.Add<DialogManager>(Build.Obj("DialogManager", parent), m => m.slideInCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
 			if (d.oneButtonDialogPrefab == null) d.oneButtonDialogPrefab = TitleParts.Dialog<Dialog>("One Button Dialog", "Button 1");
-		}
-
-		static GameObject ButtonQuad(string name, Transform parent, Vector3 localPosition)
-		{
-			GameObject g = TitleParts.Quad(name, parent, localPosition, new Vector3(0.4f, 0.2f, 1f)).gameObject;
-			Build.Box(g, new Vector3(1f, 1f, 0.1f));
-			return g;
 		}
 
 		/// <summary>A UIButton of type T on G without textures of its own (the photo keeps its texture).</summary>

@@ -42,7 +42,7 @@ namespace Host
 			});
 			Build.Add<Backgrounds>(Build.Obj("Backgrounds"), b => b.highwayBackgrounds = new HighwayBackground[0]);
 			Build.Add<SpawnManager>(Build.Obj("SpawnManager"));
-			foreach (int id in new[] { 1000, 1001, 1002 }) TitleParts.Highway(id); // 1002 is locked until bought
+			foreach (int id in new[] { 1000, 1001, 1002 }) GameScene.HighwayPrefab(id); // 1002 is locked until bought
 
 			// The cameras: the main camera under the rig the pans move, and the UI camera for the widgets.
 			GameObject rig = Build.Obj("Camera Rig");
@@ -115,10 +115,10 @@ namespace Host
 			TitleParts.Button<UIButton>("Settings Button", u2, new Vector3(1.5f, 0.3f, 3f), tm, "SettingsPressed");
 			TitleParts.Button<MoreGamesButtonUI>("More Games Button", u2, new Vector3(1.5f, 0.05f, 3f), tm, "BAGButtonPressed");
 			GasCapsUI caps = TitleParts.Button<GasCapsUI>("Gas Caps", u2, new Vector3(-1.4f, -0.8f, 3f), tm, "BoostPressed");
-			caps.countText = TitleParts.Text("Count", caps.transform, new Vector3(0.3f, 0f, 0f));
-			caps.shimmer = Build.Add<Shimmer>(TitleParts.Quad("Shimmer", caps.transform, Vector3.zero, Vector3.one).gameObject);
+			caps.countText = Build.Text("Count", caps.transform, new Vector3(0.3f, 0f, 0f));
+			caps.shimmer = Build.Add<Shimmer>(Build.Quad("Shimmer", caps.transform, Vector3.zero, Vector3.one).gameObject);
 			GameObject connecting = Build.Obj("Connecting UI", u2, new Vector3(0f, 0f, 2.5f));
-			Build.Add<ConnectingUI>(connecting, c => { c.background = TitleParts.Quad("Background", connecting.transform, Vector3.zero, new Vector3(2f, 0.4f, 1f)); c.text = TitleParts.Text("Text", connecting.transform, Vector3.zero); });
+			Build.Add<ConnectingUI>(connecting, c => { c.background = Build.Quad("Background", connecting.transform, Vector3.zero, new Vector3(2f, 0.4f, 1f)); c.text = Build.Text("Text", connecting.transform, Vector3.zero); });
 
 			// The highway picker: icon N picks highway 1000 + N - 1 (SelectHighwayScreen reads the digit).
 			GameObject picker = Build.Obj("Select Highway Screen", u2, new Vector3(0f, -0.55f, 3f));
@@ -128,11 +128,11 @@ namespace Host
 				s.iconTransforms = Enumerable.Range(1, 3).Select(i =>
 				{
 					UIButton icon = TitleParts.Button<UIButton>("Highway" + i, icons, new Vector3(i * 0.5f - 1f, 0f, 0f), picker, "IconPressed");
-					TitleParts.Quad("Lock", icon.transform, new Vector3(0f, 0f, -0.01f), Vector3.one * 0.5f);
+					Build.Quad("Lock", icon.transform, new Vector3(0f, 0f, -0.01f), Vector3.one * 0.5f);
 					return icon.transform;
 				}).ToArray();
-				s.checkmarkTransform = TitleParts.Quad("Checkmark", picker.transform, new Vector3(0.1f, -0.1f, -0.02f), Vector3.one * 0.1f).transform;
-				s.textMesh = TitleParts.Text("Highway Name", picker.transform, new Vector3(0f, 0.2f, 0f));
+				s.checkmarkTransform = Build.Quad("Checkmark", picker.transform, new Vector3(0.1f, -0.1f, -0.02f), Vector3.one * 0.1f).transform;
+				s.textMesh = Build.Text("Highway Name", picker.transform, new Vector3(0f, 0.2f, 0f));
 			});
 
 			// The store screen, its dialogs and the gas-cap packs it sells through billing.
@@ -148,31 +148,10 @@ namespace Host
 		/// <summary>The Title scene's pieces.</summary>
 		static class TitleParts
 		{
-			public static MeshRenderer Quad(string name, Transform parent, Vector3 localPosition, Vector3 scale)
-			{
-				GameObject g = Build.Obj(name, parent, localPosition);
-				g.transform.localScale = scale;
-				return Build.Renderer(g);
-			}
-
-			public static UIText Text(string name, Transform parent, Vector3 localPosition)
-			{
-				GameObject g = Build.Obj(name, parent, localPosition);
-				g.AddComponent<TextMesh>();
-				Build.Renderer(g);
-				return g.AddComponent<UIText>();
-			}
-
 			/// <summary>A UI button of type T that sends MESSAGE to TARGET when tapped, its collider on its layer.</summary>
 			public static T Button<T>(string name, Transform parent, Vector3 localPosition, GameObject target, string message) where T : UIButton
 			{
-				MeshRenderer r = Quad(name, parent, localPosition, new Vector3(0.4f, 0.2f, 1f));
-				Build.Box(r.gameObject, new Vector3(1f, 1f, 0.1f));
-				return Build.Add<T>(r.gameObject, b =>
-				{
-					b.textures = new[] { Build.Tex(name) }; b.colors = new Color[0];
-					b.target = target; b.messageName = message; b.buttonCrumb = Common.Crumb(name + " Click");
-				});
+				return Build.Button<T>(name, parent, localPosition, target, message, 0.4f, new[] { Build.Tex(name) });
 			}
 
 			/// <summary>A dialog prefab of type T, in front of the UI camera, with a DialogButton per name.</summary>
@@ -181,13 +160,13 @@ namespace Host
 				GameObject g = Build.Prefab(name);
 				g.layer = GameScene.UILayer;
 				g.transform.position = new Vector3(0f, 500f, 2f);
-				Quad("Background", g.transform, new Vector3(0f, 0f, 0.05f), new Vector3(2.4f, 1.6f, 1f));
+				Build.Quad("Background", g.transform, new Vector3(0f, 0f, 0.05f), new Vector3(2.4f, 1.6f, 1f));
 				UIText[] labels = buttons.Select((b, i) =>
 				{
 					DialogButton button = Button<DialogButton>(b, g.transform, new Vector3((i % 2) * 0.6f - 0.3f, (i / 2) * -0.35f - 0.2f, 0f), null, null);
-					return button.text = Text("Label", button.transform, new Vector3(0f, 0f, -0.01f));
+					return button.text = Build.Text("Label", button.transform, new Vector3(0f, 0f, -0.01f));
 				}).ToArray();
-				return Build.Add<T>(g, d => { d.titleText = Text("Title", g.transform, new Vector3(0f, 0.65f, 0f)); d.bodyText = Text("Body", g.transform, new Vector3(0f, 0.3f, 0f)); d.buttonText = labels; });
+				return Build.Add<T>(g, d => { d.titleText = Build.Text("Title", g.transform, new Vector3(0f, 0.65f, 0f)); d.bodyText = Build.Text("Body", g.transform, new Vector3(0f, 0.3f, 0f)); d.buttonText = labels; });
 			}
 
 			/// <summary>The store screen under the UI camera: rider icons "Icon 1".."Icon 2" (the largest category)
@@ -201,28 +180,28 @@ namespace Host
 				UIButton B(string name, Transform parent, Vector3 p, string message) { return Button<UIButton>(name, parent, p, g, message); }
 				Transform riders = Build.Obj("Rider Icons", t, new Vector3(0f, 0.2f, 0f)).transform, boosts = Build.Obj("Boost Icons", t, new Vector3(0f, 0.2f, 0f)).transform;
 				Transform cost = Build.Obj("Unlock Cost", t, new Vector3(0f, -0.4f, 0f)).transform;
-				UICountingText Counter(string name, float y) { return Build.Add<UICountingText>(Build.Obj(name, t), c => c.text = Text("Text", c.transform, new Vector3(1.1f, y, 0f))); }
+				UICountingText Counter(string name, float y) { return Build.Add<UICountingText>(Build.Obj(name, t), c => c.text = Build.Text("Text", c.transform, new Vector3(1.1f, y, 0f))); }
 				GameObject effect = Build.Prefab("Unlock Effect");
 				effect.AddComponent<ParticleEmitter>();
 				Build.Anim(effect, 1f, "Burst").clip = effect.GetComponent<Animation>()["Burst"].clip;
 				effect.AddComponent<AutoDestroy>();
 				var packs = Dialog<BuyGasCapsDialog>("Gas Caps Dialog", "Button 1", "Button 2", "Button 3", "Cancel Button");
-				packs.gasCapPiles = Enumerable.Range(1, 3).Select(i => Quad("Gas Caps " + i, packs.transform, new Vector3(i * 0.6f - 1.2f, 0.3f, 0f), Vector3.one * 0.3f).transform).ToArray();
-				packs.priceText = packs.gasCapPiles.Select(p => Text("Price", p, new Vector3(0f, -0.6f, 0f))).ToArray();
-				packs.removesAdsBadge = Quad("Removes Ads", packs.transform, new Vector3(0.9f, 0.6f, -0.01f), Vector3.one * 0.2f).transform;
+				packs.gasCapPiles = Enumerable.Range(1, 3).Select(i => Build.Quad("Gas Caps " + i, packs.transform, new Vector3(i * 0.6f - 1.2f, 0.3f, 0f), Vector3.one * 0.3f).transform).ToArray();
+				packs.priceText = packs.gasCapPiles.Select(p => Build.Text("Price", p, new Vector3(0f, -0.6f, 0f))).ToArray();
+				packs.removesAdsBadge = Build.Quad("Removes Ads", packs.transform, new Vector3(0.9f, 0.6f, -0.01f), Vector3.one * 0.2f).transform;
 				packs.bounceCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 0f);
 				return Build.Add<Store>(g, s =>
 				{
 					s.playerIconTransforms = Enumerable.Range(1, 2).Select(i => B("Icon " + i, riders, new Vector3(i * 0.5f - 0.75f, 0f, 0f), "IconPressed").transform).ToArray();
 					s.boostIconTransforms = Enumerable.Range(1, 3).Select(i => B("Boost " + i, boosts, new Vector3(i * 0.5f - 1f, 0f, 0f), "IconPressed").transform).ToArray();
-					s.checkmarkTransform = Quad("Checkmark", t, new Vector3(0.1f, -0.1f, -0.02f), Vector3.one * 0.1f).transform;
-					s.groupText = Text("Group Text", t, new Vector3(0f, 0.55f, 0f));
+					s.checkmarkTransform = Build.Quad("Checkmark", t, new Vector3(0.1f, -0.1f, -0.02f), Vector3.one * 0.1f).transform;
+					s.groupText = Build.Text("Group Text", t, new Vector3(0f, 0.55f, 0f));
 					B("Previous Type", t, new Vector3(-1f, 0.55f, 0f), "PreviousTypePressed");
 					B("Next Type", t, new Vector3(1f, 0.55f, 0f), "NextTypePressed");
 					s.customizeButtons = new[] { B("Customize Biker", t, new Vector3(-1f, -0.2f, 0f), "CustomizeBikerPressed"), B("Customize Bike", t, new Vector3(1f, -0.2f, 0f), "CustomizeBikePressed") };
 					s.unlockNowButton = B("Unlock Button", t, new Vector3(0f, -0.2f, 0f), "UnlockPressed");
 					s.unlockCostTransform = cost;
-					s.unlockCostText = Text("Text", cost, Vector3.zero);
+					s.unlockCostText = Build.Text("Text", cost, Vector3.zero);
 					s.tauntButton = B("Taunt Button", t, new Vector3(0f, -0.6f, 0f), "TauntPressed");
 					s.gasCapsText = Counter("Gas Caps Count", -0.7f);
 					s.boostTanksText = Counter("Boost Tanks Count", -0.85f);
@@ -242,7 +221,7 @@ namespace Host
 				Transform t = g.transform;
 				Transform[] wheels = new[] { -1f, 1f }.SelectMany(x => new[] { -2f, 2f }.Select(z =>
 				{
-					MeshRenderer w = Quad("Wheel", t, new Vector3(x, 0.5f, z), Vector3.one);
+					MeshRenderer w = Build.Quad("Wheel", t, new Vector3(x, 0.5f, z), Vector3.one);
 					Build.Box(w.gameObject, Vector3.one);
 					Build.Add<TitleTire>(w.gameObject, tire => tire.bumpCrumb = Common.Crumb("Tire Bump"));
 					return w.transform;
@@ -250,27 +229,11 @@ namespace Host
 				return Build.Add<TitleTruck>(g, k =>
 				{
 					k.wheelTransforms = wheels;
-					k.rearLights = new Renderer[] { Quad("Rear Light", t, new Vector3(0f, 1f, 3f), Vector3.one * 0.3f) };
-					k.signalLights = new Renderer[] { Quad("Signal Light", t, new Vector3(1f, 1f, 3f), Vector3.one * 0.2f) };
-					k.headLights = new[] { Quad("Headlight", t, new Vector3(0f, 1f, -3f), Vector3.one * 0.3f).transform };
-					k.bodyRenderer = Quad("Body", t, new Vector3(0f, 1.5f, 0f), new Vector3(2.4f, 2.5f, 6f));
+					k.rearLights = new Renderer[] { Build.Quad("Rear Light", t, new Vector3(0f, 1f, 3f), Vector3.one * 0.3f) };
+					k.signalLights = new Renderer[] { Build.Quad("Signal Light", t, new Vector3(1f, 1f, 3f), Vector3.one * 0.2f) };
+					k.headLights = new[] { Build.Quad("Headlight", t, new Vector3(0f, 1f, -3f), Vector3.one * 0.3f).transform };
+					k.bodyRenderer = Build.Quad("Body", t, new Vector3(0f, 1.5f, 0f), new Vector3(2.4f, 2.5f, 6f));
 				});
-			}
-
-			/// <summary>Highway ID in Resources: one Straight segment (Highway pools four) with its road and colliders.</summary>
-			public static Highway Highway(int id)
-			{
-				GameObject g = Build.Prefab("Highway (" + id + ")", "Highways/Highway (" + id + ")");
-				Transform segments = Build.Obj("Segments", g.transform).transform;
-				GameObject seg = Build.Obj("Straight", segments);
-				Quad("Road", seg.transform, new Vector3(0f, 0f, -250f), new Vector3(28f, 0.01f, 500f)).gameObject.tag = "Road";
-				Build.Box(Build.Obj("Ground", Build.Obj("Colliders", seg.transform).transform), new Vector3(60f, 1f, 500f));
-				Build.Add<HighwaySegment>(seg, s =>
-				{
-					s.end = Build.Obj("End", seg.transform, new Vector3(0f, 0f, -500f)).transform;
-					s.spawner = Build.Add<Spawner>(Build.Obj("Spawner", seg.transform));
-				});
-				return Build.Add<Highway>(g, h => { h.id = id; h.displayName = "Highway " + id; h.segmentsTransform = segments; });
 			}
 		}
 	}
