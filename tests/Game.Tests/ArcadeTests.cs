@@ -7,25 +7,10 @@ namespace Game.Tests
 	/// run's figures saved, and Ride Again starts a new run.</summary>
 	public class ArcadeTests : GameTest
 	{
-		/// <summary>Starts the Game scene and rides until the intro hands the bike to the player.</summary>
-		Motorcycle Ride()
-		{
-			Start("Game");
-			for (int i = 0; i < 900 && !GameManager.i.GameActive; i++) driver.Frame();
-			Assert.True(GameManager.i.GameActive);
-			return MotorcycleManager.i.Player;
-		}
-
-		/// <summary>A broken-down car on the shoulder, 200 ahead, offset so its centre is X from the bike's.</summary>
-		static void CarBeside(Motorcycle bike, float x)
-		{
-			int index = SpawnManager.i.CarsList.FindIndex(c => !c.IsAlive() && !c.IsReserved());
-			SpawnManager.i.SpawnObject((int)SpawnType.Car, index, 0, bike.transform.position.x + x - SpawnManager.i.LaneNumberToPosition(0), 30f, 30f);
-		}
-
 		[Fact]
 		public void PassingCloseToACarScoresAndEarnsGasCaps()
 		{
+			Start("Game");
 			Motorcycle bike = Ride();
 			int score = bike.Score, caps = GameManager.i.EarnedGasCaps;
 			CarBeside(bike, 2f);
@@ -40,9 +25,10 @@ namespace Game.Tests
 		[Fact]
 		public void HittingACarEndsTheRunOnTheEndScreenWithItsFiguresSaved()
 		{
+			Start("Game");
 			Motorcycle bike = Ride();
 			CarBeside(bike, 0f);
-			for (int i = 0; i < 3000 && !(EndGameScreen.i.Visible && UIButton.Find("Ride Again Button").AcceptsInput); i++) driver.Frame();
+			UntilEndScreen();
 
 			Assert.True(EndGameScreen.i.Visible);
 			Assert.True(Logged("ending game: Crashed"));

@@ -25,6 +25,37 @@ namespace Game.Tests
 
 		protected bool Logged(string text) { return Runtime.Log.Any(l => l.Contains(text)); }
 
+		/// <summary>Runs frames until the intro hands the bike to the player, and gives the player's bike.</summary>
+		protected Motorcycle Ride()
+		{
+			for (int i = 0; i < 900 && !GameManager.i.GameActive; i++) driver.Frame();
+			Assert.True(GameManager.i.GameActive);
+			return MotorcycleManager.i.Player;
+		}
+
+		/// <summary>A broken-down car on the shoulder, 200 ahead, offset so its centre is X from the bike's.</summary>
+		protected static void CarBeside(Motorcycle bike, float x)
+		{
+			int index = SpawnManager.i.CarsList.FindIndex(c => !c.IsAlive() && !c.IsReserved());
+			SpawnManager.i.SpawnObject((int)SpawnType.Car, index, 0, bike.transform.position.x + x - SpawnManager.i.LaneNumberToPosition(0), 30f, 30f);
+		}
+
+		/// <summary>Runs frames until the end screen shows and its Ride Again button takes input.</summary>
+		protected void UntilEndScreen()
+		{
+			for (int i = 0; i < 3000 && !(EndGameScreen.i.Visible && UIButton.Find("Ride Again Button").AcceptsInput); i++) driver.Frame();
+		}
+
+		/// <summary>An Arcade run that rides into a car stopped in the bike's lane, to the end screen's buttons.</summary>
+		protected void Crash()
+		{
+			Start("Game");
+			CarBeside(Ride(), 0f);
+			UntilEndScreen();
+			Assert.True(EndGameScreen.i.Visible);
+			driver.Wait(1f);
+		}
+
 		/// <summary>Fails on any exception a script threw, as the tests promise.</summary>
 		protected void AssertNoExceptions()
 		{

@@ -8,13 +8,6 @@ namespace Game.Tests
 	/// reward and the next level saved, and after the last mission play loops to loopStartingOnMissionNum.</summary>
 	public class MissionTests : GameTest
 	{
-		Motorcycle Ride()
-		{
-			for (int i = 0; i < 900 && !GameManager.i.GameActive; i++) driver.Frame();
-			Assert.True(GameManager.i.GameActive);
-			return MotorcycleManager.i.Player;
-		}
-
 		static bool Shown(Func<ChallengeItem, UIText> part, string text)
 		{
 			return Array.Exists(ChallengesUI.i.challenges, c => part(c).Text == text && part(c).GetComponent<Renderer>().enabled);
@@ -48,7 +41,7 @@ namespace Game.Tests
 			Assert.True(GameManager.i.EarnedGasCaps >= caps + first.reward);
 
 			Car(0f); // the crash, the end screen with the caps saved, and the next run
-			for (int i = 0; i < 3000 && !(EndGameScreen.i.Visible && UIButton.Find("Ride Again Button").AcceptsInput); i++) driver.Frame();
+			UntilEndScreen();
 			Assert.Equal(GameManager.i.EarnedGasCaps, PlayerPrefs.GetInt("GasCaps"));
 			driver.Wait(1f);
 			driver.Run("tap Ride Again Button");

@@ -6,17 +6,10 @@ namespace Game.Tests
 	/// <summary>The in-run controls of the Game scene: pause and resume, and the camera view button.</summary>
 	public class PauseTests : GameTest
 	{
-		Motorcycle Ride()
-		{
-			Start("Game");
-			for (int i = 0; i < 900 && !GameManager.i.GameActive; i++) driver.Frame();
-			Assert.True(GameManager.i.GameActive);
-			return MotorcycleManager.i.Player;
-		}
-
 		[Fact]
 		public void EscapePausesWithThePauseScreenAndResumeGoesOnAtTheSameSpeed()
 		{
+			Start("Game");
 			Motorcycle bike = Ride();
 			driver.Wait(5f); // the mission banner of the start has gone
 			float scale = Time.timeScale, speed = bike.Speed;
@@ -44,6 +37,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheAppGoingToTheBackgroundPausesTheRun()
 		{
+			Start("Game");
 			Ride();
 			UnityEngine.StandIn.Runtime.ApplicationPause(true);
 			driver.Frame();
@@ -54,6 +48,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheCameraButtonStepsFirstPersonThirdBirdseyeAndHidesTheRiderInFirstPerson()
 		{
+			Start("Game");
 			Motorcycle bike = Ride();
 			driver.Wait(0.5f);
 			Assert.Equal(CameraType.Birdseye, GameCamera.i.CameraType);

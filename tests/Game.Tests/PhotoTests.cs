@@ -9,23 +9,10 @@ namespace Game.Tests
 	/// by a tap and saved as a PNG file under the data path.</summary>
 	public class PhotoTests : GameTest
 	{
-		/// <summary>Rides into a car stopped in the bike's lane and waits for the end screen's buttons.</summary>
-		internal static void Crash(Host.Driver driver)
-		{
-			driver.Start("Game");
-			for (int i = 0; i < 900 && !GameManager.i.GameActive; i++) driver.Frame();
-			Motorcycle bike = MotorcycleManager.i.Player;
-			int index = SpawnManager.i.CarsList.FindIndex(c => !c.IsAlive() && !c.IsReserved());
-			SpawnManager.i.SpawnObject((int)SpawnType.Car, index, 0, bike.transform.position.x - SpawnManager.i.LaneNumberToPosition(0), 30f, 30f);
-			for (int i = 0; i < 3000 && !(EndGameScreen.i.Visible && UIButton.Find("Ride Again Button").AcceptsInput); i++) driver.Frame();
-			Assert.True(EndGameScreen.i.Visible);
-			driver.Wait(1f);
-		}
-
 		[Fact]
 		public void ACrashPhotoShowsOnTheEndScreenAndSavesAsAPng()
 		{
-			Crash(driver);
+			Crash();
 			Assert.True(ScreenshotManager.i.ScreenshotTaken && ScreenshotManager.i.ProcessedScreenshot);
 			var photo = (Texture2D)EndGameScreen.i.screenshotRenderer.sharedMaterial.mainTexture;
 			Assert.Equal(640, photo.width); // half the 1280 x 720 screen

@@ -14,8 +14,7 @@ namespace Game.Tests
 			Start("Title");
 			driver.Run("pref GameType 2");
 			driver.Run("load Game");
-			for (int i = 0; i < 900 && !GameManager.i.GameActive; i++) driver.Frame();
-			Motorcycle bike = MotorcycleManager.i.Player;
+			Motorcycle bike = Ride();
 			SpawnManager s = SpawnManager.i;
 			Assert.Equal(4, s.CarsList.Count(c => c is PoliceCar)); // pool slots 0, 9, 18 and 27
 			Assert.NotNull(s.Helicopter);

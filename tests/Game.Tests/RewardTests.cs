@@ -10,7 +10,7 @@ namespace Game.Tests
 		[Fact]
 		public void ComingBackFourHoursAfterARunGivesFiftyGasCapsOnce()
 		{
-			PhotoTests.Crash(driver);
+			Crash();
 			Assert.Equal(1, Supersonic.Agent.InterstitialsShown);
 			Assert.False(AdManager.i.ShowingInterstitial());
 			Assert.Equal(1f, AudioListener.volume);
@@ -33,7 +33,7 @@ namespace Game.Tests
 		{
 			PlayerPrefsx.SetInt("BoughtSomething", 1205);
 			PlayerPrefs.Save();
-			PhotoTests.Crash(driver);
+			Crash();
 			Assert.Equal(0, Supersonic.Agent.InterstitialsShown);
 		}
 	}

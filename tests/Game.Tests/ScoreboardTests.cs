@@ -14,17 +14,14 @@ namespace Game.Tests
 		/// <summary>Rides until the bike is the player's, passes PASSES cars close, then hits one and waits for the end screen.</summary>
 		int RideAndCrash(int passes)
 		{
-			for (int i = 0; i < 900 && !GameManager.i.GameActive; i++) driver.Frame();
-			Motorcycle bike = MotorcycleManager.i.Player;
+			Motorcycle bike = Ride();
 			for (int i = 0; i <= passes; i++)
 			{
-				int index = SpawnManager.i.CarsList.FindIndex(c => !c.IsAlive() && !c.IsReserved());
-				float x = bike.transform.position.x + (i < passes ? 2f : 0f) - SpawnManager.i.LaneNumberToPosition(0);
-				SpawnManager.i.SpawnObject((int)SpawnType.Car, index, 0, x, 30f, 30f);
+				CarBeside(bike, i < passes ? 2f : 0f);
 				if (i < passes) driver.Wait(4f);
 			}
 			int score = bike.Score;
-			for (int i = 0; i < 3000 && !(EndGameScreen.i.Visible && UIButton.Find("Ride Again Button").AcceptsInput); i++) driver.Frame();
+			UntilEndScreen();
 			driver.Wait(1f);
 			return score;
 		}
