@@ -1301,7 +1301,6 @@ public class GameManager : SingletonScript<GameManager>
 					SingletonScript<CharacterManager>.i.ProfileBitMask(), "CLOSE_CALLS_FUGITIVE");
 			}
 			
-			SingletonScript<LeaderboardManager>.i.ReportScore(totalMedicalCosts, "TOTAL_MEDICAL_COSTS");
 			
 			
 			if(gameType == GameType.Arcade)
@@ -1331,6 +1330,7 @@ public class GameManager : SingletonScript<GameManager>
 				totalMedicalCosts = PlayerPrefsx.GetIntSimple("totalmedicalcosts", 0) + medicalBill;
 				
 				PlayerPrefsx.SetIntSimple("totalmedicalcosts", totalMedicalCosts);
+				SingletonScript<LeaderboardManager>.i.ReportScore(totalMedicalCosts, "TOTAL_MEDICAL_COSTS");
 				
 				SingletonScript<ScreenshotButton>.i.UpdateNote();
 			}

@@ -26,6 +26,7 @@ namespace Game.Tests
 		public void HittingACarEndsTheRunOnTheEndScreenWithItsFiguresSaved()
 		{
 			Start("Game");
+			PlayerPrefs.SetInt("totalmedicalcosts", 5000); // an earlier run's bill
 			Motorcycle bike = Ride();
 			CarBeside(bike, 0f);
 			UntilEndScreen();
@@ -36,7 +37,9 @@ namespace Game.Tests
 			Assert.Equal(score.ToString("n0") + (score == 1 ? " Close Call" : " Close Calls"), EndGameScreen.i.scoreTextMesh.Text);
 			Assert.Equal(score, PlayerPrefs.GetInt("HighScore"));
 			Assert.Equal(GameManager.i.EarnedGasCaps, PlayerPrefs.GetInt("GasCaps"));
-			Assert.True(PlayerPrefs.GetInt("totalmedicalcosts") >= 10000);
+			int medicalCosts = PlayerPrefs.GetInt("totalmedicalcosts");
+			Assert.True(medicalCosts >= 15000);
+			Assert.Equal(medicalCosts, Prime31.PlayGameServices.Scores("board_total_medical_costs")[0].value); // the lifetime total
 			Assert.Equal((int)bike.DistanceTraveled(), PlayerPrefs.GetInt("distanceTraveled"));
 			Assert.Equal(1, PlayerPrefs.GetInt("accidents"));
 
