@@ -17,6 +17,7 @@ namespace Game.Tests
 		protected GameTest()
 		{
 			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+			PlayerPrefs.Reload(); // the previous test's prefs are forgotten before this test first touches them
 			UnityEngine.Random.InitState(1);
 		}
 
