@@ -254,7 +254,9 @@ namespace Host
 				e.watchAdButton = Button("Watch Ad Button", t, new Vector3(0f, -0.45f, 0f), screen, "WatchVungleAdPressed");
 			});
 			Button("Main Menu Button", t, new Vector3(-0.6f, -0.75f, 0f), gm, "MainMenuButtonPressed");
-			Button("Ride Again Button", replay, new Vector3(0.6f, -0.75f, 0f), gm, "RideAgainButtonPressed");
+			UIButton rideAgain = Button("Ride Again Button", replay, new Vector3(0.6f, -0.75f, 0f), gm, "RideAgainButtonPressed");
+			// Online only the MP end screen's Ride Again Button is active, so its bare name reaches that one.
+			rideAgain.gameObject.SetActive(PlayerPrefs.GetInt("GameType") != (int)GameType.ArcadeMultiplayer);
 		}
 
 		// ---- UI pieces ----

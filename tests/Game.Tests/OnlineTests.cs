@@ -133,9 +133,12 @@ namespace Game.Tests
 				if (result != MultiplayerGameResult.Tie) // the winner's 10 caps fly in, then the caps are saved (a tie saves none)
 					Assert.True(Until(() => PlayerPrefs.GetInt("GasCaps") == mine + (result == MultiplayerGameResult.Win ? 10 : 0), 6));
 
-				// Bob goes back to the menu: Alice's end screen shows that the opponent left.
+				// Bob goes back to the menu: Alice's end screen shows that the opponent left, and takes away her rematch button.
+				UIButton rideAgain = UIButton.Find("End Game Screen MP/Ride Again Button");
+				Assert.True(rideAgain.Visible);
 				bob.Run("tap End Game Screen MP/Main Menu Button");
 				Assert.True(Until(() => GameObject.Find("MP Opponent Left").GetComponent<Renderer>().enabled, 5), bob.Output);
+				Assert.False(rideAgain.Visible);
 				Assert.True(taunted && countdown && traffic > 2);
 				Assert.DoesNotContain("Exception: ", bob.Output);
 				AssertNoExceptions();
