@@ -1,6 +1,7 @@
 // The Host's part of the engine: a fresh engine with the scene table, frames of game time, and the
 // input-script commands of DESIGN.md (wait, touch, release, tap, key, tilt, axis, answer, menu,
-// clock, load, pref, prefs). The tests drive the game through it too.
+// clock, load, pref, prefs), and type, background and foreground. The tests drive the game through
+// it too.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -61,11 +62,12 @@ namespace Host
 		public void Touch(float x, float y) { HostInput.SetFinger(new Vector2(x, y)); }
 		public void Release() { HostInput.SetFinger(null); }
 
-		/// <summary>A finger down for a frame on the named object, through the camera that draws its layer.</summary>
+		/// <summary>A finger down for a frame on the named object, through the camera that draws its layer (a UI toggle: at its own screen point).</summary>
 		public void Tap(string name)
 		{
 			GameObject target = GameObject.Find(name);
 			if (target == null) throw new ArgumentException("no active object named " + name);
+			if (target.GetComponent<UnityEngine.UI.Toggle>() != null) { TapAt(target.transform.position); return; } // on the overlay canvas, in screen pixels
 			Vector3 point = target.transform.position;
 			var collider = target.GetComponent<Collider>();
 			if (collider != null) point = collider.bounds.center;
@@ -73,7 +75,11 @@ namespace Host
 				.Where(c => c.enabled && c.gameObject.activeInHierarchy && (c.cullingMask & (1 << target.layer)) != 0)
 				.OrderByDescending(c => c.depth).FirstOrDefault();
 			if (cam == null) throw new ArgumentException("no camera draws layer " + target.layer + " of " + name);
-			Vector3 screen = cam.WorldToScreenPoint(point);
+			TapAt(cam.WorldToScreenPoint(point));
+		}
+
+		void TapAt(Vector3 screen)
+		{
 			Touch(screen.x, screen.y);
 			Frame();
 			Release();
@@ -87,6 +93,17 @@ namespace Host
 			HostInput.SetKey(key, true);
 			Wait(seconds);
 			HostInput.SetKey(key, false);
+			Frame();
+		}
+
+		/// <summary>Types TEXT on the open on-screen keyboard, as a player does, then presses its Done.</summary>
+		public void Type(string text)
+		{
+			TouchScreenKeyboard keyboard = TouchScreenKeyboard.current;
+			if (keyboard == null || !keyboard.active) throw new ArgumentException("no on-screen keyboard is open");
+			keyboard.text = text;
+			Wait(0.1f); // the game reads the text as it is typed
+			keyboard.active = false;
 			Frame();
 		}
 
@@ -137,6 +154,9 @@ namespace Host
 				case "load": Load(rest); break;
 				case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2], CultureInfo.InvariantCulture)); break;
 				case "prefs": Prefs(); break;
+				case "type": Type(rest); break;
+				case "background": Runtime.ApplicationPause(true); break;
+				case "foreground": Runtime.ApplicationPause(false); break;
 				default: throw new ArgumentException("unknown command " + w[0]);
 			}
 		}

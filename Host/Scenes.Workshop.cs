@@ -51,11 +51,12 @@ namespace Host
 				c.rider = rider; c.seatPos = seat; c.riderAnimator = riderAnimator; c.bikeAnimator = bikeAnimator;
 			});
 
+			// The toggles sit on the overlay canvas at the screen's top left, in pixels.
 			var ui = Build.Obj("UI");
 			Build.Add<UItest>(ui, u =>
 			{
-				u.toggleMK2 = Build.Add<Toggle>(Build.Obj("ToggleMK2", ui.transform), t => t.isOn = false);
-				u.toggleMK3 = Build.Add<Toggle>(Build.Obj("ToggleMK3", ui.transform), t => t.isOn = false);
+				u.toggleMK2 = Build.Add<Toggle>(Build.Obj("ToggleMK2", ui.transform, new Vector3(100f, 680f, 0f)), t => t.isOn = false);
+				u.toggleMK3 = Build.Add<Toggle>(Build.Obj("ToggleMK3", ui.transform, new Vector3(100f, 640f, 0f)), t => t.isOn = false);
 				u.objMK2 = mk2; u.objMK3 = mk3;
 			});
 

@@ -35,14 +35,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheAppGoingToTheBackgroundPausesTheRun()
+		public void TheAppGoingToTheBackgroundAndBackLeavesTheRunPaused()
 		{
 			Start("Game");
 			Ride();
-			UnityEngine.StandIn.Runtime.ApplicationPause(true);
+			driver.Run("background");
+			driver.Run("foreground");
 			driver.Frame();
 			Assert.True(GameManager.i.Paused);
 			Assert.Equal(0.001f, Time.timeScale);
+			Assert.True(UIButton.Find("Resume Button").Visible);
 		}
 
 		[Fact]

@@ -8,7 +8,7 @@ namespace Game.Tests
 	public class RewardTests : GameTest
 	{
 		[Fact]
-		public void ComingBackFourHoursAfterARunGivesFiftyGasCapsOnce()
+		public void ComingBackFourHoursAfterARunGivesFiftyGasCapsOnceAndADayAfterFromTheBackgroundAHundred()
 		{
 			Crash();
 			Assert.Equal(1, Supersonic.Agent.InterstitialsShown);
@@ -26,6 +26,13 @@ namespace Game.Tests
 			driver.Wait(12f);
 			Assert.Equal(caps + 50, PlayerPrefs.GetInt("GasCaps"));
 			Assert.Null(Object.FindObjectOfType<Dialog>());
+
+			// Title checks the notifications again when the app comes back from the background.
+			driver.Run("clock 20");
+			driver.Run("background");
+			driver.Run("foreground");
+			driver.Wait(2f);
+			Assert.Equal(caps + 150, PlayerPrefs.GetInt("GasCaps"));
 		}
 
 		[Fact]

@@ -56,10 +56,7 @@ namespace Game.Tests
 			// The newest row opens the keyboard; the name is cut to 15 letters and saved.
 			int newest = Array.IndexOf(sorted, scores[2]);
 			driver.Run("tap Scoreboard/Score " + (newest + 1) + "/Name");
-			TouchScreenKeyboard keyboard = TouchScreenKeyboard.current;
-			keyboard.text = "Ghost Rider of Route 66";
-			driver.Wait(0.2f);
-			keyboard.active = false;
+			driver.Run("type Ghost Rider of Route 66");
 			driver.Wait(0.2f);
 			Assert.Equal("Ghost Rider of ", Board.scoreEntries[newest].playerName.Text);
 

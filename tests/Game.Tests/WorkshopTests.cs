@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -26,19 +25,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Mk3ForcesMk2OnAndHidesAloneWhenOff()
+		public void TappingMk3ForcesMk2OnAndHidesAloneWhenOffAndMk2HidesItsKit()
 		{
 			Start("Workshop");
 			driver.Wait(0.1f);
 			UItest ui = Find<UItest>("UI");
 			Assert.False(ui.objMK2.activeSelf || ui.objMK3.activeSelf);
-			ui.toggleMK3.isOn = true;
+			driver.Run("tap ToggleMK3");
 			driver.Wait(0.1f);
 			Assert.True(ui.toggleMK2.isOn && ui.objMK2.activeSelf && ui.objMK3.activeSelf);
-			ui.toggleMK3.isOn = false;
+			driver.Run("tap ToggleMK3");
 			driver.Wait(0.1f);
 			Assert.True(ui.objMK2.activeSelf);
 			Assert.False(ui.objMK3.activeSelf);
+			driver.Run("tap ToggleMK2");
+			driver.Wait(0.1f);
+			Assert.False(ui.objMK2.activeSelf || ui.toggleMK2.isOn);
 		}
 
 		[Fact]
