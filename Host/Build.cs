@@ -102,12 +102,18 @@ namespace Host
 		}
 
 		/// <summary>A UI button of type T that sends MESSAGE to TARGET when tapped, its collider on its layer.</summary>
-		public static T Button<T>(string name, Transform parent, Vector3 localPosition, GameObject target, string message, float width, Texture2D[] textures) where T : UIButton
+		public static T Button<T>(string name, Transform parent, Vector3 localPosition, GameObject target, string message, float width = 0.4f, Texture2D[] textures = null) where T : UIButton
 		{
-			return Add<T>(ButtonQuad(name, parent, localPosition, width), b =>
+			return Button<T>(ButtonQuad(name, parent, localPosition, width), target, message, textures);
+		}
+
+		/// <summary>A UI button of type T on G that sends MESSAGE to TARGET when tapped; without TEXTURES, G keeps its own.</summary>
+		public static T Button<T>(GameObject g, GameObject target, string message, Texture2D[] textures = null) where T : UIButton
+		{
+			return Add<T>(g, b =>
 			{
-				b.textures = textures; b.colors = new Color[0];
-				b.target = target; b.messageName = message; b.buttonCrumb = Common.Crumb(name + " Click");
+				b.textures = textures ?? new Texture2D[0]; b.colors = new Color[0];
+				b.target = target; b.messageName = message; b.buttonCrumb = Common.Crumb(g.name + " Click");
 			});
 		}
 

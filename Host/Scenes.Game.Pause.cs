@@ -30,26 +30,12 @@ namespace Host
 		/// the tutorial button beside the pause screen's others, and the hint Tutorial plays on a first run.</summary>
 		internal static void GameControls(Transform u, GameObject gm)
 		{
-			Control<ChangeViewButton>("Camera Button", u, new Vector3(1.5f, 0.85f, 3f), gm, "CameraButtonPressed");
-			Control<GameBackButton>("Back Button", u, new Vector3(-1.5f, 0.85f, 3f), gm, "BackButtonPressed");
-			Control<UIButton>("Tutorial Button", Object.FindObjectOfType<PauseScreen>().buttonsTransform, new Vector3(0f, -0.6f, 0f), gm, "TutorialButtonPressed");
+			Build.Button<ChangeViewButton>("Camera Button", u, new Vector3(1.5f, 0.85f, 3f), gm, "CameraButtonPressed", 0.5f);
+			Build.Button<GameBackButton>("Back Button", u, new Vector3(-1.5f, 0.85f, 3f), gm, "BackButtonPressed", 0.5f);
+			Build.Button<UIButton>("Tutorial Button", Object.FindObjectOfType<PauseScreen>().buttonsTransform, new Vector3(0f, -0.6f, 0f), gm, "TutorialButtonPressed", 0.5f);
 			GameObject hint = Build.Obj("Tutorial", u, new Vector3(0f, -0.4f, 3f));
 			Build.Anim(hint, 4f, "Tilt To Steer");
 			Build.Add<Tutorial>(hint, t => { t.afterSeconds = 15f; t.playAnimation = "Tilt To Steer"; t.baseRenderer = Build.Renderer(hint); });
-		}
-
-		/// <summary>A button of type T that sends MESSAGE to TARGET when tapped, with its collider on its layer.</summary>
-		static T Control<T>(string name, Transform parent, Vector3 localPosition, GameObject target, string message) where T : UIButton
-		{
-			GameObject g = Build.Obj(name, parent, localPosition);
-			g.transform.localScale = new Vector3(0.5f, 0.2f, 1f);
-			Build.Renderer(g);
-			Build.Box(g, new Vector3(1f, 1f, 0.1f));
-			return Build.Add<T>(g, b =>
-			{
-				b.textures = new Texture2D[0]; b.colors = new Color[0];
-				b.target = target; b.messageName = message; b.buttonCrumb = Common.Crumb(name + " Click");
-			});
 		}
 	}
 }

@@ -20,11 +20,7 @@ namespace Host
 			signIn.transform.localScale = new Vector3(0.4f, 0.2f, 1f);
 			Build.Box(signIn, new Vector3(1f, 1f, 0.1f));
 			Build.Add<SignInToOpenKitButton>(signIn);
-			Build.Add<UIButton>(signIn, u =>
-			{
-				u.textures = new Texture2D[0]; u.colors = new Color[0];
-				u.target = signIn; u.messageName = "ButtonPressed"; u.buttonCrumb = Common.Crumb("Sign In Click");
-			});
+			Build.Button<UIButton>(signIn, signIn, "ButtonPressed");
 			s.signInToGameCenter.localPosition = signIn.transform.localPosition;
 
 			foreach (Score row in s.scoreEntries) Build.Box(row.playerName.gameObject, new Vector3(0.6f, 0.1f, 0.1f));

@@ -21,21 +21,21 @@ namespace Host
 			// The photo is its own button; Save Photo (shown while it is enlarged) sits in front of it.
 			var shot = Object.FindObjectOfType<ScreenshotButton>();
 			Build.Box(shot.gameObject, new Vector3(1f, 1f, 0.1f));
-			PlainButton<UIButton>(shot.gameObject, shot.gameObject, "ScreenshotPressed");
+			Build.Button<UIButton>(shot.gameObject, shot.gameObject, "ScreenshotPressed");
 			GameObject manager = Object.FindObjectOfType<ScreenshotManager>().gameObject;
-			PlainButton<UIButton>(Build.ButtonQuad("Save Photo Button", shot.transform.parent, new Vector3(0.9f, -0.85f, -1f)), manager, "SavePhotoButtonPressed");
+			Build.Button<UIButton>("Save Photo Button", shot.transform.parent, new Vector3(0.9f, -0.85f, -1f), manager, "SavePhotoButtonPressed");
 
 			// The pause screen's take-photo button (TakeScreenshotButton finds the UIButton beside it).
 			GameObject take = Build.ButtonQuad("Take Photo Button", Object.FindObjectOfType<PauseScreen>().buttonsTransform, new Vector3(0f, -0.9f, 0f));
-			PlainButton<UIButton>(take, take, "TakeScreenshot");
+			Build.Button<UIButton>(take, take, "TakeScreenshot");
 			Build.Add<TakeScreenshotButton>(take);
 
 			// The end screen's replay and share buttons.
 			var end = Object.FindObjectOfType<EndGameScreen>();
 			Transform t = end.transform;
-			end.watchReplayButton = PlainButton<UIButton>(Build.ButtonQuad("Watch Replay Button", t.Find("Replay Buttons"), new Vector3(0f, -0.75f, 0f)), end.gameObject, "WatchReplayPressed");
-			PlainButton<FacebookButtonUI>(Build.ButtonQuad("Facebook Button", t, new Vector3(1.45f, -0.45f, 0f)), social, "FacebookButtonPressed");
-			PlainButton<TwitterButtonUI>(Build.ButtonQuad("Twitter Button", t, new Vector3(1.45f, -0.75f, 0f)), social, "TwitterButtonPressed");
+			end.watchReplayButton = Build.Button<UIButton>("Watch Replay Button", t.Find("Replay Buttons"), new Vector3(0f, -0.75f, 0f), end.gameObject, "WatchReplayPressed");
+			Build.Button<FacebookButtonUI>("Facebook Button", t, new Vector3(1.45f, -0.45f, 0f), social, "FacebookButtonPressed");
+			Build.Button<TwitterButtonUI>("Twitter Button", t, new Vector3(1.45f, -0.75f, 0f), social, "TwitterButtonPressed");
 		}
 
 		/// <summary>Title's return rewards: the notifications' callbacks and the dialog they show.</summary>
@@ -64,16 +64,6 @@ namespace Host
 		{
 			var d = Object.FindObjectOfType<DialogManager>() ?? Build.Add<DialogManager>(Build.Obj("DialogManager", parent), m => m.slideInCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
 			if (d.oneButtonDialogPrefab == null) d.oneButtonDialogPrefab = TitleParts.Dialog<Dialog>("One Button Dialog", "Button 1");
-		}
-
-		/// <summary>A UIButton of type T on G without textures of its own (the photo keeps its texture).</summary>
-		static T PlainButton<T>(GameObject g, GameObject target, string message) where T : UIButton
-		{
-			return Build.Add<T>(g, b =>
-			{
-				b.textures = new Texture2D[0]; b.colors = new Color[0];
-				b.target = target; b.messageName = message; b.buttonCrumb = Common.Crumb(g.name + " Click");
-			});
 		}
 	}
 }
