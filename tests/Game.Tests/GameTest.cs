@@ -34,11 +34,12 @@ namespace Game.Tests
 			return MotorcycleManager.i.Player;
 		}
 
-		/// <summary>A broken-down car on the shoulder, 200 ahead, offset so its centre is X from the bike's.</summary>
-		protected static void CarBeside(Motorcycle bike, float x)
+		/// <summary>A broken-down car on the shoulder, 200 ahead, offset so its centre is X from the bike's; gives the car.</summary>
+		protected static Car CarBeside(Motorcycle bike, float x)
 		{
 			int index = SpawnManager.i.CarsList.FindIndex(c => !c.IsAlive() && !c.IsReserved());
 			SpawnManager.i.SpawnObject((int)SpawnType.Car, index, 0, bike.transform.position.x + x - SpawnManager.i.LaneNumberToPosition(0), 30f, 30f);
+			return SpawnManager.i.CarsList[index];
 		}
 
 		/// <summary>Runs frames until the end screen shows and its Ride Again button takes input.</summary>

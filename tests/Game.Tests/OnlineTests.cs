@@ -105,18 +105,12 @@ namespace Game.Tests
 
 				// Alice passes a car close (the opponent's score on Bob's side), Bob taunts, then Alice hits a car and respawns after the countdown.
 				Motorcycle alice = MotorcycleManager.i.Player, opponent = MotorcycleManager.i.Opponent;
-				Car CarAhead(float x)
-				{
-					int index = SpawnManager.i.CarsList.FindIndex(c => !c.IsAlive() && !c.IsReserved());
-					SpawnManager.i.SpawnObject((int)SpawnType.Car, index, 0, alice.transform.position.x + x - SpawnManager.i.LaneNumberToPosition(0), 30f, 30f);
-					return SpawnManager.i.CarsList[index];
-				}
 				bob.Run("key Q 1");
-				Car passed = CarAhead(2f);
+				Car passed = CarBeside(alice, 2f);
 				bool taunted = false, countdown = false;
 				// The car to hit comes 30 behind the first, so the crash leaves over 6 s of the match for the 3 s respawn.
 				Assert.True(Until(() => { taunted |= opponent.DoingTrick; return passed.transform.position.z < alice.transform.position.z + 170f; }, 2));
-				CarAhead(0f);
+				CarBeside(alice, 0f);
 				Assert.True(Until(() => (taunted |= opponent.DoingTrick) && alice.Score > 0, 4), "taunted " + taunted + ", score " + alice.Score + "\n" + bob.Output);
 				Assert.True(Until(() => !alice.IsAlive, 4));
 				Assert.True(Until(() => (countdown |= MPRespawnCountdownUI.i.Visible) && alice.IsAlive, 8));
