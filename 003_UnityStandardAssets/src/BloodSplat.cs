@@ -36,14 +36,13 @@ public class BloodSplat : MonoBehaviour
 
             if( size < 0.2f )
             { 
-                // The value is reassigned each frame, not accumulated, so it stays tiny and the
-                // scale grows by sizeGrow times deltaTime each frame.
-                size = sizeGrow * Time.deltaTime;
-            }
+                // The scale grows by sizeGrow a second until 0.2 has been added in all.
+                size += sizeGrow * Time.deltaTime;
 
-            transform.localScale = new Vector3(transform.localScale.x + size, 
-                        transform.localScale.y + size,
-                        1);
+                transform.localScale = new Vector3(transform.localScale.x + sizeGrow * Time.deltaTime, 
+                            transform.localScale.y + sizeGrow * Time.deltaTime,
+                            1);
+            }
         }
     }
 }

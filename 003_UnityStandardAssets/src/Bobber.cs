@@ -5,12 +5,18 @@ public class Bobber : MonoBehaviour {
     public float speed = 1;
     public float height = 1;
 
+    float startY;
+
+    void Start()
+    {
+        startY = transform.position.y;
+    }
+
     void Update()
     {
-        // Adds to the current y every frame, so the motion builds up instead of swinging about a
-        // fixed point.
+        // Swings about the starting height.
         transform.position = new Vector3(transform.position.x, 
-            transform.position.y + Mathf.Sin(Time.timeSinceLevelLoad * speed) * height, 
+            startY + Mathf.Sin(Time.timeSinceLevelLoad * speed) * height, 
             transform.position.z);
     }
 }

@@ -15,6 +15,7 @@ public class BoostsUI : SingletonScript<BoostsUI> {
 	int boosts;
 	bool visible;
 	Vector3 startScale;
+	Vector3 homePosition;
 	Jitter tankJitter;
 	
 	private Material boostBarMat;
@@ -38,6 +39,7 @@ public class BoostsUI : SingletonScript<BoostsUI> {
 		boosts = SingletonScript<BoostManager>.i.Boosts;
 		
 		startScale = transform.localScale;
+		homePosition = transform.position;
 		tankJitter = tank.GetComponent<Jitter>();
 		
 		size = SingletonScript<BoostManager>.i.CurrentBoostTankAmount;
@@ -71,7 +73,7 @@ public class BoostsUI : SingletonScript<BoostsUI> {
 	IEnumerator Animate( float inOffset, float outOffset ){
 		float timer = 0;
 		float length = 1;
-		Vector3 startPos = transform.position;
+		Vector3 startPos = homePosition;
 		
 		while( timer < length ){
 			transform.position = new Vector3( Mathfx.Berp( startPos.x + inOffset, startPos.x + outOffset, timer / length), startPos.y, startPos.z);  
@@ -143,10 +145,10 @@ public class BoostsUI : SingletonScript<BoostsUI> {
 	}
 	
 	IEnumerator QuickJitterHelper(){
-		// Turns the jitter off after 0.4 seconds, whatever else had enabled it.
+		// Turns the jitter off after 0.4 seconds, unless ScaleUp still holds the meter enlarged.
 		tankJitter.enabled = true;
 		yield return new WaitForSeconds(0.4f);
-		tankJitter.enabled = false;
+		tankJitter.enabled = scaledUp;
 	}
 	
 	void fillBoostEvent( float tankFull ){

@@ -97,8 +97,8 @@ public class Dialog : MonoBehaviour
 			Vector3 newPos = Vector3.Lerp(targetPos, startPosition, slideInCurve.Evaluate(timer/length));
 			t.localPosition = newPos;
 			t.localRotation = Quaternion.Euler(0,180, Mathf.Lerp(0, targetRot, slideInCurve.Evaluate(timer/length)));
-			// Dividing by timeScale keeps the slide at real-time speed when the game is slowed.
-			timer += Time.deltaTime / Time.timeScale;
+			// Unscaled time keeps the slide at real-time speed when the game is slowed or paused.
+			timer += Time.unscaledDeltaTime;
 			yield return null;
 		}
 	}

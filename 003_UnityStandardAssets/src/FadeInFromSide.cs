@@ -26,8 +26,8 @@ public class FadeInFromSide : MonoBehaviour
 	void Update()
 	{
 		timer += Time.deltaTime;
-		// Slides from startOffset to the original local position while the alpha rises to 1.
-		transform.localPosition = Vector3x.Berp(startOffset, startPos, timer/length);
+		// Slides from startOffset beside the original local position to it while the alpha rises to 1.
+		transform.localPosition = Vector3x.Berp(startPos + startOffset, startPos, timer/length);
 		GetComponent<Renderer>().material.color = new Color(1,1,1, timer/length);
 
 		// Removes only this component, leaving the object in its final place.

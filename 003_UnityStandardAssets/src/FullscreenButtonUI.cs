@@ -8,6 +8,7 @@ public class FullscreenButtonUI : UIButton {
 	
 	//defaults	
 	static FullscreenButtonUI s_Instance = null;
+	Vector3 fullScale;
 	public static FullscreenButtonUI i {
 		get {
 			if( s_Instance == null ) {
@@ -26,6 +27,7 @@ public class FullscreenButtonUI : UIButton {
 	
 	void OnEnable() {
 		s_Instance = this;
+		fullScale = transform.localScale;
 	}
 	
 	public override void Show() {
@@ -56,9 +58,7 @@ public class FullscreenButtonUI : UIButton {
 		float timer = 0;
 		float length = 0.5f;
 		Vector3 startScale = Vector3.one * 0.01f;
-		// Target is read from the current scale, so calling Show mid-shrink grows back to that
-		// smaller size.
-		Vector3 targetScale = transform.localScale;
+		Vector3 targetScale = fullScale;
 		while( timer < length ) {
 			transform.localScale = Vector3x.Berp( startScale, targetScale, timer / length );
 			timer += Time.deltaTime;
@@ -77,7 +77,7 @@ public class FullscreenButtonUI : UIButton {
 			yield return null;	
 		}
 		// Restores full scale after hiding so the next show starts from it.
-		transform.localScale = startScale;
+		transform.localScale = fullScale;
 		base.Hide( true );
 	}
 }

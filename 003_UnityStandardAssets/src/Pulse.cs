@@ -42,9 +42,9 @@ public class Pulse : MonoBehaviour {
 
         transform.localScale = scaleVec;
         if (dir > 0)
-            timer += Time.deltaTime / Time.timeScale;
+            timer += Time.unscaledDeltaTime;
         else
-            timer -= Time.deltaTime / Time.timeScale;
+            timer -= Time.unscaledDeltaTime;
 
 
         if (timer > length)

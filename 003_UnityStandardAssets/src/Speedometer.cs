@@ -14,9 +14,11 @@ public class Speedometer : MonoBehaviour {
 	
 	private bool redText;
 	private Material speedTextMat;
+	private Vector3 homePosition;
 	
 	void Awake(){
 		speedTextMat = speedText.GetComponent<Renderer>().material;		
+		homePosition = transform.position;
 	}
 
 	void FixedUpdate () {
@@ -40,7 +42,7 @@ public class Speedometer : MonoBehaviour {
 		
 		// Digits and needle follow the real speed at up to 80 units per second, so jumps are
 		// smoothed.
-		displaySpeed = Mathf.MoveTowards(displaySpeed, speed, Time.smoothDeltaTime * 80.0f);
+		displaySpeed = Mathf.MoveTowards(displaySpeed, speed, Time.deltaTime * 80.0f);
 		
 		if(((int)displaySpeed).ToString() != speedText.text) speedText.text = ((int)displaySpeed).ToString();
 		
@@ -56,12 +58,12 @@ public class Speedometer : MonoBehaviour {
 	
 	/// <summary>
 	/// Slides along x from inOffset to outOffset over one second, relative to the position at
-	/// start, and ends exactly on outOffset.
+	/// Awake, and ends exactly on outOffset.
 	/// </summary>
 	IEnumerator Animate( float inOffset, float outOffset ){
 		float timer = 0;
 		float length = 1;
-		Vector3 startPos = transform.position;
+		Vector3 startPos = homePosition;
 		
 		while( timer < length ){
 			transform.position = new Vector3( Mathfx.Berp( startPos.x + inOffset, startPos.x + outOffset, timer / length), startPos.y, startPos.z);  

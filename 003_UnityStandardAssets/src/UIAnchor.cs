@@ -44,8 +44,14 @@ public class UIAnchor : MonoBehaviour
 		{
 			anchorPosition = new Vector3(uiCam.orthographicSize * uiCam.aspect * 1 + offset * -1, transform.position.y, transform.position.z);
 		}
-		else if(anchorSide == AnchorSide.ScreenTop){}
-		else if(anchorSide == AnchorSide.ScreenBottom){}
+		else if(anchorSide == AnchorSide.ScreenTop)
+		{
+			anchorPosition = new Vector3(transform.position.x, uiCam.orthographicSize * 1 + offset * -1, transform.position.z);
+		}
+		else if(anchorSide == AnchorSide.ScreenBottom)
+		{
+			anchorPosition = new Vector3(transform.position.x, uiCam.orthographicSize * -1 + offset, transform.position.z);
+		}
 		    
 		// Writes only when a component moves by more than 0.001, so tiny float differences leave
 		// the transform untouched.
