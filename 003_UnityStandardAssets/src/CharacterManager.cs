@@ -67,8 +67,9 @@ public class CharacterManager : SingletonScript<CharacterManager>
 		if (selectedCharacter == null) {
 			Debug.Log("Couldn't find character with ID: " + selectedCharacterID + " defaulting");
 			// Throws if defaultCharacters is empty; the fallback is not written back to prefs, so
-			// SelectedCharacterID still holds the missing ID.
-			selectedCharacter = CharacterFromID(defaultCharacters[0]);
+			// the saved SelectedCharacterID still holds the missing ID.
+			selectedCharacterID = defaultCharacters[0];
+			selectedCharacter = CharacterFromID(selectedCharacterID);
 		}
 		
 		Debug.Log("Using character: " + selectedCharacterID);

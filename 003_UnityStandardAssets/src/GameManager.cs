@@ -81,6 +81,8 @@ public class GameManager : SingletonScript<GameManager>
 	
 	bool playingAgain = false;
 	
+	bool medicalScoresRecorded = false;
+	
 	public AudioClip[] fugitiveStartClips;
 	
 	public bool GameActive
@@ -281,6 +283,7 @@ public class GameManager : SingletonScript<GameManager>
 		Time.fixedDeltaTime = 0.02f;
 		
 		playingAgain = false;
+		medicalScoresRecorded = false;
 		
 		Camera.main.fieldOfView = 60;
 		
@@ -1259,11 +1262,16 @@ public class GameManager : SingletonScript<GameManager>
 	
 	/// <summary>
 	/// Records the end of a run: high score, leaderboards, local scores, the medical bill, gas caps
-	/// and lifetime distance and accident counts. Online games record nothing here. Every call
-	/// counts as another accident and adds the distance again.
+	/// and lifetime distance and accident counts. Online games record nothing here. Only the first
+	/// call of a run records; a skip tap after the crash sequence has recorded adds nothing again.
 	/// </summary>
 	void GetMedicalScores()
 	{
+		if(medicalScoresRecorded)
+		{
+			return;
+		}
+		medicalScoresRecorded = true;
 		
 		Motorcycle player = SingletonScript<MotorcycleManager>.i.Player;
 		

@@ -76,9 +76,8 @@ public class HighwayBuilder : MonoBehaviour {
 		segmentPool.AddComponent<HighwaySegmentPool>();
 		Transform segmentTransform = segmentPool.transform;
 		
-		// The prefab is loaded with the current highwayNum before the saved number is read, so the
-		// segments come from the highway set in the inspector.
-		Highway fabric = Resources.Load("Highways/Highway (" + highwayNum + ")", typeof(Highway)) as Highway;
+		// The prefab is loaded with the saved highway number, the one its segments were named from.
+		Highway fabric = Resources.Load("Highways/Highway (" + LevelManager.i.savedHighway.highwayNum + ")", typeof(Highway)) as Highway;
 		// MakeSegment finds this instance by its "(Clone)" name, so it has to exist while segments
 		// are built; it is destroyed at the end.
 		Highway highway = Instantiate(fabric) as Highway;

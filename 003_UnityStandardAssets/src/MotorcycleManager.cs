@@ -122,8 +122,7 @@ public class MotorcycleManager : SingletonScript<MotorcycleManager>
 	public void Clear()
 	{
 		for (int i = 0; i < motorcycles.Count; i++) {
-			// Destroys the Motorcycle component only, not its GameObject.
-			Destroy(motorcycles[i]);
+			Destroy(motorcycles[i].gameObject);
 		}
 		motorcycles.Clear();
 	}

@@ -70,9 +70,10 @@ public class MultiplayerSkillManager : SingletonScript<MultiplayerSkillManager>
 
         // Update the player skill level, based on the recent player results
         // +1 for 4/5 in recent matches
-        // -1 for 1/5 or less
+        // -1 for 1/5 or less, once four losses at this level show it
 
         int wins = 0;
+        int losses = 0;
         for (int i = 0; i < 5; i++)
         {
             if (i >= recentResults.Count)
@@ -83,6 +84,8 @@ public class MultiplayerSkillManager : SingletonScript<MultiplayerSkillManager>
 
             if (recentResults[i].gameResult == MultiplayerGameResult.Win || recentResults[i].gameResult == MultiplayerGameResult.Tie)
                 wins++;
+            else
+                losses++;
         }
 
         if (wins >= 4)
@@ -90,7 +93,7 @@ public class MultiplayerSkillManager : SingletonScript<MultiplayerSkillManager>
             newSkill=Mathf.Clamp(playerSkillLevel + 1, 0, maxSkillLevel);
         }
         
-        if (wins <= 1)
+        if (losses >= 4)
         {
             newSkill=Mathf.Clamp(playerSkillLevel - 1, 0, maxSkillLevel);
         }

@@ -53,7 +53,7 @@ public class NetworkedMotorcycle : MonoBehaviour
 		// times divide by zero, giving NaN, which is skipped.
 		float value = (targetNetworkTime-NetworkTime.Time())/(targetNetworkTime-startNetworkTime);
 		if(!float.IsNaN(value))
-			motorcycle.SetSpeed(Mathf.Clamp(Mathf.Lerp(startSpeed, targetSpeed, value), 0, Motorcycle.MaxSpeed));
+			motorcycle.SetSpeed(Mathf.Clamp(Mathf.Lerp(targetSpeed, startSpeed, value), 0, Motorcycle.MaxSpeed));
 	}
 	
 	public void MultiplayerUpdateTargets(Vector3 pos, Quaternion rot, float sp, float dt)

@@ -72,6 +72,8 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 	private IEnumerator UpdateScoresHelper(string[] leaderboardNames) {
 		while (!PlayGameServices.isSignedIn()) { yield return null; }
 		foreach(string leaderboardName in leaderboardNames) {
+			// The friends' scores are loaded anew, so an improved score replaces the old one.
+			friendlyLeaderboardsDict.Remove(leaderboardName);
 			PlayGameServices.loadScoresForLeaderboard(leaderboardName, GPGLeaderboardTimeScope.AllTime, true, false); 
 			retrievingScoreboards++;
 		}
@@ -103,6 +105,11 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 
 	private void loadScoresFailed(string a, string b) {
 		Debug.Log("loadScoresFailed: " + a + " " + b);
+		retrievingScoreboards--;
+		if (scoresUpdated != null && retrievingScoreboards <= 0) {
+			scoresUpdated();
+			retrievingScoreboards = 0;
+		}
 	}
 
 	public List<GPGScore> AllScorers(string leaderboardName, int maxCount) {

@@ -9,7 +9,7 @@ public class Scorable : MonoBehaviour {
 
 	bool scored;
 	List<Collider> colliders;
-	int semiTruckPassCount;
+	static int semiTruckPassCount;
 
 	public bool Scored { get { return scored; } }
 

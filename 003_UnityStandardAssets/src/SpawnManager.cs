@@ -804,6 +804,7 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 
 		// quit creating ambitent highway stuff
 		StopAllCoroutines();
+		spawningRoadBlock = false;
 	}
 
 	/// <summary>
