@@ -15,6 +15,7 @@ public class CameraOrbit : MonoBehaviour
     public void Stop()
     {
         StopCoroutine("HandleInput");
+        rotatingCamera = false;
     }
 
     IEnumerator HandleInput()
@@ -42,8 +43,8 @@ public class CameraOrbit : MonoBehaviour
                 Vector2 currentPos = Inputx.InputPosition();
                 Vector2 offset = currentPos - lastPos;
 
-                // Only rotationAngles is updated; the transform is never changed here.
                 rotationAngles.y += offset.x * 60F * Time.deltaTime;
+                cameraTransform.eulerAngles = rotationAngles;
 
                 lastPos = Inputx.InputPosition();
 

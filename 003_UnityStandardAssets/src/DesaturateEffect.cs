@@ -37,7 +37,7 @@ public class DesaturateEffect : MonoBehaviour {
 			return m2Create;
 		
 		if (!s) {
-			Debug.LogWarning("PostEffects: missing shader for " + m2Create.ToString());
+			Debug.LogWarning("PostEffects: missing shader for " + ToString());
 			return null;
 		}
 		
@@ -75,7 +75,7 @@ public class DesaturateEffect : MonoBehaviour {
 		// Rebuilds the material only when the shader changed, so calling this every frame costs
 		// little.
 		desaturateMaterial = CheckShaderAndCreateMaterial(desaturateShader, desaturateMaterial);
-		return true;
+		return desaturateMaterial != null;
 	}
 
 	void OnRenderImage (RenderTexture source, RenderTexture destination)

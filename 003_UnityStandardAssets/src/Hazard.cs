@@ -122,6 +122,10 @@ public class Hazard : MonoBehaviour
     {
         if(mainRenderer == null)
         {
+            mainRenderer = GetComponent<MeshRenderer>();
+        }
+        if(mainRenderer == null)
+        {
             mainRenderer = gameObject.AddComponent<MeshRenderer>();
         }
         return mainRenderer;

@@ -15,8 +15,8 @@ public class MotorcycleAnimator : MonoBehaviour {
 	}
 
 	void LateUpdate () {
-		animator.SetBool("Braking", motorcycle.isAccelerating);
-		animator.SetBool("Accelerating", motorcycle.isBraking);
+		animator.SetBool("Braking", motorcycle.isBraking);
+		animator.SetBool("Accelerating", motorcycle.isAccelerating);
 	}
 
 	public void Taunt(string trickName)
@@ -35,9 +35,10 @@ public class MotorcycleAnimator : MonoBehaviour {
 	IEnumerator TrickHelper (string trickName)
 	{
 		motorcycle.DoingTrick = true;
-		animator.SetBool("Wheelie", true);
+		animator.SetBool(trickName, true);
 		yield return new WaitForSeconds(1f);
 		motorcycle.DoingTrick = false;
+		animator.SetBool(trickName, false);
 	}
 	
 	public void TauntWheelie()

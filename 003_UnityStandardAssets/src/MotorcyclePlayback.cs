@@ -5,7 +5,7 @@ public class MotorcyclePlayback : MonoBehaviour
 {
     Motorcycle motorcycle;
 
-    Dictionary<string, Transform> recordableTransformsDict;
+    Dictionary<string, Transform> recordableTransformsDict = new Dictionary<string, Transform>();
     public Dictionary<string, Transform> RecordableTransformsDict
     {
         get
@@ -29,14 +29,15 @@ public class MotorcyclePlayback : MonoBehaviour
     {
         this.motorcycle = this.gameObject.GetComponent<Motorcycle>();
 
-        // Without a ragdoll the dictionary stays null, and so does RecordableTransformsDict.
+        this.recordableTransformsDict = new Dictionary<string, Transform>();
+        // The empty key maps to the motorcycle's own transform. Other keys are transform names.
+        this.recordableTransformsDict[string.Empty] = this.transform;
+
+        // Without a ragdoll only the motorcycle's own transform is recorded.
         if (this.motorcycle.RiderRagdoll == null)
             return;
 
         List<Rigidbody> rbs = new List<Rigidbody>(this.motorcycle.RiderRagdoll.GetComponentsInChildren<Rigidbody>(true));
-        this.recordableTransformsDict = new Dictionary<string, Transform>();
-        // The empty key maps to the motorcycle's own transform. Other keys are transform names.
-        this.recordableTransformsDict[string.Empty] = this.transform;
 
         this.recordableTransformsDict[this.motorcycle.RiderRagdoll.transform.name] = this.motorcycle.RiderRagdoll.transform;
         foreach (Rigidbody rb in rbs)

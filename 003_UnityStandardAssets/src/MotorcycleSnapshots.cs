@@ -51,7 +51,7 @@ public class MotorcycleSnapshots {
 		state.SetState(motorcycle.TurnValue, motorcycle.Rigidbody, motorcycle.Speed, motorcycle.IsAlive);
 		snapshots.Add(state);
 
-		foreach (string key in motoP.RecordableTransformsDict.Keys) {
+		foreach (string key in transformSnapshotsDict.Keys) {
 			SavedState tfState = transformSnapshotsDict[key][0];
 			transformSnapshotsDict[key].RemoveAt(0);
 			tfState.SetState(motoP.RecordableTransformsDict[key].localPosition,

@@ -201,7 +201,7 @@ public class Ragdoll : MonoBehaviour {
         AudioClip slideClip = SingletonScript<RagdollManager>.i.slidingClip;
         // The slide loop starts only when nothing is playing; Update stops it after 0.3 s without
         // ground contact.
-        if (audioSource.clip != slideClip && !audioSource.isPlaying)
+        if (!audioSource.isPlaying)
         {
             if (audioSource.clip != slideClip)
             {
@@ -373,11 +373,11 @@ public class Ragdoll : MonoBehaviour {
             audioSource.pitch = Time.timeScale;
         }
         // All timers run on scaled time, so slow motion also stretches the cooldowns.
-        secondsSinceLastGroundHit += Time.deltaTime*Time.timeScale;
-        secondsSinceLastHitSound += Time.deltaTime*Time.timeScale;
-        secondsSinceLastBoneBreakSound += Time.deltaTime*Time.timeScale;
-        aliveTime += Time.deltaTime*Time.timeScale;
-        secondsSinceLastHitCar += Time.deltaTime*Time.timeScale;
+        secondsSinceLastGroundHit += Time.deltaTime;
+        secondsSinceLastHitSound += Time.deltaTime;
+        secondsSinceLastBoneBreakSound += Time.deltaTime;
+        aliveTime += Time.deltaTime;
+        secondsSinceLastHitCar += Time.deltaTime;
 	}
     
     void LateUpdate () {

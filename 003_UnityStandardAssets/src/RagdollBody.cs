@@ -17,8 +17,7 @@ public class RagdollBody : MonoBehaviour {
             }
         }
         if (GetComponent<Rigidbody>().velocity.magnitude > 1) {
-            // deltaTime / deltaTime is 1, so this counts frames spent moving, not seconds.
-            timeInAir += Time.deltaTime /Time.deltaTime;
+            timeInAir += Time.deltaTime;
         }
     }
     

@@ -39,7 +39,7 @@ public class SaturateEffect : MonoBehaviour
 			return m2Create;
 		
 		if (!s) { 
-			Debug.LogWarning("PostEffects: missing shader for " + m2Create.ToString());
+			Debug.LogWarning("PostEffects: missing shader for " + ToString());
 			return null;
 		}
 		if (!s.isSupported) {
@@ -78,7 +78,7 @@ public class SaturateEffect : MonoBehaviour
 	// For setting up shader material data
 	bool CheckResources () {
 		saturateMaterial = CheckShaderAndCreateMaterial(saturateShader, saturateMaterial);
-		return true;
+		return saturateMaterial != null;
 	}
 	
 	// Called by camera when destination render

@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 /// Per-frame rider values for replay. The keys written in GetObjectData must match those read in
 /// the serialization constructor.
 /// </summary>
+[System.Serializable]
 public class SavedMotorcycleState : ISerializable {
 	public SerVector3 velocity;
 	public float turnValue;
@@ -20,6 +21,7 @@ public class SavedMotorcycleState : ISerializable {
 		velocity = (SerVector3)info.GetValue("velocity", typeof(SerVector3));
 		turnValue = (float)info.GetValue("turnValue", typeof(float));
 		speed = (float)info.GetValue("speed", typeof(float));
+		alive = (bool)info.GetValue("alive", typeof(bool));
 	}
 
 	public void SetState(float turnVal, Rigidbody rb, float s, bool a) {
@@ -34,5 +36,6 @@ public class SavedMotorcycleState : ISerializable {
 		info.AddValue("turnValue", turnValue);
 		info.AddValue("velocity", velocity);
 		info.AddValue("speed", speed);
+		info.AddValue("alive", alive);
 	}
 }

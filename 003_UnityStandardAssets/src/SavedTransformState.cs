@@ -19,6 +19,11 @@ public class SavedTransformState : ISerializable {
 		}
 	}
 
+	SavedTransformState(SerializationInfo info, StreamingContext context) {
+		savedStates = (SerializableDictionary<int, SavedState>)info.GetValue("savedStates", typeof(SerializableDictionary<int, SavedState>));
+		lastChangedFrame = (int)info.GetValue("lastChangedFrame", typeof(int));
+	}
+
 	public void SetState(int recorderPosition, Transform trans) {
 		// A position at or beyond the buffer is logged and nothing is recorded.
 		if (recorderPosition >= savedStates.Count) {

@@ -70,6 +70,7 @@ public class ScreenshotManager : SingletonScript<ScreenshotManager>
 	
 	public void TakeScreenshot(bool silently = true)
 	{
+		takingScreenshot = true;
 		if (!silently)
 		{
 			screenshotCrumb.Play();
@@ -77,7 +78,6 @@ public class ScreenshotManager : SingletonScript<ScreenshotManager>
 			playerTookScreenshot = true;
 		}
 		
-		takingScreenshot = true;
 		foreach (Camera cam in screenshotCameras)
 		{
 			int oldMask = cam.cullingMask;

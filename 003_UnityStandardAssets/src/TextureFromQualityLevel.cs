@@ -13,10 +13,10 @@ public class TextureFromQualityLevel : MonoBehaviour {
 	void Awake(){
 		QualitySetting usedSetting = null;
 		
-		// Every entry whose minimumLevel is at or above the current quality level matches, and the
+		// Every entry whose minimumLevel is at or below the current quality level matches, and the
 		// last match in the array wins.
 		for( int i = 0; i < settings.Length; i++ ){
-			if( settings[i].minimumLevel >= QualitySettings.GetQualityLevel() ){
+			if( QualitySettings.GetQualityLevel() >= settings[i].minimumLevel ){
 				usedSetting = settings[i];
 			}	
 		}

@@ -8,9 +8,8 @@ public static class Utilityx
 	public static bool FirstLaunchOfTheDay()
 	{
 		int lastDay = PlayerPrefsx.GetIntSimple("LastLaunchDate", 0);
-		// Year + month + day is a sum, so different dates can give the same number and count as
-		// the same day.
-		int day = DateTime.Today.Year + DateTime.Today.Month + DateTime.Today.Day;
+		// The date as yyyymmdd, so each day gives its own number.
+		int day = DateTime.Today.Year * 10000 + DateTime.Today.Month * 100 + DateTime.Today.Day;
 		return day != lastDay;
 	}
 	
@@ -142,15 +141,14 @@ public static class Utilityx
 	public static Transform[] FindTransformsContaining(Transform trans, string name)
     {
         List<Transform> transforms = new List<Transform>();
-        // trans is also returned by GetComponentsInChildren, so a matching root appears twice in
-        // the result.
         if(trans.name.ToLower().Contains(name.ToLower())) 
             transforms.Add(trans);
 			
+		// trans is also returned by GetComponentsInChildren; it was checked above.
 		Transform[] potentials = trans.GetComponentsInChildren<Transform>();
 		foreach(var potent in potentials)
 		{
-			if(potent.name.ToLower().Contains(name.ToLower()))
+			if(potent != trans && potent.name.ToLower().Contains(name.ToLower()))
             {
 				transforms.Add(potent);
             }
