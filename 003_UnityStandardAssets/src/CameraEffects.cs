@@ -53,14 +53,14 @@ public class CameraEffects : SingletonScript<CameraEffects>
             }
             // This runs after the braking branch, so when accelerating and braking together the
             // boost FOV is applied second and wins. When neither is held, it eases back toward the
-            // base.
+            // base; braking alone is left to ease toward the slow FOV.
             if ( motorcycle.isAccelerating )
             {
                 // This is kinda confusing, but we'll pretend isBoosting = isAccelerating in this mode.
                 if( !GameCamera.i.FirstPersonCamera)
                     Camera.main.fieldOfView = Mathf.SmoothStep(Camera.main.fieldOfView, boostFov, 0.1f );
             }
-            else
+            else if ( !motorcycle.isBraking )
             {
                 if( !GameCamera.i.FirstPersonCamera)
                     Camera.main.fieldOfView = Mathf.SmoothStep(Camera.main.fieldOfView, baseFov, 0.1f );

@@ -5,6 +5,7 @@ public class CameraUtilities : MonoBehaviour {
 	public static float defaultFOV = 60.0f;
 	public static bool panning = false;
 	public static bool zooming = false;
+	static int panStops = 0;
 	/// <summary>
 	/// Static entry point; requires the main camera to carry a CameraUtilities component, since the
 	/// coroutine runs on that instance.
@@ -23,6 +24,7 @@ public class CameraUtilities : MonoBehaviour {
 	
 	public void StopPan() {
 		panning = false;
+		panStops++;
 	}
 	
 	/// <summary>
@@ -32,7 +34,9 @@ public class CameraUtilities : MonoBehaviour {
 	IEnumerator PanHelper(Transform start, Transform end, float length, bool updateEnds, Vector3InterpolationFunction iFunc) {
 		float timer = 0.0f;
 		// One shared static flag for every pan, so StopPan, or any pan finishing, ends all pans
-		// that are running.
+		// that are running. A pan started after StopPan sets the flag again, so the stop count
+		// still ends the pans that were running before it.
+		int stopsAtStart = panStops;
 		panning = true;
 		Vector3 startPos = start.position;
 		Vector3 endPos = end.position;
@@ -40,10 +44,9 @@ public class CameraUtilities : MonoBehaviour {
 		Quaternion endRot = end.rotation;
 		
 		while (timer < length) {
-			// Dividing by timeScale keeps the pan duration in real seconds during slow motion; a
-			// timeScale of zero would make this infinite.
-			timer += Time.deltaTime / Time.timeScale;
-			if (!panning)
+			// Unscaled time keeps the pan duration in real seconds during slow motion and pauses.
+			timer += Time.unscaledDeltaTime;
+			if (!panning || panStops != stopsAtStart)
 				yield break;
 			// With updateEnds the endpoints are resampled each frame so the pan can follow moving
 			// transforms.
@@ -92,7 +95,7 @@ public class CameraUtilities : MonoBehaviour {
 		// progress.
 		zooming = true;
 		while (timer < length) {
-			timer += Time.deltaTime / Time.timeScale;
+			timer += Time.unscaledDeltaTime;
 			if (!zooming)
 				yield break;
 			// Only Lerp is handled; any other function leaves the field of view fixed until the

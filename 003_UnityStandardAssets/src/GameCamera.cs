@@ -259,7 +259,7 @@ public class GameCamera : SingletonScript<GameCamera>
             if (GameManager.i.MultiplayerGame)
             {
                 lookAtPos.x = startPos.x = 0;
-                startPos.z -= 2;
+                startPos.z -= 3.0f;
             }
             
             Quaternion startRot = Quaternion.LookRotation(lookAtPos - startPos);
