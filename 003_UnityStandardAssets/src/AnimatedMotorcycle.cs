@@ -194,8 +194,9 @@ public class AnimatedMotorcycle : SingletonScript<AnimatedMotorcycle>
     public void StopDriving(bool resetPos = true)
     {
         // This stops every coroutine on the component, including any running trick or VO
-        // coroutine. A trick stopped this way leaves DoingTrick set to true.
+        // coroutine, so DoingTrick is cleared here.
         StopAllCoroutines();
+        doingTrick = false;
         
         if(resetPos)
         {

@@ -46,11 +46,11 @@ public class BlackBars : SingletonScript<BlackBars>
 
 
     /// <summary>
-    /// Coroutines are not stopped, so calling Show during a Hide lets both move the bars on the
-    /// same frames.
+    /// Stops a running Hide so it cannot move the bars or disable them after this Show.
     /// </summary>
     public void Show(float length)
     {
+        StopAllCoroutines();
         StartCoroutine(ShowBlackBars(length));
     }
 

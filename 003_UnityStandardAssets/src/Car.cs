@@ -95,6 +95,7 @@ public class Car : MonoBehaviour
 		// Clears coroutines left over from the car's previous use of the pool before new ones
 		// start.
 		StopAllCoroutines();
+		honking = false;
 		player = SingletonScript<MotorcycleManager>.i.Player;
 		scorable.Reset();
 		secondsUntilSignal = signal;
@@ -387,6 +388,7 @@ public class Car : MonoBehaviour
 		for (int i = 0; i < carLights.Count; i++)
 			carLights[i].enabled = false;
 		StopAllCoroutines();
+		honking = false;
 		audioSource.Stop();
 		this.enabled = false;	
 	}

@@ -75,5 +75,7 @@ public class Fader : SingletonScript<Fader>
 			yield return null;
 		}
 		blackOverlay = 1;
+		quadColor.a = blackOverlay;
+		quadMat.color = quadColor;
 	}
 }

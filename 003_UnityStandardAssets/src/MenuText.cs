@@ -96,8 +96,10 @@ public class MenuText : MonoBehaviour {
 	}
 	
 	public void Hide() {
-		// Already hidden or hiding entries are skipped, so repeated Hide calls do nothing.
+		// Already hidden or hiding entries are skipped, so repeated Hide calls do nothing; a Show
+		// still waiting to appear is cancelled.
 		if( !GetComponent<Renderer>().enabled || !collider.enabled ) {
+			StopCoroutine( "ShowHelper" );
 			return;
 		}
 		

@@ -60,12 +60,12 @@ public class MuteButtonUI : UIToggleButton {
 		Vector3 startScale = Vector3.one * 0.01f;
 		while(timer < length)
 		{
-			// The final frame can stop just short of t = 1, so the scale may end slightly below
-			// startUpScale.
 			transform.localScale = Vector3x.Berp(startScale, startUpScale, timer / length);
 			timer += Time.deltaTime;
 			yield return null;
 		}
+		// The loop ends before t reaches 1, so the final scale is set exactly.
+		transform.localScale = startUpScale;
 	}
 	
 	IEnumerator BerpOut()

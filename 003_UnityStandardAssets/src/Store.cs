@@ -272,6 +272,7 @@ public class Store : SingletonScript<Store> {
 					// pops onto the new icon.
 					Destroy(berpin);
 					checkmarkTransform.localScale = checkmarkStartScale * 1.1f;
+					BerpTo.BerpToTransform(checkmarkTransform, 0.2f, checkmarkStartScale);
 				}
 				
 				checkmarkTransform.GetComponent<Renderer>().enabled = true;
