@@ -170,7 +170,7 @@ public class BikeManager : MonoBehaviour {
 		kmh = speed / 1000 * 3600;
 
 		//Move the bike.
-		float speedRatio = Mathf.InverseLerp (0, maxSpeed, speed);
+		float speedRatio = Mathf.InverseLerp (0, initSpeed, speed);
 		// Dividing by tiltFactor cancels it: the side step is at most 0.5 * strafeRate *
 		// speedRatio per frame.
 		Vector3 targetMove = new Vector3 ((h - 0.5f) * strafeRate / tiltFactor * speedRatio, 0, 1f * speed * Time.deltaTime);

@@ -32,8 +32,11 @@ public class LevelManager : SingletonScript<LevelManager>
         savedHazards.Clear();
         savedCars.Clear();
         Stream TestFileStream = File.Open(path, FileMode.Open);
-        DeserializeStream(TestFileStream);
-        TestFileStream.Close();
+        try {
+            DeserializeStream(TestFileStream);
+        } finally {
+            TestFileStream.Close();
+        }
     }
 
     void DeserializeStream(Stream stream) {

@@ -116,7 +116,7 @@ public class ReplayManager : SingletonScript<ReplayManager>
 				
 				// Subtracting rather than zeroing keeps the extra time, but only one step is taken
 				// per frame.
-				timePassed -= stepLength;
+				timePassed += Time.deltaTime - stepLength;
 			}
 			else
 			{
@@ -161,7 +161,7 @@ public class ReplayManager : SingletonScript<ReplayManager>
 	
 	IEnumerator LoadRecordingFromURLHelper(string address)
 	{
-		WWW www = new WWW(address);
+		using (WWW www = new WWW(address))
 		{
 			float submitTimeout = 10.0f;
 			float timer = 0f;

@@ -45,7 +45,7 @@ public class RoadPath : MonoBehaviour {
 
 		float closestDist = Mathf.Infinity;
 
-		for (int i = 1; i < pointsList.Count; i++) {
+		for (int i = 0; i < pointsList.Count; i++) {
 
 			Vector3 curPoint = pointsList[i];
 

@@ -32,8 +32,12 @@ public class UIBoundsAnchor : MonoBehaviour
 			float newX = Mathf.Lerp(anchorBounds.min.x, anchorBounds.max.x, targetPercent);
 			newPosition = new Vector3(newX, transform.position.y, transform.position.z);
 		}
+		else if(anchorAxis == AnchorAxis.Y)
+		{
+			float newY = Mathf.Lerp(anchorBounds.min.y, anchorBounds.max.y, targetPercent);
+			newPosition = new Vector3(transform.position.x, newY, transform.position.z);
+		}
 		
-		// Only the X axis is handled; for any other axis newPosition stays at the origin.
 		if(transform.position != newPosition)
 			transform.position = newPosition;
 	}
