@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -42,14 +43,73 @@ namespace Game.Tests
 			Assert.Equal(medicalCosts, Prime31.PlayGameServices.Scores("board_total_medical_costs")[0].value); // the lifetime total
 			Assert.Equal((int)bike.DistanceTraveled(), PlayerPrefs.GetInt("distanceTraveled"));
 			Assert.Equal(1, PlayerPrefs.GetInt("accidents"));
+			Assert.InRange(bike.RiderRagdoll.TimeInAir, 0f, 10f); // seconds in the air, not frames
+			Vector3 splat = BloodManager.i.bloodPrefab.transform.localScale;
+			Assert.All(Object.FindObjectsOfType<BloodSplat>(), b => Assert.True(b.transform.localScale.x <= splat.x + 0.2001f));
 
 			driver.Wait(1f); // the buttons listen 0.2 s after they unlock
+			GameObject crashed = bike.gameObject;
 			driver.Run("tap Ride Again Button");
 			driver.Wait(4f);
+			Assert.True(crashed == null); // the round's bikes go whole
 			Assert.False(EndGameScreen.i.Visible);
 			Assert.Equal(GameState.Playing, GameManager.i.GameState);
 			Assert.Equal(0, MotorcycleManager.i.Player.Score);
 			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void ATapDuringTheBillEndsTheRunWithoutRecordingItTwice()
+		{
+			Start("Game");
+			CarBeside(Ride(), 0f);
+			for (int i = 0; i < 3000 && PlayerPrefs.GetInt("accidents") == 0; i++) driver.Frame();
+			int caps = PlayerPrefs.GetInt("GasCaps"), distance = PlayerPrefs.GetInt("distanceTraveled");
+			driver.Run("touch 640 360");
+			driver.Frame();
+			driver.Run("release");
+			UntilEndScreen();
+
+			Assert.True(EndGameScreen.i.Visible);
+			Assert.Equal(1, PlayerPrefs.GetInt("accidents"));
+			Assert.Equal(caps, PlayerPrefs.GetInt("GasCaps"));
+			Assert.Equal(distance, PlayerPrefs.GetInt("distanceTraveled"));
+		}
+
+		[Fact]
+		public void TheSpeedometerAndBoostsSlideBackToTheirPlaceAfterAnAnimatedHide()
+		{
+			Start("Game");
+			Ride();
+			driver.Wait(1.5f);
+			Component[] hud = { GameManager.i.speedometerUI, GameManager.i.boostsUI };
+			Vector3[] home = hud.Select(c => c.transform.position).ToArray();
+			GameManager.i.speedometerUI.Hide(false);
+			GameManager.i.boostsUI.Hide(false);
+			driver.Wait(1.5f);
+			GameManager.i.speedometerUI.Show();
+			GameManager.i.boostsUI.Show();
+			driver.Wait(1.5f);
+			Assert.Equal(home, hud.Select(c => c.transform.position));
+		}
+
+		[Fact]
+		public void TheRagdollsSlideSoundLoopsAgainOnTheNextGroundContact()
+		{
+			Start("Game");
+			Motorcycle bike = Ride();
+			CarBeside(bike, 0f);
+			for (int i = 0; i < 900 && bike.IsAlive; i++) driver.Frame();
+			driver.Wait(6f); // the rider lies still, before the bill
+			Ragdoll ragdoll = bike.RiderRagdoll;
+			AudioSource slide = ragdoll.bodyRenderer.GetComponent<AudioSource>();
+			for (int contact = 0; contact < 2; contact++)
+			{
+				driver.Wait(0.5f); // 0.3 s without ground contact stops the loop
+				ragdoll.Hit(Globals.LayerGround, null, 0f);
+				Assert.True(slide.isPlaying);
+				Assert.Same(RagdollManager.i.slidingClip, slide.clip);
+			}
 		}
 	}
 }

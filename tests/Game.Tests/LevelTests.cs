@@ -29,7 +29,11 @@ namespace Game.Tests
 				Assert.True(Logged("Level saved") && File.Exists("recording.txt"));
 				driver.Run("menu HighwayBuilder Clear");
 				Assert.Null(GameObject.Find("Object Pool"));
+				HighwayBuilder builder = UnityEngine.Object.FindObjectOfType<HighwayBuilder>();
+				int saved = builder.highwayNum;
+				builder.highwayNum = saved == 1000 ? 1001 : 1000; // the inspector now names another highway
 				driver.Run("menu HighwayBuilder Load Level");
+				Assert.Equal(saved, builder.highwayNum);
 				Assert.True(Logged("Level has 12 segments") && Logged("Loaded in " + cars + " cars"));
 				Assert.Equal(placed, Placed());
 

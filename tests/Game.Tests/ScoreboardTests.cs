@@ -99,6 +99,14 @@ namespace Game.Tests
 				Assert.Equal(new[] { "40", "7", "3" }, rows.Select(r => r.score.Text));
 				Assert.Equal(new[] { Color.white, Board.playerColor, Color.white }, rows.Select(r => r.playerName.GetComponent<Renderer>().material.color));
 				Assert.All(rows, r => Assert.True(Shown(r.score)));
+
+				// The rival betters their score elsewhere; the next end screen shows it in place of the old one.
+				Environment.SetEnvironmentVariable("PLAYER_ID", "rival");
+				LeaderboardManager.i.ReportScore(60, "CLOSE_CALLS");
+				Environment.SetEnvironmentVariable("PLAYER_ID", null);
+				driver.Run("tap Ride Again Button");
+				RideAndCrash(0);
+				Assert.Equal(new[] { "60", "7", "3" }, Board.scoreEntries.Select(r => r.score.Text));
 			}
 			finally
 			{
