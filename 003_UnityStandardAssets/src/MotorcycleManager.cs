@@ -122,7 +122,8 @@ public class MotorcycleManager : SingletonScript<MotorcycleManager>
 	public void Clear()
 	{
 		for (int i = 0; i < motorcycles.Count; i++) {
-			Destroy(motorcycles[i].gameObject);
+			// Motorcycle.OnDestroy takes the GameObject with the component.
+			Destroy(motorcycles[i]);
 		}
 		motorcycles.Clear();
 	}

@@ -636,7 +636,7 @@ public class TitleManager : SingletonScript<TitleManager>
 		// Removes the current bike before a new one is spawned, so a respawn does not leave two on
 		// screen.
 		if(titleMotorcycle){
-			Destroy(titleMotorcycle.gameObject);
+			Destroy(titleMotorcycle);
 		}
 		titleMotorcycle = Instantiate(SingletonScript<CharacterManager>.i.CharacterPrefab(characterID), motorcycleTransform.position, motorcycleTransform.rotation) as Motorcycle;
 		titleMotorcycle.StopCollisions();

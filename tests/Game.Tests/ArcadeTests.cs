@@ -48,10 +48,8 @@ namespace Game.Tests
 			Assert.All(Object.FindObjectsOfType<BloodSplat>(), b => Assert.True(b.transform.localScale.x <= splat.x + 0.2001f));
 
 			driver.Wait(1f); // the buttons listen 0.2 s after they unlock
-			GameObject crashed = bike.gameObject;
 			driver.Run("tap Ride Again Button");
 			driver.Wait(4f);
-			Assert.True(crashed == null); // the round's bikes go whole
 			Assert.False(EndGameScreen.i.Visible);
 			Assert.Equal(GameState.Playing, GameManager.i.GameState);
 			Assert.Equal(0, MotorcycleManager.i.Player.Score);

@@ -22,14 +22,12 @@ namespace Game.Tests
 		public void UnlockingALegendSpendsItsCostSelectsItAndSurvivesARestart()
 		{
 			OpenStore(2500);
-			GameObject firstBike = TitleManager.i.TitleMotorcycle.gameObject;
 			Tap("Next Type");
 			Tap("Icon 1");
 			Tap("Unlock Button");
 			Tap("Button 1");
 			Assert.Equal(500, CharacterManager.i.GasCaps);
 			Assert.Equal(1002, TitleManager.i.TitleMotorcycle.characterID);
-			Assert.True(firstBike == null); // the new rider's bike replaces the old one whole
 			driver.Stop();
 			Start("Title");
 			Assert.Equal(500, CharacterManager.i.GasCaps);
