@@ -1,11 +1,13 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
 	/// <summary>The police chase (Fugitive, GameType 2): police cars in the traffic pool, the helicopter, a
-	/// near miss scoring, and a road block ending the run with the Fugitive high score and end screen.</summary>
+	/// near miss scoring, a road block ending the run with the Fugitive high score and end screen, and traffic
+	/// that keeps coming after a run ended during a road block's warning.</summary>
 	public class PoliceTests : GameTest
 	{
 		[Fact]
@@ -34,6 +36,28 @@ namespace Game.Tests
 			Assert.Equal(bike.Score, PlayerPrefs.GetInt("LocalScore-CLOSE_CALLS_FUGITIVE0Score"));
 			Assert.StartsWith("End Game Fugitive", EndGameScreen.i.background.GetComponent<Renderer>().sharedMaterial.mainTexture.name);
 			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void ARunThatEndsWhileARoadBlockIsWarnedLeavesTheNextRunsTrafficComing()
+		{
+			Start("Title");
+			driver.Run("pref GameType 2");
+			driver.Run("load Game");
+			Motorcycle bike = Ride();
+			FieldInfo warning = typeof(SpawnManager).GetField("spawningRoadBlock", BindingFlags.NonPublic | BindingFlags.Instance);
+			for (int i = 0; i < 1200 && !(bool)warning.GetValue(SpawnManager.i); i++) driver.Frame();
+			CarBeside(bike, 0f);
+			for (int i = 0; i < 300 && bike.IsAlive; i++) driver.Frame();
+			driver.Run("touch 640 360"); // a tap skips the bill, so the run ends before the road block comes
+			driver.Frame();
+			driver.Run("release");
+			UntilEndScreen();
+			driver.Wait(1f);
+			driver.Run("tap Ride Again Button");
+			Ride();
+			driver.Wait(6f);
+			Assert.True(SpawnManager.i.CarsList.Count(c => c.IsAlive()) > 1);
 		}
 	}
 }
