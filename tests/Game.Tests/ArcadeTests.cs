@@ -63,9 +63,7 @@ namespace Game.Tests
 			CarBeside(Ride(), 0f);
 			for (int i = 0; i < 3000 && PlayerPrefs.GetInt("accidents") == 0; i++) driver.Frame();
 			int caps = PlayerPrefs.GetInt("GasCaps"), distance = PlayerPrefs.GetInt("distanceTraveled");
-			driver.Run("touch 640 360");
-			driver.Frame();
-			driver.Run("release");
+			TapScreen();
 			UntilEndScreen();
 
 			Assert.True(EndGameScreen.i.Visible);

@@ -42,6 +42,14 @@ namespace Game.Tests
 			return SpawnManager.i.CarsList[index];
 		}
 
+		/// <summary>A tap in the middle of the screen for one frame, as the crash sequence's skip listens for.</summary>
+		protected void TapScreen()
+		{
+			driver.Run("touch 640 360");
+			driver.Frame();
+			driver.Run("release");
+		}
+
 		/// <summary>Runs frames until the end screen shows and its Ride Again button takes input.</summary>
 		protected void UntilEndScreen()
 		{

@@ -49,9 +49,7 @@ namespace Game.Tests
 			for (int i = 0; i < 1200 && !(bool)warning.GetValue(SpawnManager.i); i++) driver.Frame();
 			CarBeside(bike, 0f);
 			for (int i = 0; i < 300 && bike.IsAlive; i++) driver.Frame();
-			driver.Run("touch 640 360"); // a tap skips the bill, so the run ends before the road block comes
-			driver.Frame();
-			driver.Run("release");
+			TapScreen(); // skips the bill, so the run ends before the road block comes
 			UntilEndScreen();
 			driver.Wait(1f);
 			driver.Run("tap Ride Again Button");
