@@ -1,4 +1,4 @@
-// The bike workshop scene of 001_part: the rider seated on the bike (CharacterTest), the MK2/MK3 UI
+// The bike workshop scene: the rider seated on the bike (CharacterTest), the MK2/MK3 UI
 // toggles (UItest), the bike driven from the Trigger and Horizontal axes (BikeManager, WheelRot,
 // CollisionDetector) on a ground tagged Ground, the first person, near and far follow cameras
 // (CameraSwitcher, CameraRig), a car by the road with its pass-by sounds (CarAudioTest) and a model
