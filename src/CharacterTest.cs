@@ -3,10 +3,6 @@ using UnityEngine;
 [Serializable]
 public partial class CharacterTest : MonoBehaviour
 {
-	public CharacterTest()
-	{
-	}
-
 	public virtual  void  Start (){
 		// Snap to the seat in world space before parenting, then set a fixed local offset below
 		// and ahead of the seat.

@@ -4,10 +4,6 @@ using UnityEngine.UI;
 [Serializable]
 public partial class UItest : MonoBehaviour
 {
-	public UItest()
-	{
-	}
-
 	public virtual  void  Start (){
 		
 	}
