@@ -83,7 +83,7 @@ namespace Host
 			return Renderer(g);
 		}
 
-		/// <summary>A text: a TextMesh with its renderer, written through UIText (CCText).</summary>
+		/// <summary>A text: a TextMesh with its renderer, written through UIText.</summary>
 		public static UIText Text(GameObject g)
 		{
 			g.AddComponent<TextMesh>();

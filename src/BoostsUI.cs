@@ -5,7 +5,7 @@ using System.Collections;
 /// Boost count and tank meter, polled from BoostManager every frame and refreshed only on change.
 /// </summary>
 public class BoostsUI : SingletonScript<BoostsUI> {
-	public CCText boostText;
+	public UIText boostText;
 	public GameObject boostBar;
 	public GameObject straps;
 	public GameObject background;

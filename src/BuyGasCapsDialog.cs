@@ -5,7 +5,7 @@ public class BuyGasCapsDialog : Dialog {
 	public Transform removesAdsBadge;
 	
 	public Transform[] gasCapPiles;
-	public CCText[] priceText;
+	public UIText[] priceText;
 	
 	public AnimationCurve bounceCurve;
 	

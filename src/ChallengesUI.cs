@@ -5,10 +5,10 @@ using System.Collections;
 public class ChallengeItem {
 	public Transform transform;
 	public Transform background;
-	public CCText text;
+	public UIText text;
 	public float animationMultiplier;
 	public Transform earnedGasCapsTransform;
-	public CCText earnedGasCapsText;
+	public UIText earnedGasCapsText;
 }
 
 /// <summary>

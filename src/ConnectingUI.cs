@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ConnectingUI : SingletonScript<ConnectingUI> {
 	public Renderer background;
-	public CCText text;
+	public UIText text;
 	
 	Renderer backgroundRend;
 	Renderer textRend;

@@ -19,9 +19,9 @@ public class Dialog : MonoBehaviour
 		}
 	}
 	
-	public CCText titleText;
-	public CCText bodyText;
-	public CCText[] buttonText;
+	public UIText titleText;
+	public UIText bodyText;
+	public UIText[] buttonText;
 	private Dictionary<string, ButtonEvent> buttonEventsDict;
 	
 	void OnEnable()

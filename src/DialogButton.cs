@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DialogButton : UIButton
 {
-	public CCText text;
+	public UIText text;
 	private Renderer textRenderer;
 	public Color downColor = new Color(0.7f, 0.7f, 0.7f, 1);
 	public Color upColor = Color.white;

@@ -4,8 +4,8 @@ using System.Collections;
 public class EndGameScreen : UIScreen {
 	public Renderer screenshotRenderer;
 	public Renderer playerIconRenderer;
-	public CCText scoreTextMesh;
-	public CCText gasCapsText;
+	public UIText scoreTextMesh;
+	public UIText gasCapsText;
 	public GameObject background;
 	public GameObject backgroundCharacter;
 	public UIButton watchAdButton;

@@ -9,15 +9,15 @@ using UnityEngine;
 public class EndGameScreenMP : UIScreen {
 	//defaults:	
 	public Renderer playerIcon1Renderer;
-	public CCText player1NameText;
-	public CCText player1ScoreText;
-	public CCText player1GasText;
-	public CCText player1StatusText;//win, lose, tie 
+	public UIText player1NameText;
+	public UIText player1ScoreText;
+	public UIText player1GasText;
+	public UIText player1StatusText;//win, lose, tie 
 	public Renderer playerIcon2Renderer;
-	public CCText player2NameText;
-	public CCText player2ScoreText;
-	public CCText player2GasText;
-	public CCText player2StatusText;//win, lose, tie
+	public UIText player2NameText;
+	public UIText player2ScoreText;
+	public UIText player2GasText;
+	public UIText player2StatusText;//win, lose, tie
 	public Transform gasCapsTransform = null;
 	
 	public UIButton rideAgainButton = null;

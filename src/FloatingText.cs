@@ -17,7 +17,7 @@ public class FloatingText : MonoBehaviour
 	
 	public bool autoDestroy=true;
 
-	public CCText textMesh;
+	public UIText textMesh;
 	public Renderer gasCapRenderer;
 
 	Vector3 screenPos;

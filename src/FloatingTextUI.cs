@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class FloatingTextUI : SingletonScript<FloatingTextUI>
 {
-	public CCText textMesh;
+	public UIText textMesh;
 	
 	public float fadeStart=1f;
 	public float fadeLength=1f;

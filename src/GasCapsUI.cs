@@ -30,7 +30,7 @@ public class GasCapsUI : UIButton {
 	}
 	
 	//start-up
-	public CCText countText;
+	public UIText countText;
 	public Shimmer shimmer;
 	
 	private Vector3 startupScale;

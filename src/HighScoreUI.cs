@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class HighScoreUI : UIScreen
 {
     public Renderer pictureRenderer;
-    public CCText text;
+    public UIText text;
     public int record;
     private Vector3 startPos;
     

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class MPClockUI : UIScreen {
-	public CCText text;
+	public UIText text;
 	public AudioClip tickClip;
 	
 	private static MPClockUI s_Instance = null;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MPRespawnCountdownUI : UIScreen
 {
-    public CCText text;
+    public UIText text;
     public AudioClip tickClip;
     public AudioClip rideClip;
 

@@ -75,8 +75,8 @@ public class Motorcycle : MonoBehaviour {
     //floating text
     public Transform floatingTextTrans;
     private FloatingText floatingText;
-    private CCText floatingName;
-    public CCText FloatingName {
+    private UIText floatingName;
+    public UIText FloatingName {
         get { return floatingName; }
     }
 
@@ -176,7 +176,7 @@ public class Motorcycle : MonoBehaviour {
         floatingText.moveVel = Vector3.up * 0.5f;
         floatingText.autoDestroy = false;
 
-        floatingName = (CCText)Instantiate(SingletonScript<MotorcycleManager>.i.floatingNamePrefab);
+        floatingName = (UIText)Instantiate(SingletonScript<MotorcycleManager>.i.floatingNamePrefab);
         floatingName.transform.parent = transform;
         floatingName.transform.localPosition = floatingTextTrans.localPosition;
         floatingName.Text = SingletonScript<CharacterManager>.i.CharacterFromID(characterID).name.ToUpper();

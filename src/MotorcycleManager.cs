@@ -35,7 +35,7 @@ public class MotorcycleManager : SingletonScript<MotorcycleManager>
 	public AudioCrumb[] constructionHitCrumbs;
 
 	public FloatingText floatingTextPrefab;
-	public CCText floatingNamePrefab;
+	public UIText floatingNamePrefab;
 
 	void Awake()
 	{

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 [Serializable]
 public class Score
 {
-	public CCText score;
-	public CCText playerName;
+	public UIText score;
+	public UIText playerName;
 	public Renderer icon;
 	public UIEditableText editableText;
 }
@@ -14,8 +14,8 @@ public class Score
 [Serializable]
 public class Stat
 {
-	public CCText score;
-	public CCText label;
+	public UIText score;
+	public UIText label;
 }
 
 /// <summary>
@@ -25,7 +25,7 @@ public class Stat
 public class Scoreboard : UIScreen
 {
 	public string[] leaderboardNames;
-	public CCText titleText;
+	public UIText titleText;
 	public Score[] scoreEntries;
 	public Stat[] stats;
 	public Renderer loadingRenderer;

@@ -9,7 +9,7 @@ public class SelectHighwayScreen : UIScreen {
 
 	public Transform checkmarkTransform;
 	public Transform[] iconTransforms;
-	public CCText textMesh;
+	public UIText textMesh;
 
 	Vector3 checkmarkOffset;
 

@@ -24,7 +24,7 @@ public class Store : SingletonScript<Store> {
 	}
 	Vector3 checkmarkOffset, checkmarkStartScale;
 	
-	public CCText groupText;
+	public UIText groupText;
 	public Transform tapToCustomizeTransform;
 	public UIButton unlockNowButton;	
 	public Transform unlockCostTransform;	
@@ -32,7 +32,7 @@ public class Store : SingletonScript<Store> {
 	public UICountingText gasCapsText;
 	public UICountingText boostTanksText;
 	
-	public CCText unlockCostText;
+	public UIText unlockCostText;
 	
 	public Transform boostsCountUITransform;
 	public UIButton tauntButton;

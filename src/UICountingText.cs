@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class UICountingText : MonoBehaviour
 {
-	public CCText text;
+	public UIText text;
 	public string endText = string.Empty;
 
 	private int targetAmount;

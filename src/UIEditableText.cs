@@ -11,7 +11,7 @@ public class UIEditableText : MonoBehaviour
 	public string messageName;
 	
 	private bool inputtingText;
-	private CCText textMesh;
+	private UIText textMesh;
 	private bool editable = true;
 	public bool Editable
 	{
@@ -44,7 +44,7 @@ public class UIEditableText : MonoBehaviour
 	void Awake()
 	{
 		raycastCamera = GameObject.FindWithTag("UICamera").GetComponent<Camera>();
-		textMesh = GetComponent<CCText>();
+		textMesh = GetComponent<UIText>();
 	}
 	
 	IEnumerator HandleInput()

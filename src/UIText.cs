@@ -1,4 +1,3 @@
-global using CCText = UIText; // the UI scripts call this text component CCText
 using UnityEngine;
 
 /// <summary>
