@@ -96,12 +96,12 @@ public class AnimatedMotorcycle : SingletonScript<AnimatedMotorcycle>
         }
     }
 
-    public void Taunt(int trickNumI = -1)
+    public void Taunt(int requestedTrick = -1)
     {
         string[] trickChoices = new string[] { "whellie", "drive-act-2", "drive-act-1", "drift" };
         // Pass -1 to pick a random trick, or an index from 0 to 3 to choose one. Any other value
         // will throw on the array lookup.
-        int trickNum = trickNumI == -1 ? UnityEngine.Random.Range(0, trickChoices.Length) : trickNumI;
+        int trickNum = requestedTrick == -1 ? UnityEngine.Random.Range(0, trickChoices.Length) : requestedTrick;
         // A new trick is ignored while any trick clip is still playing.
         foreach (string s in trickChoices)
         {
@@ -215,11 +215,11 @@ public class AnimatedMotorcycle : SingletonScript<AnimatedMotorcycle>
         motorcycle.HideName();
     }
 
-    public void SetFlames(bool f)
+    public void SetFlames(bool flamesOn)
     {
         if (motorcycle)
         {
-            motorcycle.SetFlames(f, false);
+            motorcycle.SetFlames(flamesOn, false);
         }
     }
 }

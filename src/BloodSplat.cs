@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BloodSplat : MonoBehaviour 
 {
-    bool facingUp = false;
+    bool growing = false;
     float sizeGrow;
 
     float size = 0.0f;
@@ -15,14 +15,14 @@ public class BloodSplat : MonoBehaviour
         // at random.
         if( Vector3.Dot(Vector3.up, transform.forward) > 0.75f && UnityEngine.Random.Range(0, 2) == 0)
         {
-            facingUp = true;
+            growing = true;
             sizeGrow = UnityEngine.Random.Range(0.05f, 0.1f);
         }
     }
 
     void Update () 
     {
-        if( facingUp && player )
+        if( growing && player )
         {
             if( player != null )
             {
@@ -30,7 +30,7 @@ public class BloodSplat : MonoBehaviour
                 // distance above 1).
                 if( (player.bipedTransform.position - transform.position).sqrMagnitude > 1.0f )
                 {
-                    facingUp = false;
+                    growing = false;
                 }
             }
 

@@ -31,10 +31,9 @@ public class CameraOrbit : MonoBehaviour
             if (Inputx.InputDownStart())
             {
                 // Store the camera starting angles.
-                Vector3 startAngles = cameraTransform.eulerAngles;
                 // Angles are captured only on the frame a press starts; a press already in
                 // progress keeps the previous angles.
-                rotationAngles = startAngles;
+                rotationAngles = cameraTransform.eulerAngles;
             }
 
             Vector2 lastPos = Inputx.InputPosition();

@@ -204,18 +204,18 @@ public class Car : MonoBehaviour
 	/// Hidden cars get kinematic child bodies with collisions turned off, so pooled cars cannot be
 	/// hit.
 	/// </summary>
-	protected void SetVisibility(Transform trans, bool nenabled) {
-		visible = nenabled;
+	protected void SetVisibility(Transform trans, bool isVisible) {
+		visible = isVisible;
 		for (int i = 0; i < childRenderers.Count; i++) {
 			if (childRenderers[i] == null) 
 				continue;
-			childRenderers[i].enabled = nenabled;
+			childRenderers[i].enabled = isVisible;
 		}
 		for (int i = 0; i < childRigdibodies.Count; i++) {
 			if (childRigdibodies[i] == null)
 				continue;
-			childRigdibodies[i].detectCollisions = nenabled;
-			childRigdibodies[i].isKinematic = !nenabled;
+			childRigdibodies[i].detectCollisions = isVisible;
+			childRigdibodies[i].isKinematic = !isVisible;
 		}
 	}
 	
@@ -440,17 +440,15 @@ public class Car : MonoBehaviour
 		honking = false;			
 	}
 	
-	public void SetAttribs(float s1, float s2, int laneNum, float laneOff) {
-		secondsUntilSignal = s1;
-		secondsUntilLaneChange = s2;
+	public void SetAttribs(float signal, float changeLane, int laneNum, float laneOff) {
+		secondsUntilSignal = signal;
+		secondsUntilLaneChange = changeLane;
 		laneNumber = laneNum;
 		laneOffset = laneOff;		
 	}
 	
 	public SerCar GetSerCar() {
-		SerCar serCar;
-		serCar = new SerCar(name, secondsUntilSignal, secondsUntilLaneChange, laneOffset, (ushort)laneNumber, transform.position);
-		return serCar;
+		return new SerCar(name, secondsUntilSignal, secondsUntilLaneChange, laneOffset, (ushort)laneNumber, transform.position);
 	}
 
 	private void OnDestroy() {

@@ -143,9 +143,9 @@ public class CharacterManager : SingletonScript<CharacterManager>
 		
 	public EndGameMotorcycle EndGameMotoPrefab(int characterID)
 	{
-		foreach (EndGameMotorcycle ego in endGameCharacters) {
-			if (ego.characterID == characterID)
-				return ego;
+		foreach (EndGameMotorcycle endGameMoto in endGameCharacters) {
+			if (endGameMoto.characterID == characterID)
+				return endGameMoto;
 		}
 		Debug.Log("Couldn't find character with id: " + characterID);
 		// Unknown IDs fall back to the first end-game prefab instead of null; throws if the array

@@ -45,10 +45,10 @@ public class EnvironmentManager : SingletonScript<EnvironmentManager>
 	{
 		// Highway IDs start at 1000, so highway 1002 uses index 2; all three arrays need an entry
 		// per highway.
-		int id = SingletonScript<HighwayManager>.i.CurrentHighway - 1000;
-		RenderSettings.skybox = skyboxes[id];
-		skyLight.color = skyListColors[id];
-		skyLight.intensity = skyLightIntensity[id];
+		int highwayIndex = SingletonScript<HighwayManager>.i.CurrentHighway - 1000;
+		RenderSettings.skybox = skyboxes[highwayIndex];
+		skyLight.color = skyListColors[highwayIndex];
+		skyLight.intensity = skyLightIntensity[highwayIndex];
 	}
 	
 	void OnLevelWasLoaded()

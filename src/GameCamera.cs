@@ -168,13 +168,11 @@ public class GameCamera : SingletonScript<GameCamera>
             }
             else if (cameraType == CameraType.Third)
             {
-                Quaternion t = player.ThirdPersonTransform().rotation;
-                rot = t;
+                rot = player.ThirdPersonTransform().rotation;
             }
             else if (cameraType == CameraType.Birdseye)
             {
-                Quaternion t = player.BirdseyeViewTransform().rotation;
-                rot = t;
+                rot = player.BirdseyeViewTransform().rotation;
             }
         }
         return rot;

@@ -1203,12 +1203,12 @@ public class GameManager : SingletonScript<GameManager>
 			yield return null;
 		}
 		
-		FloatingText text2 = Script.Instantiate(endGameFloatingTextPrefab, 
+		FloatingText billText = Script.Instantiate(endGameFloatingTextPrefab, 
 						motorcycleCrashed.RiderRagdoll.bipedTransform.transform.position + Vector3.up * .8f, 
 						Quaternion.identity) as FloatingText;
 		
-		text2.moveVel = Vector3.up * .5f;
-		text2.Spawn("Estimated Medical Expenses: $" + medicalBill.ToString("n0"));
+		billText.moveVel = Vector3.up * .5f;
+		billText.Spawn("Estimated Medical Expenses: $" + medicalBill.ToString("n0"));
 		
 		if(!MultiplayerGame)
 		{
@@ -1977,8 +1977,8 @@ public class GameManager : SingletonScript<GameManager>
 	/// Pauses the solo run when the app goes to the background. Pause itself refuses online and
 	/// outside active play.
 	/// </summary>
-	void OnApplicationPause(bool p) {
-	    if (p && !paused) {
+	void OnApplicationPause(bool pauseStatus) {
+	    if (pauseStatus && !paused) {
 			Pause();	
 	    }
 	}	

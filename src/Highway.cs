@@ -84,8 +84,7 @@ public class Highway : MonoBehaviour {
 		// A forced name must match a pooled segment that is not visible, otherwise the lookup
 		// returns null and the Show call after it throws.
 		if(forceSegmentNamed != string.Empty){
-			HighwaySegment s = AvailableSegmentForName(forceSegmentNamed);
-			retSeg = s;
+			retSeg = AvailableSegmentForName(forceSegmentNamed);
 			retSeg.Show();
 		} else {
 			List<HighwaySegment> availSegs = new List<HighwaySegment>(segmentsList);
@@ -185,9 +184,9 @@ public class Highway : MonoBehaviour {
 	
 	public void RemoveSigns(){
 		foreach(HighwaySegment seg in segmentsList){
-			Sign[] coll = seg.gameObject.GetComponentsInChildren<Sign>(true);
-			foreach(Sign c in coll){
-				Destroy(c.gameObject);
+			Sign[] signs = seg.gameObject.GetComponentsInChildren<Sign>(true);
+			foreach(Sign sign in signs){
+				Destroy(sign.gameObject);
 			}
 		}
 	}

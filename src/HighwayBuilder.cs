@@ -45,8 +45,8 @@ public class HighwayBuilder : MonoBehaviour {
 		List<SerHazard> hazardsList = new List<SerHazard>();
 
 		HighwaySegmentPool segmentManager = segmentTransform.GetComponent<HighwaySegmentPool>();
-		foreach (HighwaySegment obj in segmentManager.highwaySegments) {
-			if (obj != null) segmentNamesList.Add(obj.transform.name);
+		foreach (HighwaySegment segment in segmentManager.highwaySegments) {
+			if (segment != null) segmentNamesList.Add(segment.transform.name);
 		}
 
 		foreach (Transform child in objectTransform) {
@@ -77,10 +77,10 @@ public class HighwayBuilder : MonoBehaviour {
 		Transform segmentTransform = segmentPool.transform;
 		
 		// The prefab is loaded with the saved highway number, the one its segments were named from.
-		Highway fabric = Resources.Load("Highways/Highway (" + LevelManager.i.savedHighway.highwayNum + ")", typeof(Highway)) as Highway;
+		Highway highwayPrefab = Resources.Load("Highways/Highway (" + LevelManager.i.savedHighway.highwayNum + ")", typeof(Highway)) as Highway;
 		// MakeSegment finds this instance by its "(Clone)" name, so it has to exist while segments
 		// are built; it is destroyed at the end.
-		Highway highway = Instantiate(fabric) as Highway;
+		Highway highway = Instantiate(highwayPrefab) as Highway;
 		
 		highwayNum = LevelManager.i.savedHighway.highwayNum;
 		playerSpeed = LevelManager.i.savedHighway.playerSpeed;
@@ -127,8 +127,8 @@ public class HighwayBuilder : MonoBehaviour {
 		segmentPool.AddComponent<HighwaySegmentPool>();
 		Transform segmentTransform = segmentPool.transform;
 		
-		Highway fabric = Resources.Load("Highways/Highway (" + highwayNum + ")", typeof(Highway)) as Highway;
-		Highway highway = Instantiate(fabric) as Highway;
+		Highway highwayPrefab = Resources.Load("Highways/Highway (" + highwayNum + ")", typeof(Highway)) as Highway;
+		Highway highway = Instantiate(highwayPrefab) as Highway;
 
 		// make segments randomly
 		HighwaySegment lastSegment = null;
@@ -156,13 +156,13 @@ public class HighwayBuilder : MonoBehaviour {
 			if (Random.Range(0,3) == 0) {
 				// the game will handle attaching cars to lanes later, but this method is geared towards the car placer tool
 				int lane = SpawnManager.i.GetRandomLane(Random.Range(0,3) == 0 ? false : true);
-				float signalChance = Car.LaneOffset();
+				float laneOffset = Car.LaneOffset();
 				float turnChance = UnityEngine.Random.Range(0f,8f);
 				float startDelay = UnityEngine.Random.Range(0f,0.6f);
 				Vector3 spawnPos = new Vector3(SpawnManager.i.LaneNumberToPosition(lane), endSegment.transform.position.y, pos);
 				// The random values are passed in the order of MakeCar's parameters, so turnChance
 				// becomes secondsUntilSignal and startDelay becomes secondsUntilLaneChange.
-				Car thisCar = MakeCar(carPrefabList[UnityEngine.Random.Range(0, carPrefabList.Count)].name, turnChance, startDelay, lane, signalChance, spawnPos);
+				Car thisCar = MakeCar(carPrefabList[UnityEngine.Random.Range(0, carPrefabList.Count)].name, turnChance, startDelay, lane, laneOffset, spawnPos);
 				thisCar.transform.parent = objectTransform;
 			}
 		}
@@ -213,8 +213,7 @@ public class HighwayBuilder : MonoBehaviour {
 		}
 		foreach(Transform child in segmentsTrans){
 			if(child.name == name){
-				Transform newChild = child;
-				GameObject ret = Instantiate(newChild.gameObject) as GameObject;
+				GameObject ret = Instantiate(child.gameObject) as GameObject;
 				if(ret.name.Contains("(Clone)")){
 					// Removes the last seven characters, which is the length of "(Clone)".
 					ret.name = ret.name.Remove(ret.name.Length-7);

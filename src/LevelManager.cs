@@ -19,23 +19,23 @@ public class LevelManager : SingletonScript<LevelManager>
     }
 
     void SerializeDataToFile(string filename) {
-        Stream TestFileStream = File.Open(filename, FileMode.Create);
+        Stream fileStream = File.Open(filename, FileMode.Create);
         BinaryFormatter serializer = new BinaryFormatter();
-        serializer.Serialize(TestFileStream, savedHighway);
-        serializer.Serialize(TestFileStream, savedCars);
-        serializer.Serialize(TestFileStream, savedHazards);
-        TestFileStream.Close();
+        serializer.Serialize(fileStream, savedHighway);
+        serializer.Serialize(fileStream, savedCars);
+        serializer.Serialize(fileStream, savedHazards);
+        fileStream.Close();
     }
 
     public void Load() {
         string path = "recording.txt";
         savedHazards.Clear();
         savedCars.Clear();
-        Stream TestFileStream = File.Open(path, FileMode.Open);
+        Stream fileStream = File.Open(path, FileMode.Open);
         try {
-            DeserializeStream(TestFileStream);
+            DeserializeStream(fileStream);
         } finally {
-            TestFileStream.Close();
+            fileStream.Close();
         }
     }
 

@@ -512,7 +512,6 @@ public class Motorcycle : MonoBehaviour {
 
             //BRAKE & ACCEL
             if (isBraking) {
-                float lastSpeed = this.speed;
                 // Clamping to plus or minus 10 around the speed at the start of this same step
                 // never binds, since each step moves speed by only 0.08.
                 speed = Mathf.Clamp(speed - 0.08f, originalSpeed - 10f, originalSpeed + 10f);
@@ -521,7 +520,6 @@ public class Motorcycle : MonoBehaviour {
                 rearLight.OriginalSize();
             }
             if (isAccelerating) {
-                float lastSpeed = this.speed;
                 speed = Mathf.Clamp(speed + 0.08f, originalSpeed - 10f, originalSpeed + 10f);
 
                 if (!boosterSource.isPlaying) {
@@ -696,7 +694,6 @@ public class Motorcycle : MonoBehaviour {
         // startTurn is read before the forcing check, and the loop steers against it for 0.3 s;
         // forcing blocks overlapping runs.
         float startTurn = turnValue;
-        Vector3 rotEuler = transform.rotation.eulerAngles;
 
         if ( forcing ) { yield break; }
         forcing = true;
@@ -768,13 +765,13 @@ public class Motorcycle : MonoBehaviour {
         get { return turnValue; }
     }
 
-    public void Turn ( float x ) {
+    public void Turn ( float turnInput ) {
         if( !alive ) { return; }
 
         // turnValue eases toward the input at 8 per second for the lean, while the yaw uses the
         // raw input at up to 75 degrees per second.
-        turnValue = Mathf.Lerp( turnValue, x, 8f * Time.deltaTime );
-        transform.Rotate( 0f, x * 75f * Time.deltaTime, 0f );
+        turnValue = Mathf.Lerp( turnValue, turnInput, 8f * Time.deltaTime );
+        transform.Rotate( 0f, turnInput * 75f * Time.deltaTime, 0f );
         SetLeanRotation( turnValue );
     }
 
@@ -794,9 +791,9 @@ public class Motorcycle : MonoBehaviour {
         }
     }
 
-    public void SetFlames ( bool st, bool updateAudio = false ) {
+    public void SetFlames ( bool flamesOn, bool updateAudio = false ) {
         if ( updateAudio ) {
-            if ( st ) {
+            if ( flamesOn ) {
                 boosterSource.clip = boostClip;
                 boosterSource.loop = true;
                 boosterSource.Play();
@@ -808,12 +805,12 @@ public class Motorcycle : MonoBehaviour {
         }
 
         if ( flameLight ) {
-            // The flame light is switched off whatever st is; only the emitters follow st.
+            // The flame light is switched off whatever flamesOn is; only the emitters follow it.
             flameLight.enabled = false;
         }
         
         foreach( ParticleEmitter pe in flameEmitters ) {
-            pe.emit = st;
+            pe.emit = flamesOn;
         }
     }
 
@@ -830,17 +827,17 @@ public class Motorcycle : MonoBehaviour {
             return;
         }
 
-        int HitLayer = collision.gameObject.layer;
+        int hitLayer = collision.gameObject.layer;
 
         // Only these four layers crash the bike, and only the local player's bike crashes through
         // this path; other bikes need Crash called directly.
-        if (HitLayer == 10 || // Car
-            HitLayer == 13 || // Tunnel
-            HitLayer == 15 || // Cone
-            HitLayer == 22)  {// guardrail
+        if (hitLayer == 10 || // Car
+            hitLayer == 13 || // Tunnel
+            hitLayer == 15 || // Cone
+            hitLayer == 22)  {// guardrail
             if ( this.alive && SingletonScript<MotorcycleManager>.i.Player == this ) {
                 Debugx.Log("Crashed into " + collision.gameObject.name);
-                this.Crash(collision.gameObject, HitLayer);
+                this.Crash(collision.gameObject, hitLayer);
             }
         }
     }
@@ -939,15 +936,15 @@ public class Motorcycle : MonoBehaviour {
         StartCoroutine(RespawnHelper(0f));
     }
 
-    public void RespawnInSeconds(float t = 3f) {
+    public void RespawnInSeconds(float delay = 3f) {
         this.ghostMotorcycle.indepedent = true;
 
-        StartCoroutine(RespawnHelper(t));
+        StartCoroutine(RespawnHelper(delay));
     }
 
-    private IEnumerator RespawnHelper(float t) {
+    private IEnumerator RespawnHelper(float delay) {
         // If the game ended during the wait, the bike stays crashed.
-        yield return new WaitForSeconds(t);
+        yield return new WaitForSeconds(delay);
         if (!SingletonScript<GameManager>.i.GameActive) { yield break; }
 
         // Respawn takes the ghost's pose, since the ghost kept driving while the wreck tumbled.
@@ -996,14 +993,14 @@ public class Motorcycle : MonoBehaviour {
 
         alive = true;
 
-        if (t > 0) {
+        if (delay > 0) {
 
             if (playerControlled) {
                 MPRespawnCountdownUI.i.Show();
             }
 
-            // Six blinks of 0.42 s shown and 0.08 s hidden give 3 s of invulnerability; with t of
-            // 0 the bike is vulnerable at once.
+            // Six blinks of 0.42 s shown and 0.08 s hidden give 3 s of invulnerability; with a
+            // delay of 0 the bike is vulnerable at once.
             for (int i = 0; i < 6; i++) {
                 yield return new WaitForSeconds(0.42f);
                 rearLight.Hide();
@@ -1152,8 +1149,8 @@ public class Motorcycle : MonoBehaviour {
         return floatLERP( 47f, 175f, floatAlpha( 105f, Motorcycle.MaxSpeed, this.speed ) );
     }
 
-    public void SetSpeed(float s) {
-        this.speed = s;
+    public void SetSpeed(float newSpeed) {
+        this.speed = newSpeed;
     }
 
     public bool slowMo = false;
@@ -1222,10 +1219,10 @@ public class Motorcycle : MonoBehaviour {
         this.loggingStats = true;
     }
 
-    void endGameEvent(GameType gt, EndGameType egt) {
+    void endGameEvent(GameType gameType, EndGameType endGameType) {
         this.loggingStats = false;
 
-        if (gt != GameType.ArcadeMultiplayer) { return; }
+        if (gameType != GameType.ArcadeMultiplayer) { return; }
 
         if (SingletonScript<MotorcycleManager>.i.Player == this) {
             int trickNum = UnityEngine.Random.Range(0, 3);

@@ -105,11 +105,10 @@ public class MotorcycleAnimation : MonoBehaviour
 
         AnimationState wheelie = this.animationTarget["whellie"];
 
-        float zero = 0.0f;
         this.animationTarget["drive-act-2"].weight =
             this.animationTarget["drive-act-1"].weight =
                 wheelie.weight =
-                    zero;
+                    0.0f;
     }
 
     /// <summary>

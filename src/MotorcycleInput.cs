@@ -66,9 +66,9 @@ public class MotorcycleInput : MonoBehaviour
         // Tilt gain is 1.3 on iPad and 1.1 otherwise.
         float turnMultiplier = SingletonScript<DeviceManager>.i.IsiPad() ? 1.3f : 1.1f;
 
-        float turnValue = Input.acceleration.x * turnMultiplier;
+        float targetTurnValue = Input.acceleration.x * turnMultiplier;
         // Moves 75% toward the new tilt each frame. Example: from 0 toward 0.4 gives 0.3.
-        this.turnValue = Mathf.Lerp(this.turnValue, turnValue, 0.75f);
+        this.turnValue = Mathf.Lerp(this.turnValue, targetTurnValue, 0.75f);
 
         this.motorcycle.Turn(this.turnValue);
     }
@@ -85,11 +85,11 @@ public class MotorcycleInput : MonoBehaviour
         // number.
         if (SingletonScript<GameManager>.i.MultiplayerGame && (SingletonScript<MotorcycleManager>.i.Player == this.motorcycle))
         {
-            ByteStream b = new ByteStream();
-            b.Serialize((int)PacketType.TAUNT);
-            b.Serialize(tauntNum);
+            ByteStream stream = new ByteStream();
+            stream.Serialize((int)PacketType.TAUNT);
+            stream.Serialize(tauntNum);
             
-            MultiplayerManager.SendPacket(b.Bytes, true);
+            MultiplayerManager.SendPacket(stream.Bytes, true);
         }
     }
 }

@@ -37,14 +37,14 @@ public class NetworkedMotorcycle : MonoBehaviour
 		if(NetworkTime.Time() > targetNetworkTime)
 			return;
 	
-		Motorcycle target = MotorcycleManager.i.Player;
+		Motorcycle player = MotorcycleManager.i.Player;
 
 		Vector3 pos = transform.position;
 		pos.x = Mathf.MoveTowards(transform.position.x, targetXPosition, Time.deltaTime*1.5f);
 
 		// put the server in control of the opponent's distance - this help to offset any hiccups in the visuals
 		if(MultiplayerManager.i.isServer && MotorcycleManager.i.NetworkOpponent == this)
-			pos.z = Mathf.MoveTowards(target.transform.position.z+startZOffset, target.transform.position.z+targetZOffset, Time.deltaTime*0.15f*motorcycle.Speed);
+			pos.z = Mathf.MoveTowards(player.transform.position.z+startZOffset, player.transform.position.z+targetZOffset, Time.deltaTime*0.15f*motorcycle.Speed);
 
 		if(!(float.IsNaN(pos.x) || float.IsNaN(pos.y) || float.IsNaN(pos.z)))
 			motorcycle.Rigidbody.MovePosition(pos);
@@ -56,18 +56,18 @@ public class NetworkedMotorcycle : MonoBehaviour
 			motorcycle.SetSpeed(Mathf.Clamp(Mathf.Lerp(targetSpeed, startSpeed, value), 0, Motorcycle.MaxSpeed));
 	}
 	
-	public void MultiplayerUpdateTargets(Vector3 pos, Quaternion rot, float sp, float dt)
+	public void MultiplayerUpdateTargets(Vector3 pos, Quaternion rot, float speed, float duration)
 	{
-		Motorcycle target = MotorcycleManager.i.Player;
+		Motorcycle player = MotorcycleManager.i.Player;
 		startNetworkTime = NetworkTime.Time();
-		targetNetworkTime = NetworkTime.Time()+dt;
+		targetNetworkTime = NetworkTime.Time()+duration;
 		// The x target is doubled past the reported position, e.g. at x=0 with pos.x=1 it aims for
 		// 2.
 		targetXPosition = transform.position.x + (pos.x-transform.position.x)*2;
 		// Z is kept as an offset from the local player so it follows the player's movement.
-		startZOffset = transform.position.z - target.transform.position.z;
+		startZOffset = transform.position.z - player.transform.position.z;
 		targetZOffset = pos.z;
 		startSpeed = motorcycle.Speed;
-		targetSpeed = sp;
+		targetSpeed = speed;
 	}
 }

@@ -115,8 +115,8 @@ public class Ragdoll : MonoBehaviour {
         // Every Rigidbody under this transform, including one on the root itself, so SetVelocity
         // can hand the same velocity to the whole body.
         childRBs = new List<Rigidbody>();
-        List<Transform> childRBTrannys = new List<Transform>( GetComponentsInChildren<Transform>() );
-        foreach( Transform tf in childRBTrannys ) {
+        List<Transform> childTransforms = new List<Transform>( GetComponentsInChildren<Transform>() );
+        foreach( Transform tf in childTransforms ) {
             Rigidbody rb = tf.gameObject.GetComponent<Rigidbody>();
             if( rb ) {
                 childRBs.Add( rb );
@@ -218,8 +218,8 @@ public class Ragdoll : MonoBehaviour {
             j.lockToParent = false;
         }
         
-        Rangef rangef;
-        rangef = new Rangef(5, 20);
+        Rangef forceRange;
+        forceRange = new Rangef(5, 20);
         
         // Volume follows force across 5..20, e.g. force 12.5 gives 0.5, clamped to at least 0.1 or
         // 0.2. Clip index 4 or 5 is used for hard hits and 2 or 3 for softer ones, so hitClips
@@ -228,7 +228,7 @@ public class Ragdoll : MonoBehaviour {
             SingletonScript<AudioManager>.i.PlayClipAtPosition(
                 hitClips[Random.Range(4, 6)],
                 transform.position,
-                Mathf.Clamp(Mathf.InverseLerp(rangef.min, rangef.max, force), 0.1f, 1),
+                Mathf.Clamp(Mathf.InverseLerp(forceRange.min, forceRange.max, force), 0.1f, 1),
                 Random.Range(0.85f,1.0f) * Time.timeScale
             );
         }
@@ -236,7 +236,7 @@ public class Ragdoll : MonoBehaviour {
             SingletonScript<AudioManager>.i.PlayClipAtPosition(
                 hitClips[Random.Range(2, 4)],
                 transform.position,
-                Mathf.Clamp(Mathf.InverseLerp(rangef.min, rangef.max, force), 0.2f, 1),
+                Mathf.Clamp(Mathf.InverseLerp(forceRange.min, forceRange.max, force), 0.2f, 1),
                 Random.Range(0.85f, 1.0f) * Time.timeScale
             );
         }

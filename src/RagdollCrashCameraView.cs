@@ -27,8 +27,7 @@ public class RagdollCrashCameraView : MonoBehaviour {
             Vector3 defaultPosition = SingletonScript<GameCamera>.i.CrashCameraOffset;
             float multiplier = SingletonScript<GameCamera>.i.CrashCameraMultiplier;
             Transform followTransform = player.RagdollTransform();
-            Transform tf2 = followTransform;
-            Vector3 followPos = tf2.position;
+            Vector3 followPos = followTransform.position;
             targetPos = followPos + (defaultPosition * multiplier);
             // Height follows vertical speed, clamped to -5 .. 5*multiplier above the body, and is
             // never below 0.

@@ -63,8 +63,7 @@ public class RagdollJoint : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter ( Collision collision ) {
-        GameObject obj = collision.gameObject;
-        int layer = obj.layer;
+        int layer = collision.gameObject.layer;
 		
 		if (layer != 9 && layer != 16) {
 			ragdoll.StopAnimation(layer);
@@ -99,10 +98,10 @@ public class RagdollJoint : MonoBehaviour {
                 // Only soft contacts (force < 3) on an already broken bone leave blood, scaled by
                 // force*0.15, e.g. force 2 gives 0.3.
                 if(collision.contacts.Length > 0 && force < 3) {
-                    BloodSplat b = (Instantiate(SingletonScript<BloodManager>.i.bloodPrefab, collision.contacts[0].point + Vector3.up * 0.01f, Quaternion.Euler(0.0f, Random.Range(-120.0f, 120.0f), 0.0f) * Quaternion.LookRotation(collision.contacts[0].normal))) as BloodSplat;
-                    b.transform.parent = SingletonScript<BloodManager>.i.BloodParentTransform;
-                    b.player = ragdoll;
-                    b.transform.localScale = b.transform.localScale * (Mathf.Clamp(force * 0.15f, 0.01f, 1.0f));
+                    BloodSplat splat = (Instantiate(SingletonScript<BloodManager>.i.bloodPrefab, collision.contacts[0].point + Vector3.up * 0.01f, Quaternion.Euler(0.0f, Random.Range(-120.0f, 120.0f), 0.0f) * Quaternion.LookRotation(collision.contacts[0].normal))) as BloodSplat;
+                    splat.transform.parent = SingletonScript<BloodManager>.i.BloodParentTransform;
+                    splat.player = ragdoll;
+                    splat.transform.localScale = splat.transform.localScale * (Mathf.Clamp(force * 0.15f, 0.01f, 1.0f));
                 }
             }
         }

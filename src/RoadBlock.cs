@@ -34,17 +34,17 @@ public class RoadBlock : MonoBehaviour {
             scorableList.Add( allScorablesInTransform[x] );
         }
 
-        foreach( Transform policeCar in policeCarsTransform ) {
+        foreach( Transform marker in policeCarsTransform ) {
             // Police cars are cloned at each marker's pose and parented here; their front lights
             // and Scorable are removed so they are not scored.
-            PoliceCar policeCar2 = (Instantiate(SingletonScript<SpawnManager>.i.policePrefab, policeCar.transform.position, policeCar.transform.rotation)) as PoliceCar;
-            policeCar2.transform.parent = transform;
-            policeCar2.transform.localScale = policeCar.transform.localScale;
-            if(policeCar2.frontLights!= null){
-                Destroy(policeCar2.frontLights);
+            PoliceCar policeCar = (Instantiate(SingletonScript<SpawnManager>.i.policePrefab, marker.transform.position, marker.transform.rotation)) as PoliceCar;
+            policeCar.transform.parent = transform;
+            policeCar.transform.localScale = marker.transform.localScale;
+            if(policeCar.frontLights!= null){
+                Destroy(policeCar.frontLights);
             }
-            Destroy(policeCar2.GetComponent<Scorable>());
-            policeCarList.Add(policeCar2);
+            Destroy(policeCar.GetComponent<Scorable>());
+            policeCarList.Add(policeCar);
         }
         
         childRenderers = new List<Renderer>( GetComponentsInChildren<Renderer>(true) );
@@ -80,24 +80,24 @@ public class RoadBlock : MonoBehaviour {
         return alive;
     }
 
-    void SetVisibility ( Transform trans, bool enabled ) {
+    void SetVisibility ( Transform trans, bool visible ) {
         for( int x=0; x<childRenderers.Count; x++ ) {
             // Destroyed children are skipped, since the lists are filled once in Setup.
             if( childRenderers[x] == null ) continue;
-            childRenderers[x].enabled = enabled;
+            childRenderers[x].enabled = visible;
         }
 
         for( int x=0; x<childRigdibodies.Count; x++ ) {
             if( childRigdibodies[x] == null ) continue;
-            childRigdibodies[x].detectCollisions = enabled;
+            childRigdibodies[x].detectCollisions = visible;
             // Hidden blocks have no collision and are kinematic, so they stay in place while
             // pooled.
-            childRigdibodies[x].isKinematic = !enabled;
+            childRigdibodies[x].isKinematic = !visible;
         }
         
         for( int x=0; x<childAudioSources.Count; x++ ) {
             if( childAudioSources[x] == null ) continue;
-            if( enabled ) {
+            if( visible ) {
                 childAudioSources[x].Play();
             }
             else {

@@ -24,12 +24,12 @@ public class SavedMotorcycleState : ISerializable {
 		alive = (bool)info.GetValue("alive", typeof(bool));
 	}
 
-	public void SetState(float turnVal, Rigidbody rb, float s, bool a) {
+	public void SetState(float turnVal, Rigidbody rb, float currentSpeed, bool isAlive) {
 		turnValue = turnVal;
 		// rb.velocity is a Vector3 struct, so this keeps the value at the moment of the snapshot.
 		velocity = new SerVector3(rb.velocity);
-		speed = s;
-		alive = a;
+		speed = currentSpeed;
+		alive = isAlive;
 	}
 
 	public void GetObjectData(SerializationInfo info, StreamingContext ctxt) {

@@ -45,8 +45,6 @@ public class ScoreCollider : MonoBehaviour {
 		}
 
 		if (colLayer == 10 || colLayer == 15) {
-			Transform tf = col.transform;
-
 			float minDistance = (colLayer == 10) ? minCarDistance : minConstructionDistance;
 
 			SingletonScript<GameManager>.i.Score(player, minDistance);

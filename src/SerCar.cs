@@ -16,10 +16,10 @@ public class SerCar : ISerializable {
 	public ushort laneNumber;
 	public SerVector3 startPos;
 
-	public SerCar(string n, float s1, float s2, float laneOff, ushort laneNum, Vector3 start) {
-		prefabName = n;
-		secondsUntilSignal = s1;
-		secondsUntilLaneChange = s2;
+	public SerCar(string prefab, float signalSeconds, float laneChangeSeconds, float laneOff, ushort laneNum, Vector3 start) {
+		prefabName = prefab;
+		secondsUntilSignal = signalSeconds;
+		secondsUntilLaneChange = laneChangeSeconds;
 		laneOffset = laneOff;
 		laneNumber = laneNum;
 		startPos = new SerVector3(start);

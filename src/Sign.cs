@@ -17,9 +17,9 @@ public class Sign : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 
 		while(true){
-			float cameraPos = Camera.main.transform.position.z;
-			float distance = Mathf.Abs (transform.position.z - cameraPos);
-			if( distance > 410 || (cameraPos > transform.position.z) ){
+			float cameraZ = Camera.main.transform.position.z;
+			float distance = Mathf.Abs (transform.position.z - cameraZ);
+			if( distance > 410 || (cameraZ > transform.position.z) ){
 				Utilityx.SetVisibility(transform, false);
 		    }else{
 				Utilityx.SetVisibility(transform, true);

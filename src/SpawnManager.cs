@@ -206,14 +206,14 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 		segmentNum = 0;
 
 		for (int i = 0; i < CarPoolCount; i++) {
-			int num = carIndexList[i];
+			int prefabIndex = carIndexList[i];
 			Car car;
 			// In Fugitive, pool slots 0, 9, 18 and 27 are police cars, so 4 of the 30, whatever
 			// the car list says.
 			if (GameManager.i.GameType == GameType.Fugitive && i % 9 == 0) {
 				car = Instantiate(policePrefab) as PoliceCar;
 			} else {
-				car = Instantiate(botPrefabs[num]) as Car;
+				car = Instantiate(botPrefabs[prefabIndex]) as Car;
 			}
 			// Unity appends "(Clone)", which is 7 characters, to instantiated names. Stripping it
 			// lets CarNumForName and HazardNumForName match saved prefab names.
@@ -225,8 +225,8 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 			carsList.Add(car);
 		}
 		for (int i = 0; i < HazardPoolCount; i++) {
-			int num = hazardIndexList[i];
-			Hazard hazard = Instantiate(hazardPrefabs[num]) as Hazard;
+			int prefabIndex = hazardIndexList[i];
+			Hazard hazard = Instantiate(hazardPrefabs[prefabIndex]) as Hazard;
 			if (hazard.name.Contains("(Clone)")) {
 				hazard.name = hazard.name.Remove(hazard.name.Length - 7);
 			}
@@ -235,8 +235,8 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 			hazardsList.Add(hazard);
 		}
 		for (int i = 0; i < RoadBlockPoolCount; i++) {
-			int num = roadBlockIndexList[i];
-			RoadBlock roadBlock = Instantiate(roadBlockPrefabs[num]) as RoadBlock;
+			int prefabIndex = roadBlockIndexList[i];
+			RoadBlock roadBlock = Instantiate(roadBlockPrefabs[prefabIndex]) as RoadBlock;
 			if (roadBlock.name.Contains("(Clone)")) {
 				roadBlock.name = roadBlock.name.Remove(roadBlock.name.Length - 7);
 			}
@@ -405,11 +405,11 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 			if (GameManager.i.MultiplayerGame) {
 				playerSpeed = GameManager.i.MultiplayerMotorcycleSpeed; // sometimes maybe herky jerky, but fine for now
 			}
-			float createCarsSpeed = Mathf.Lerp(2f, 0.8f, Mathf.InverseLerp(85, 200, playerSpeed));
+			float createHazardsSpeed = Mathf.Lerp(2f, 0.8f, Mathf.InverseLerp(85, 200, playerSpeed));
 			if (GameManager.i.GameType == GameType.ArcadeMultiplayer) {
-				createCarsSpeed = Mathf.Lerp(2.0f, 0.7f, Mathf.InverseLerp(85, 160f, playerSpeed));
+				createHazardsSpeed = Mathf.Lerp(2.0f, 0.7f, Mathf.InverseLerp(85, 160f, playerSpeed));
 			}
-			float createInSeconds = Random.Range(createCarsSpeed, createCarsSpeed * 1.2f);
+			float createInSeconds = Random.Range(createHazardsSpeed, createHazardsSpeed * 1.2f);
 
 			// if there's multiple lanes, create multiple cars to each lane at a time
 			createInSeconds /= (laneCount * 0.5f);
@@ -553,8 +553,8 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 
 			
 			// wait some seconds until creating another road block
-			float createCarsSpeed = Mathf.Lerp(30f, 20f, Mathf.InverseLerp(85, 200, playerSpeed));
-			float createInSeconds = Random.Range(createCarsSpeed, createCarsSpeed * 1.2f);
+			float createRoadBlocksSpeed = Mathf.Lerp(30f, 20f, Mathf.InverseLerp(85, 200, playerSpeed));
+			float createInSeconds = Random.Range(createRoadBlocksSpeed, createRoadBlocksSpeed * 1.2f);
 
 			// if there's multiple lanes, create multiple cars to each lane at a time
 			createInSeconds /= (laneCount * 0.5f);
@@ -844,7 +844,7 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 		return -1;
 	}
 
-	private List<RoadBlock> roadBlockList;
+	private List<RoadBlock> roadBlocksAhead;
 
 	/// <summary>
 	/// Returns the z gap to the nearest roadblock at or ahead of zPos, or -100 when none is active
@@ -856,16 +856,15 @@ public class SpawnManager : SingletonScript<SpawnManager> {
 
 		// Works on a copy so sorting leaves pool indices unchanged, since those indices are shared
 		// over the network.
-		roadBlockList = new List<RoadBlock>(roadBlocksList);
-		roadBlockList.RemoveAll(a => a.transform.position.z < zPos);
+		roadBlocksAhead = new List<RoadBlock>(roadBlocksList);
+		roadBlocksAhead.RemoveAll(a => a.transform.position.z < zPos);
 		
-		roadBlockList.Sort(delegate(RoadBlock a, RoadBlock b) {
-			Vector3 temp = a.transform.position;
-			return temp.z.CompareTo(b.transform.position.z);
+		roadBlocksAhead.Sort(delegate(RoadBlock a, RoadBlock b) {
+			return a.transform.position.z.CompareTo(b.transform.position.z);
 		});
 
-		if (roadBlockList.Count > 0) {
-			return roadBlockList[0].transform.position.z - zPos;
+		if (roadBlocksAhead.Count > 0) {
+			return roadBlocksAhead[0].transform.position.z - zPos;
 		}
 
 		return -100f;

@@ -35,9 +35,9 @@ public class TitleTruck : MonoBehaviour {
 				timer += Time.deltaTime;
 				yield return null;
 			}	
-			Vector3 truckPos2 = transform.position;
-			truckPos2.x = targetOffset;
-			transform.position = truckPos2;
+			Vector3 finalPos = transform.position;
+			finalPos.x = targetOffset;
+			transform.position = finalPos;
 		}	
 	}
 	

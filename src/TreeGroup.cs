@@ -2,12 +2,12 @@ using UnityEngine;
 using System.Collections;
 
 public class TreeGroup : MonoBehaviour {
-	Camera mcamera;
+	Camera mainCamera;
 	bool visible;
 	float drawDistance = 500;
 	
 	void OnEnable(){
-		mcamera = Camera.main;
+		mainCamera = Camera.main;
 	}
 	
 	// Use this for initialization
@@ -23,7 +23,7 @@ public class TreeGroup : MonoBehaviour {
 		while(true){
 			// Squared distances avoid a square root; visible within 500 units, rechecked every 0.4
 			// seconds, and toggled only on change.
-			bool shouldRender = (mcamera.transform.position - transform.position).sqrMagnitude < (drawDistance * drawDistance);
+			bool shouldRender = (mainCamera.transform.position - transform.position).sqrMagnitude < (drawDistance * drawDistance);
 			if(shouldRender != visible){
 				Utilityx.SetVisibility( transform, shouldRender );
 				visible = shouldRender;

@@ -19,13 +19,13 @@ public static class Utilityx
 		return hasLaunchedBefore == 0;
 	}
 
-	public static void SetVisibility(Transform trans, bool nenabled)
+	public static void SetVisibility(Transform trans, bool visible)
 	{
-		Renderer mr = trans.GetComponent<Renderer>();
+		Renderer rend = trans.GetComponent<Renderer>();
 		// Writes enabled only when it changes, on this object and all its descendants.
-		if (mr && mr.enabled != nenabled) mr.enabled = nenabled;
+		if (rend && rend.enabled != visible) rend.enabled = visible;
 		
-		foreach(Transform child in trans) SetVisibility(child, nenabled);
+		foreach(Transform child in trans) SetVisibility(child, visible);
 	}
 	
 	public static void SetLayer(Transform trans, int layer)
