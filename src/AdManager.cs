@@ -147,7 +147,7 @@ public class AdManager : SingletonScript<AdManager>
         AudioListener.volume = 1;
     }
 
-    void RewardedVideoAdRewardedEvent(SupersonicPlacement ssp)
+    void RewardedVideoAdRewardedEvent(SupersonicPlacement placement)
     {
         CacheRewardedVideo();
 

@@ -34,14 +34,14 @@ public class AudioRepeater : MonoBehaviour
     /// </summary>
     public static AudioRepeater PlayRepeating(AudioClip clip, float delay, float offset, int playCount)
     {
-        GameObject g = new GameObject();
-        AudioRepeater a = g.AddComponent<AudioRepeater>();
+        GameObject holder = new GameObject();
+        AudioRepeater repeater = holder.AddComponent<AudioRepeater>();
 
-        a.clip = clip;
-        a.delay = delay;
-        a.offset = offset;
-        a.playCount = playCount;
+        repeater.clip = clip;
+        repeater.delay = delay;
+        repeater.offset = offset;
+        repeater.playCount = playCount;
 
-        return a;
+        return repeater;
     }
 }

@@ -5,10 +5,10 @@ public class AutoSizeOrtho : MonoBehaviour
 
     void Start()
     {
-        Camera c = GameObject.FindWithTag("UICamera").GetComponent<Camera>();
+        Camera uiCamera = GameObject.FindWithTag("UICamera").GetComponent<Camera>();
         // Scales a 1x1 quad to fill the UI camera's view. For example, a 16:9 aspect gives about
         // 3.56 by 2.
-        transform.localScale = new Vector3(c.aspect * 2, 2, 1);
+        transform.localScale = new Vector3(uiCamera.aspect * 2, 2, 1);
     }
 
     [ContextMenu("Take Screenshot")]

@@ -69,8 +69,7 @@ public class EndGameScreen : UIScreen {
 				rend.sharedMaterial.mainTexture = Resources.Load("Textures/End Game Fugitive-" + qualityLevel) as Texture2D;
 			}
 			
-			GameObject query = backgroundCharacter;
-			query.GetComponent<Renderer>().sharedMaterial.mainTexture = Resources.Load("Characters/End Game/" + SingletonScript<CharacterManager>.i.SelectedCharacterID) as Texture2D;
+			backgroundCharacter.GetComponent<Renderer>().sharedMaterial.mainTexture = Resources.Load("Characters/End Game/" + SingletonScript<CharacterManager>.i.SelectedCharacterID) as Texture2D;
 
 		}
 		

@@ -31,21 +31,21 @@ public class FadeIn : MonoBehaviour {
         Destroy(this);
     }
 
-    public static FadeIn FadeInTransform(Transform trans, float l)
+    public static FadeIn FadeInTransform(Transform trans, float length)
     {
         // The default fades from transparent white to opaque white.
-        return FadeInTransform(trans, l, new Color(1, 1, 1, 0), Color.white);
+        return FadeInTransform(trans, length, new Color(1, 1, 1, 0), Color.white);
     }
 
-    public static FadeIn FadeInTransform(Transform trans, float l, Color startCol, Color baseCol)
+    public static FadeIn FadeInTransform(Transform trans, float length, Color startCol, Color baseCol)
     {        
         if (!trans.gameObject.activeInHierarchy)
             return null;
 
-        FadeIn b = trans.gameObject.ReplaceComponent<FadeIn>();
-        b.length = l;
-        b.baseColor = baseCol;
-        b.startColor = startCol;        
-        return b;
+        FadeIn fadeIn = trans.gameObject.ReplaceComponent<FadeIn>();
+        fadeIn.length = length;
+        fadeIn.baseColor = baseCol;
+        fadeIn.startColor = startCol;        
+        return fadeIn;
     }
 }

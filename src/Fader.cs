@@ -21,15 +21,15 @@ public class Fader : SingletonScript<Fader>
 		quadColor = Color.black;
 	}
 
-	public void Set(float v)
+	public void Set(float alpha)
 	{
-		blackOverlay = v;
+		blackOverlay = alpha;
 		// Stops any running fade so it cannot overwrite this value.
 		StopAllCoroutines();
-		quadColor.a = v;
+		quadColor.a = alpha;
 		quadMat.color = quadColor;
 		// The quad is hidden when nearly transparent.
-		quad.enabled = v > 0.01f ? true : false;
+		quad.enabled = alpha > 0.01f ? true : false;
 	}
 	
 	public Coroutine FadeFromBlack(float length)

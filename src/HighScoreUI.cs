@@ -51,17 +51,17 @@ public class HighScoreUI : UIScreen
         StartCoroutine(Animate(2f));
         
         // Arcade and fugitive modes keep separate close-call lists; entry 0 is taken as the best.
-        string lk = GameManager.i.GameType == GameType.Arcade ? "CLOSE_CALLS" : "CLOSE_CALLS_FUGITIVE";
+        string scoresKey = GameManager.i.GameType == GameType.Arcade ? "CLOSE_CALLS" : "CLOSE_CALLS_FUGITIVE";
 
-        if(LocalHighScoreManager.i.LocalScoresDict.ContainsKey(lk) && LocalHighScoreManager.i.LocalScoresDict[lk].Count >= 1)
+        if(LocalHighScoreManager.i.LocalScoresDict.ContainsKey(scoresKey) && LocalHighScoreManager.i.LocalScoresDict[scoresKey].Count >= 1)
         {
-            LocalScore record = LocalHighScoreManager.i.LocalScoresDict[lk][0];
-            this.record = record.score;
-            text.Text = record.score.ToString();
+            LocalScore bestScore = LocalHighScoreManager.i.LocalScoresDict[scoresKey][0];
+            this.record = bestScore.score;
+            text.Text = bestScore.score.ToString();
 
             // The character id is stored in the score metadata; an empty one falls back to id
             // 1000.
-            int characterId = (record.metadata != null && record.metadata != string.Empty) ? int.Parse(record.metadata) : 1000;
+            int characterId = (bestScore.metadata != null && bestScore.metadata != string.Empty) ? int.Parse(bestScore.metadata) : 1000;
             Texture2D pic = CharacterManager.i.IconTexture(characterId);
             pictureRenderer.material.mainTexture = pic;
         }

@@ -26,7 +26,7 @@ public class HighwayParticleEffect : MonoBehaviour {
 		}
 	}
 	
-	void highwayChangedEvent (int num){
-		Utilityx.SetVisibility(transform, highwayNum == num );
+	void highwayChangedEvent (int newHighway){
+		Utilityx.SetVisibility(transform, highwayNum == newHighway );
 	}
 }

@@ -16,7 +16,7 @@ public class JoypadManager : SingletonScript<JoypadManager>
         return Vector2.zero;
     }
 
-    public static bool ButtonDown(int num) {
+    public static bool ButtonDown(int button) {
         return false;
     }
 }

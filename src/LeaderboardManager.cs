@@ -8,10 +8,10 @@ public class Leaderboard {
 	public string androidID;
 	public string macName;
 
-	public Leaderboard(string n, string a, string m) {
-		name = n;
-		androidID = a;
-		macName = m;
+	public Leaderboard(string name, string androidID, string macName) {
+		this.name = name;
+		this.androidID = androidID;
+		this.macName = macName;
 	}
 }
 
@@ -23,20 +23,20 @@ public class LeaderboardManager : SingletonScript<LeaderboardManager> {
 	}
 	
 	public void ReportScore(long score, ulong context, string leaderboardName) {
-		Leaderboard l = GetLeaderboard(leaderboardName);
+		Leaderboard leaderboard = GetLeaderboard(leaderboardName);
 
 		#if UNITY_ANDROID
-		PlayGameServices.submitScore(l.androidID, (int)score, string.Empty);
+		PlayGameServices.submitScore(leaderboard.androidID, (int)score, string.Empty);
 		#elif UNITY_OSX
 		#else
 		#endif
 	}
 	
 	public void ShowLeaderboard(string name) {
-		Leaderboard l = GetLeaderboard(name);
+		Leaderboard leaderboard = GetLeaderboard(name);
 
 		#if UNITY_ANDROID
-		PlayGameServices.showLeaderboard(l.androidID);
+		PlayGameServices.showLeaderboard(leaderboard.androidID);
 		#elif UNITY_OSX
 		#else
 		#endif

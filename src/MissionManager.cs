@@ -146,10 +146,10 @@ public class MissionManager : SingletonScript<MissionManager>
 
 	Mission GetCurrentMission()
 	{
-		int cm = currentLevel - 1;
+		int missionIndex = currentLevel - 1;
 		// A level of 0 or below gives a negative index and throws instead of returning null.
-		if (cm < missions.Length)
-			return missions[cm];
+		if (missionIndex < missions.Length)
+			return missions[missionIndex];
 		Debug.Log("No missions found");
 		return null;
 	}

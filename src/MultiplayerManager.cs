@@ -568,17 +568,17 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 
 		if(connected && GameManager.i.GameActive && MotorcycleManager.i.Opponent != null &&
 			time > lastMotorcycleUpdateTime) {
-			var op = MotorcycleManager.i.Opponent;
-    var networkOp = MotorcycleManager.i.NetworkOpponent;
-			Vector3 position = op.transform.position;
+			var opponent = MotorcycleManager.i.Opponent;
+    var networkOpponent = MotorcycleManager.i.NetworkOpponent;
+			Vector3 position = opponent.transform.position;
 			position.x = xPos;
     if(SingletonScript<MultiplayerManager>.i.isServer)
       position.z = zPos;
-			op.Rigidbody.MoveRotation(rotation);
-			op.isBraking = isBraking == 1;
-			op.isAccelerating = isAccelerating == 1;
-			op.SetLeanRotation(lean);
-			networkOp.MultiplayerUpdateTargets(position, rotation, speed, time - lastMotorcycleUpdateTime);
+			opponent.Rigidbody.MoveRotation(rotation);
+			opponent.isBraking = isBraking == 1;
+			opponent.isAccelerating = isAccelerating == 1;
+			opponent.SetLeanRotation(lean);
+			networkOpponent.MultiplayerUpdateTargets(position, rotation, speed, time - lastMotorcycleUpdateTime);
 			
 			lastMotorcycleUpdateTime = time;	
 		}
@@ -598,17 +598,17 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
  }
 
 	public void PreSpawnObjects(ByteStream packet) {
-		List<int> playerPatterns = new List<int>();
+		List<int> carPatterns = new List<int>();
 		List<int> hazardPatterns = new List<int>();
 		List<int> roadblockPatterns = new List<int>();
-		List<int> crossingPatterns = new List<int>();
+		List<int> segmentPatterns = new List<int>();
 
 
 		Debugx.Log("got message to prespawn objects");
 		for(int i = 0; i < SpawnManager.i.CarPoolCount; i++) {
 			int newPattern = 0;
 			packet.Deserialize(ref newPattern);
-			playerPatterns.Add(newPattern);
+			carPatterns.Add(newPattern);
 		}
 		for(int i = 0; i < SpawnManager.i.HazardPoolCount; i++) {
 			int newPattern = 0;
@@ -622,12 +622,12 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 		}
 
   for(int i = 0; i < 100; i++) {
-   int crossing = 0;
-   packet.Deserialize(ref crossing);
-   crossingPatterns.Add(crossing);
+   int segmentIndex = 0;
+   packet.Deserialize(ref segmentIndex);
+   segmentPatterns.Add(segmentIndex);
   }
 		
-		SpawnManager.i.PreSpawnObjects(playerPatterns, hazardPatterns, roadblockPatterns, crossingPatterns);
+		SpawnManager.i.PreSpawnObjects(carPatterns, hazardPatterns, roadblockPatterns, segmentPatterns);
 	}
 	
 	public void IncreaseSpeed(ByteStream packet) {
@@ -636,23 +636,23 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 	}
 	
 	public void SpawnObject(ByteStream packet) {
-		int poolType=0;
-		int typeInt = 0;
+		int spawnType=0;
 		int index = 0;
-		float initialTime = 0;
-		float x = 0;
-		float z = 0;
-		float r = 0;
+		int laneNumber = 0;
+		float laneOffset = 0;
+		float secondsUntilSignal = 0;
+		float secondsUntilLaneChange = 0;
+		float time = 0;
 	
-		packet.Deserialize(ref poolType);
-		packet.Deserialize(ref typeInt);
-		packet.Deserialize(ref index);	
-		packet.Deserialize(ref initialTime);
-		packet.Deserialize(ref x);
-		packet.Deserialize(ref z);
-		packet.Deserialize(ref r);
+		packet.Deserialize(ref spawnType);
+		packet.Deserialize(ref index);
+		packet.Deserialize(ref laneNumber);	
+		packet.Deserialize(ref laneOffset);
+		packet.Deserialize(ref secondsUntilSignal);
+		packet.Deserialize(ref secondsUntilLaneChange);
+		packet.Deserialize(ref time);
 	
-		SpawnManager.i.SpawnObjectAtTime(poolType, typeInt, index, initialTime, x, z, r, true);
+		SpawnManager.i.SpawnObjectAtTime(spawnType, index, laneNumber, laneOffset, secondsUntilSignal, secondsUntilLaneChange, time, true);
 	}
 	
 	public void Score(ByteStream packet) {
@@ -727,9 +727,9 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 		float timer = 0f;
 		while(!opponentWantsRematch && !Application.isEditor) {
 			if(timer > 1f) {
-				ByteStream packet2 = new ByteStream();
-				packet2.Serialize((int) PacketType.OPPONENT_WANTS_REMATCH);
-				SendPacket(packet2.Bytes, true);
+				ByteStream resendPacket = new ByteStream();
+				resendPacket.Serialize((int) PacketType.OPPONENT_WANTS_REMATCH);
+				SendPacket(resendPacket.Bytes, true);
 				timer = 0f;
 			}
 			yield return new WaitForSeconds(0.1f);

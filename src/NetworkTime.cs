@@ -87,10 +87,10 @@ public class NetworkTime : SingletonScript<NetworkTime>
 
 		// We have recieved all recieved times! Do calculations
 		// Collect results in one list
-		System.Collections.Generic.List<Vector3> timeRequestResults00 = new System.Collections.Generic.List<Vector3>();
+		System.Collections.Generic.List<Vector3> timeRequestResults = new System.Collections.Generic.List<Vector3>();
 		for (int i = 0; i < NetworkTime.i.clockSyncIterations; i++)
 		{
-			timeRequestResults00.Add(new Vector3(
+			timeRequestResults.Add(new Vector3(
 				NetworkTime.i.sentTimes[i],
 				NetworkTime.i.recievedTimes[i],
 				NetworkTime.i.pings[i]));
@@ -99,33 +99,33 @@ public class NetworkTime : SingletonScript<NetworkTime>
 		// Sort by ping
 		PingSorter sorter = new PingSorter();
 		// The median taken below relies on this sort by ping.
-		timeRequestResults00.Sort(sorter);
+		timeRequestResults.Sort(sorter);
 
 		// Remove some bad outliers based
 		// on ping mean and standard deviation
 		float timeRequestMean = 0f;
 		for (int i = 0; i < NetworkTime.i.clockSyncIterations; i++)
 		{
-			timeRequestMean += timeRequestResults00[i].z;
+			timeRequestMean += timeRequestResults[i].z;
 		}
 		timeRequestMean /= NetworkTime.i.clockSyncIterations;
 
 		float stdDev = 0f;
 		for (int i = 0; i < NetworkTime.i.clockSyncIterations; i++)
 		{
-			stdDev += (timeRequestResults00[i].z - timeRequestMean) * (timeRequestResults00[i].z - timeRequestMean);
+			stdDev += (timeRequestResults[i].z - timeRequestMean) * (timeRequestResults[i].z - timeRequestMean);
 		}
 		stdDev /= NetworkTime.i.clockSyncIterations;
 		stdDev = Mathf.Sqrt(stdDev);
 
 		// With 9 iterations this is index 4, the middle sample.
 		int medianIndex = Mathf.FloorToInt(NetworkTime.i.clockSyncIterations * 0.5f);
-		float median = timeRequestResults00[medianIndex].z;
+		float median = timeRequestResults[medianIndex].z;
 
 		System.Collections.Generic.List<Vector3> acceptedResults = new System.Collections.Generic.List<Vector3>();
 		for (int i = 0; i < NetworkTime.i.clockSyncIterations; i++)
 		{
-			float diff = timeRequestResults00[i].z - median;
+			float diff = timeRequestResults[i].z - median;
 			if (diff < 0)
 			{
 				diff = -diff;
@@ -136,7 +136,7 @@ public class NetworkTime : SingletonScript<NetworkTime>
 			// divides by zero.
 			if (diff < stdDev)
 			{
-				acceptedResults.Add(timeRequestResults00[i]);
+				acceptedResults.Add(timeRequestResults[i]);
 			}
 		}
 

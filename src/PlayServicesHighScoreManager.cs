@@ -103,8 +103,8 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 		}
 	}
 
-	private void loadScoresFailed(string a, string b) {
-		Debug.Log("loadScoresFailed: " + a + " " + b);
+	private void loadScoresFailed(string leaderboardId, string error) {
+		Debug.Log("loadScoresFailed: " + leaderboardId + " " + error);
 		retrievingScoreboards--;
 		if (scoresUpdated != null && retrievingScoreboards <= 0) {
 			scoresUpdated();

@@ -35,15 +35,15 @@ public class RotateIn : MonoBehaviour {
         Destroy(this);
     }
 
-    public static RotateIn RotateInTransform(Transform trans, float l, Vector3 so)
+    public static RotateIn RotateInTransform(Transform trans, float length, Vector3 startOffset)
     {
         if (!trans.gameObject.activeInHierarchy)
             return null;
 
-        RotateIn b = trans.gameObject.ReplaceComponent<RotateIn>();
-        b.length = l;
-        b.startOffset = so;
-        return b;
+        RotateIn rotateIn = trans.gameObject.ReplaceComponent<RotateIn>();
+        rotateIn.length = length;
+        rotateIn.startOffset = startOffset;
+        return rotateIn;
     }
 
     /// <summary>
@@ -57,9 +57,9 @@ public class RotateIn : MonoBehaviour {
             if (!child.gameObject.activeInHierarchy)
                 continue;
 
-            RotateIn f = child.gameObject.ReplaceComponent<RotateIn>();
-            f.length = length + (i * offset);
-            f.startOffset = startOffset;
+            RotateIn rotateIn = child.gameObject.ReplaceComponent<RotateIn>();
+            rotateIn.length = length + (i * offset);
+            rotateIn.startOffset = startOffset;
             i++;
         }
     }

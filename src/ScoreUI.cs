@@ -72,10 +72,10 @@ public class ScoreUI : MonoBehaviour
 		StartCoroutine(BerpHelper());
 	}	
 	
-	public void SetMPTexture(int num)
+	public void SetMPTexture(int index)
 	{
-		// num must be a valid index into multiplayerTexs.
-		spinningTextRend.material.mainTexture = multiplayerTexs[num];
+		// index must be within the bounds of multiplayerTexs.
+		spinningTextRend.material.mainTexture = multiplayerTexs[index];
 	}
 	
 	public void Reset()

@@ -221,8 +221,8 @@ public class Scoreboard : UIScreen
 							scoreEntries[i].score.Text = localScore.score.ToString("n0");
 							// Empty or missing metadata falls back to 1000 as the icon ID.
 							// Metadata that is not numeric would throw in int.Parse.
-							int value = (localScore.metadata != null && localScore.metadata != string.Empty) ? int.Parse(localScore.metadata) : 1000;
-							Texture2D tex = CharacterManager.i.IconTexture(value);
+							int characterId = (localScore.metadata != null && localScore.metadata != string.Empty) ? int.Parse(localScore.metadata) : 1000;
+							Texture2D tex = CharacterManager.i.IconTexture(characterId);
 							scoreEntries[i].icon.material.mainTexture = tex;
 						}
 					}

@@ -41,15 +41,15 @@ public class SlideIn : MonoBehaviour
 		Destroy(this);
 	}
 
-	public static SlideIn SlideInTransform(Transform trans, float l, Vector3 so)
+	public static SlideIn SlideInTransform(Transform trans, float length, Vector3 startOffset)
 	{
 		if (!trans.gameObject.activeInHierarchy)
 			return null;
 
-		SlideIn b = trans.gameObject.ReplaceComponent<SlideIn>();
-		b.length = l;
-		b.startOffset = so;
-		return b;
+		SlideIn slideIn = trans.gameObject.ReplaceComponent<SlideIn>();
+		slideIn.length = length;
+		slideIn.startOffset = startOffset;
+		return slideIn;
 	}
 
 	/// <summary>
@@ -63,9 +63,9 @@ public class SlideIn : MonoBehaviour
 			if (!child.gameObject.activeInHierarchy)
 				continue;
 
-			SlideIn f = child.gameObject.ReplaceComponent<SlideIn>();
-			f.length = length + (i * offset);
-			f.startOffset = startOffset;
+			SlideIn slideIn = child.gameObject.ReplaceComponent<SlideIn>();
+			slideIn.length = length + (i * offset);
+			slideIn.startOffset = startOffset;
 			i++;
 		}
 	}

@@ -48,12 +48,12 @@ public class Speedometer : MonoBehaviour {
 		
 		// Maps 22..170 onto -120..140 degrees, clamped at both ends; e.g. 96 gives 0.5 and 10
 		// degrees.
-		float needleBerpValue = Mathf.InverseLerp(22, 170, displaySpeed);
-		float rotation = Mathf.Lerp(-120, 140, needleBerpValue);
+		float speedFraction = Mathf.InverseLerp(22, 170, displaySpeed);
+		float rotation = Mathf.Lerp(-120, 140, speedFraction);
 
 		// The PingPong wobble's range and rate grow with speed, reaching ±3 and 15 at 170 and zero
 		// at 22.
-		needleTransform.localRotation = Quaternion.Euler(0, 0, -rotation + Mathfx.PingPong(Mathf.Lerp(0, -3, needleBerpValue), Mathf.Lerp(0, 3, needleBerpValue), Time.timeSinceLevelLoad * Mathf.Lerp(0, 15, needleBerpValue)));
+		needleTransform.localRotation = Quaternion.Euler(0, 0, -rotation + Mathfx.PingPong(Mathf.Lerp(0, -3, speedFraction), Mathf.Lerp(0, 3, speedFraction), Time.timeSinceLevelLoad * Mathf.Lerp(0, 15, speedFraction)));
 	}
 	
 	/// <summary>

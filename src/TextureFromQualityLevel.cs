@@ -22,7 +22,7 @@ public class TextureFromQualityLevel : MonoBehaviour {
 		}
 			
 		if (usedSetting != null){		
-			rend.material.mainTexture = (Texture2D)(Resources.Load(usedSetting.textureName) as Texture2D);
+			rend.material.mainTexture = Resources.Load(usedSetting.textureName) as Texture2D;
 		}
 		
 		// Runs once; the component removes itself after applying the texture.

@@ -200,8 +200,7 @@ public class TitleManager : SingletonScript<TitleManager>
 		darkenRenderers.Clear();
 		darkenRenderers.Add(titleTruck.bodyRenderer);
 		
-		List<Renderer> rends = highway.RoadRenderers;
-		foreach(Renderer rend in rends){
+		foreach(Renderer rend in highway.RoadRenderers){
 			darkenRenderers.Add(rend);
 		}
 		

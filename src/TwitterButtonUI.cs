@@ -51,7 +51,7 @@ public class TwitterButtonUI : UIButton
 		StartCoroutine("BerpIn");
 	}
 
-	public override void Hide(bool immediatey = true)
+	public override void Hide(bool immediately = true)
 	{
 		base.Hide(true);
 	}

@@ -193,9 +193,9 @@ public class UIButton : MonoBehaviour
 		GameObject button = GameObject.Find(name);
 		if(button != null)
 		{
-			UIButton butt = button.GetComponent<UIButton>();
-			if(butt)
-				butt.Show();
+			UIButton uiButton = button.GetComponent<UIButton>();
+			if(uiButton)
+				uiButton.Show();
 			else
 				Debug.Log("Couldn't find button component on: " + name);
 		}
@@ -208,9 +208,9 @@ public class UIButton : MonoBehaviour
 		GameObject button = GameObject.Find(name);
 		if(button != null)
 		{
-			UIButton butt = button.GetComponent<UIButton>();
-			if(butt)
-				butt.Hide();
+			UIButton uiButton = button.GetComponent<UIButton>();
+			if(uiButton)
+				uiButton.Hide();
 			else
 				Debug.Log("Couldn't find button component on: " + name);
 		}

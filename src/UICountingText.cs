@@ -31,14 +31,14 @@ public class UICountingText : MonoBehaviour
 	}
 
 
-	public void SetAmount(int i, bool immediately = false)
+	public void SetAmount(int amount, bool immediately = false)
 	{
-		targetAmount = i;
+		targetAmount = amount;
 		// Each count takes about one second; for example, 0 to 500 moves 500 per second.
 		speed = Mathf.Abs(targetAmount - visibleAmount) / 1.0f;
 		if (immediately)
 		{
-			visibleAmount = i;
+			visibleAmount = amount;
 			text.Text = ((int)visibleAmount).ToString("n0") + endText;
 		}
 	}

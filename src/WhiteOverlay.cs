@@ -7,14 +7,14 @@ public class WhiteOverlay : SingletonScript<WhiteOverlay>
 {
     public Renderer quad;
 
-    float blackOverlay = 0;
-    public float BlackOverlay { get { return blackOverlay; } }
+    float alpha = 0;
+    public float BlackOverlay { get { return alpha; } }
 
-    public void Set(float v)
+    public void Set(float value)
     {
-        blackOverlay = v;
-        quad.material.color = new Color(1, 1, 1, v);
+        alpha = value;
+        quad.material.color = new Color(1, 1, 1, value);
         // Below 0.01 alpha the quad is hidden, so no draw call is spent on an invisible overlay.
-        quad.enabled = v > 0.01f ? true : false;
+        quad.enabled = value > 0.01f ? true : false;
     }
 }
