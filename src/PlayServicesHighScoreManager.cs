@@ -124,7 +124,7 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 		return localLeaderboard;
 	}
 
-	public List<GlobalScore> AllScorers2(string leaderboardName, int maxCount) {
+	public List<GlobalScore> AllScorersAsGlobalScores(string leaderboardName, int maxCount) {
 		List<GPGScore> friendScores = new List<GPGScore>();
 		GPGScore playerScore = null;
 		

@@ -331,7 +331,7 @@ public class Scoreboard : UIScreen
 		{
 			Leaderboard board = LeaderboardManager.i.GetLeaderboard(name);
 			// Only the top 3 scorers are stored for each board.
-			topScorersDict[name] = PlayServicesHighScoreManager.i.AllScorers2(board.androidID, 3);
+			topScorersDict[name] = PlayServicesHighScoreManager.i.AllScorersAsGlobalScores(board.androidID, 3);
 		}
 		if(Visible)
 			SetType(currentType);

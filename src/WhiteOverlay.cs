@@ -8,7 +8,7 @@ public class WhiteOverlay : SingletonScript<WhiteOverlay>
     public Renderer quad;
 
     float alpha = 0;
-    public float BlackOverlay { get { return alpha; } }
+    public float Alpha { get { return alpha; } }
 
     public void Set(float value)
     {
