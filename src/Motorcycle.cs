@@ -831,9 +831,9 @@ public class Motorcycle : MonoBehaviour {
 
         // Only these four layers crash the bike, and only the local player's bike crashes through
         // this path; other bikes need Crash called directly.
-        if (hitLayer == 10 || // Car
-            hitLayer == 13 || // Tunnel
-            hitLayer == 15 || // Cone
+        if (hitLayer == Globals.LayerCar || // Car
+            hitLayer == Globals.LayerBuilding || // Tunnel
+            hitLayer == Globals.LayerConstruction || // Cone
             hitLayer == 22)  {// guardrail
             if ( this.alive && SingletonScript<MotorcycleManager>.i.Player == this ) {
                 Debugx.Log("Crashed into " + collision.gameObject.name);
@@ -869,7 +869,7 @@ public class Motorcycle : MonoBehaviour {
             Vector3 startVel = rigidbody.velocity;
             Vector3 startRiderPos = rider.transform.position + new Vector3( -.1f, .4f, 0f );
             //if crash bike (not police car), place rider forward
-            if (collisionLayer == 10) {
+            if (collisionLayer == Globals.LayerCar) {
                 // Car hits throw the rider forward and up, scaled by score: each point adds 1.5
                 // speed until 10 points give the full 15.
                 startVel += ( ( Vector3.up * 0.75f ) + this.transform.forward ) * Mathf.Lerp( 0f, 15f, Mathf.Clamp( (float)this.score * 0.1f, 0f, 1f ) );
@@ -917,10 +917,10 @@ public class Motorcycle : MonoBehaviour {
         }
 
         //audio
-        if (collisionLayer == 10) {
+        if (collisionLayer == Globals.LayerCar) {
             // Only cars, cones and tunnels have hit sounds; guardrail crashes play none.
             carHitCrumbs[UnityEngine.Random.Range(0, carHitCrumbs.Length)].Play();
-        } else if (collisionLayer == 15 || collisionLayer == 13) {
+        } else if (collisionLayer == Globals.LayerConstruction || collisionLayer == Globals.LayerBuilding) {
             constructionHitCrumbs[UnityEngine.Random.Range(0, constructionHitCrumbs.Length)].Play();
         }
 
@@ -1060,7 +1060,7 @@ public class Motorcycle : MonoBehaviour {
     private IEnumerator CheckForCrashAchievements(int collisionLayer) {
         yield return new WaitForSeconds(0.5f);
 
-        if (collisionLayer == 15) {
+        if (collisionLayer == Globals.LayerConstruction) {
             // The cone crash count is stored across sessions, and the achievement reports on the
             // fifth and every later one.
             int constructionCrashes = PlayerPrefsx.GetIntSimple("constructioncrash", 0) + 1;

@@ -186,7 +186,7 @@ public class PoliceCar : Car
         int layer = collision.gameObject.layer;
 
         // Only layers 13, 10 and 15 crash the car, and only while it is alive.
-        if (layer == 13 || layer == 10 || layer == 15)
+        if (layer == Globals.LayerBuilding || layer == Globals.LayerCar || layer == Globals.LayerConstruction)
         {
             if (this.alive)
             {

@@ -22,7 +22,7 @@ public class Scorable : MonoBehaviour {
 	public void Score() {
 		scored = true;
 		
-		if (gameObject.layer == 15) {
+		if (gameObject.layer == Globals.LayerConstruction) {
 			SingletonScript<MissionManager>.i.LogEvent("CLOSE_CALLS_CONSTRUCTION", 1, true);
 		}
 		SingletonScript<MissionManager>.i.LogEvent("CLOSE_CALLS", 1, true);

@@ -31,9 +31,9 @@ public class ScoreCollider : MonoBehaviour {
 		int colLayer = col.gameObject.layer;
 
 		float dist = Mathf.Abs(col.transform.position.x - transform.position.x);
-		if (colLayer == 10) {
+		if (colLayer == Globals.LayerCar) {
 			minCarDistance = Mathf.Min(minCarDistance, dist);
-		} else if (colLayer == 15) {
+		} else if (colLayer == Globals.LayerConstruction) {
 			minConstructionDistance = Mathf.Min(minConstructionDistance, dist);
 		}
 	}
@@ -44,13 +44,13 @@ public class ScoreCollider : MonoBehaviour {
 			return;
 		}
 
-		if (colLayer == 10 || colLayer == 15) {
-			float minDistance = (colLayer == 10) ? minCarDistance : minConstructionDistance;
+		if (colLayer == Globals.LayerCar || colLayer == Globals.LayerConstruction) {
+			float minDistance = (colLayer == Globals.LayerCar) ? minCarDistance : minConstructionDistance;
 
 			SingletonScript<GameManager>.i.Score(player, minDistance);
-			if (colLayer == 10) {
+			if (colLayer == Globals.LayerCar) {
 				minCarDistance = 100.0f;
-			} else if (colLayer == 15) {
+			} else if (colLayer == Globals.LayerConstruction) {
 				minConstructionDistance = 100.0f;
 			}
 		}
